@@ -1,0 +1,17 @@
+/// <summary>
+/// NONE = 0 is the default, so an unset field names no localized effect.
+/// </summary>
+[System.Serializable]
+public enum LocalicedType
+{
+	NONE,
+	SPELL_ROGUE_BOUNCING_BOMB,
+	SPELL_SORCERER_MALACHI_PUNCH,
+	SPELL_SORCERER_POTTY_BREAKUS,
+	SPELL_SORCERER_HALEYS_VOMIT,
+	SPELL_SORCERER_ZUCKALOT,
+	SPELL_SORCERER_FRANKLINGS_FURY,
+	BARBARIAN_KOBRAKAI,
+	BARBARIAN_YOU_SHALL_NOT_PASS,
+	BARBARIAN_BOOGER
+}

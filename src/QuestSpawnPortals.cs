@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class QuestSpawnPortals
+{
+	public GotoPlace at;
+	public GotoPlace to;
+}

@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// Fixed = 0 is the default alignment.
+/// </summary>
+[Serializable]
+public enum ToolTipAlign
+{
+	Fixed,
+	UpRight,
+	DownRight,
+	DownLeft
+}
