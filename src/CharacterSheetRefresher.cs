@@ -1,8 +1,6 @@
 using System;
 
 using UnityEngine;
-using GalmeTec.GUIFramework;
-using Variables;
 
 [Serializable]
 public class CharacterSheetRefresher : MonoBehaviour {

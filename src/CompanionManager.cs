@@ -52,7 +52,7 @@ public class CompanionManager : MonoBehaviour
 	/// Only the first and second arrivals trigger placement, so a third companion keeps whatever
 	/// side it already had.
 	/// </summary>
-	public static void addCompanion(Companion companion)
+	public static void addCompanion(CompanionMain companion)
 	{
 		if(list==null)
 			return;
@@ -68,7 +68,7 @@ public class CompanionManager : MonoBehaviour
 	private static void arrangeOne()
 	{
 		for(int i=0; i<list.length; i++)
-			(list[i] as Companion).side=CompanionSide.Back;
+			(list[i] as CompanionMain).side=CompanionSide.Back;
 	}
 	
 	private static void arrangeTwo()
@@ -77,10 +77,10 @@ public class CompanionManager : MonoBehaviour
 		{
 			switch(i){
 			case 0:
-				(list[i] as Companion).side=CompanionSide.LeftBack;
+				(list[i] as CompanionMain).side=CompanionSide.LeftBack;
 				break;
 			case 1:
-				(list[i] as Companion).side=CompanionSide.RightBack;
+				(list[i] as CompanionMain).side=CompanionSide.RightBack;
 				break;
 			}
 		}
@@ -88,10 +88,10 @@ public class CompanionManager : MonoBehaviour
 	
 	public static void respawnCompanions()
 	{
-		Companion C=null;
+		CompanionMain C=null;
 		for(int i=0; i<list.length; i++)
 		{
-			C=(list[i] as Companion);
+			C=(list[i] as CompanionMain);
 			if(C==null)
 			{
 				continue;
@@ -109,15 +109,15 @@ public class CompanionManager : MonoBehaviour
 	{
 		for(int i=0; i<list.length; i++)
 			if(locked)
-				(list[i] as Companion).StopWorkingWithPlayer();
+				(list[i] as CompanionMain).StopWorkingWithPlayer();
 			else
-				(list[i] as Companion).ContinueWorkingWithPlayer();
+				(list[i] as CompanionMain).ContinueWorkingWithPlayer();
 	}
 	
 	public static void turnOff()
 	{
 		for(int i=0; i<list.length; i++)
-			RuntimeServices.SetProperty(RuntimeServices.Invoke(list[i],"GetComponent",new object[]{typeof(Companion)}),"active",false);
+			RuntimeServices.SetProperty(RuntimeServices.Invoke(list[i],"GetComponent",new object[]{typeof(CompanionMain)}),"active",false);
 	}
 	
 	public static void perpareToDestroy(Transform where)
@@ -141,7 +141,7 @@ public class CompanionManager : MonoBehaviour
 	{
 		Array work=new Array();
 		for(int i=0; i<list.length; i++)
-			if(RuntimeServices.ToBool(RuntimeServices.Invoke(RuntimeServices.Invoke(list[i],"GetComponent",new object[]{typeof(Companion)}),"IsWorkingWithPlayer",new object[0])))
+			if(RuntimeServices.ToBool(RuntimeServices.Invoke(RuntimeServices.Invoke(list[i],"GetComponent",new object[]{typeof(CompanionMain)}),"IsWorkingWithPlayer",new object[0])))
 				work.Push(list[i]);
 		list=work;
 	}

@@ -2,13 +2,10 @@ using System;
 
 
 using UnityEngine;
-using GalmeTec.GUIFramework;
-using GalmeTec.UnityEnginePlus;
-using Variables;
 
 [Serializable]
 public class CompanionUI : USprite {
-	public k companion;
+	public CompanionMain companion;
 	public USprite healthBar;
 	public USprite portrait;
 	
@@ -18,7 +15,7 @@ public class CompanionUI : USprite {
 		base.initialize();
 	}
 	
-	public virtual void  setCompanion (k reference){
+	public virtual void  setCompanion (CompanionMain reference){
 		companion = reference;
 		portrait.sprite.texture = companion.portraitImage;
 	}

@@ -1,8 +1,6 @@
 using System;
 
 using UnityEngine;
-using GalmeTec.GUIFramework;
-using Variables;
 
 [Serializable]
 public class CompanionsRefresher : UGUIObject {
@@ -35,12 +33,12 @@ public class CompanionsRefresher : UGUIObject {
 				{
 					// A slot is shown only when the list has an entry at that index and the
 					// companion is working with the player; extra slots are hidden.
-					if (list == null || i >= list.length || !(list[i] as k).IsWorkingWithPlayer() )
+					if (list == null || i >= list.length || !(list[i] as CompanionMain).IsWorkingWithPlayer() )
 						companionUIs[i].enabled = false;
 					else
 					{
 						companionUIs[i].enabled = true;
-						companionUIs[i].setCompanion(list[i] as k);
+						companionUIs[i].setCompanion(list[i] as CompanionMain);
 					}
 				}
 			}

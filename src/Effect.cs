@@ -1,7 +1,6 @@
 using UnityEngine;
 using Boo.Lang;
 using System;
-using ArabicSupport;
 
 /// <summary>
 /// Ability effect: which characters it hits (player, companions, enemies), its shape and its

@@ -86,7 +86,7 @@ public class EndingManager : MonoBehaviour {
 	/// </summary>
 	public virtual void StartCinematicTransition() {
 		// Pegando o transform da camera normal
-		this.cameraEndingTransitionTransformStart = f.getCamera().transform;
+		this.cameraEndingTransitionTransformStart = CameraController.getCamera().transform;
 		// resetando variaveis
 		this.transitionTimeCurrent = 0;
 		// Desligando som do player
@@ -99,7 +99,7 @@ public class EndingManager : MonoBehaviour {
 		this.falsePlayers.SetActiveRecursively(false);
 		
 		// Trocando a camera
-		f.getCamera().gameObject.active = false;
+		CameraController.getCamera().gameObject.active = false;
 		this.cameraEnding.active = false;
 		this.cameraEndingTransition.active = true;
 		

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Boo.Lang;
 using System;
-using ArabicSupport;
 
 /// <summary>
 /// Hostile character; it counts as the opponent of Player and Companion in Effect targeting.

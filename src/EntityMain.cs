@@ -68,7 +68,7 @@ using UnityEngine;
 		
 		//BEHAVIOUR SCRIPTS
 		PlayerController scriptPlayerController;		//PlayerController
-		CompanionBehaviour scriptCompanionBehaviour;	//CompanionBehaviour
+		CompanionMain scriptCompanionBehaviour;	//CompanionBehaviour
 		EnemyBehaviour scriptEnemyBehaviour;			//Enemy
 		BossBehaviour scriptBossBehaviour;				//Boss
 		NeutralBehaviour scriptNeutralBehaviour;		//Neutral
@@ -107,7 +107,7 @@ using UnityEngine;
 			scriptAurasSystem = (EntityAurasSystem)GetComponent(typeof(EntityAurasSystem));							//Auras system script
 			
 			scriptPlayerController = (PlayerController)GetComponent(typeof(PlayerController));		//Player Controller script
-			scriptCompanionBehaviour = (CompanionBehaviour)GetComponent(typeof(CompanionBehaviour));//Companion Behaviour script
+			scriptCompanionBehaviour = (CompanionMain)GetComponent(typeof(CompanionMain));//Companion Behaviour script
 			scriptEnemyBehaviour = (EnemyBehaviour)GetComponent(typeof(EnemyBehaviour));			//Enemy script
 			scriptBossBehaviour = (BossBehaviour)GetComponent(typeof(BossBehaviour));				//Boss script
 			scriptNeutralBehaviour = (NeutralBehaviour)GetComponent(typeof(NeutralBehaviour));		//Neutral Script
@@ -1239,7 +1239,7 @@ using UnityEngine;
 		
 		
 		//GetCompanionBehaviour
-		public virtual CompanionBehaviour GetCompanionBehaviour()
+		public virtual CompanionMain GetCompanionBehaviour()
 		{
 			return scriptCompanionBehaviour;
 		}

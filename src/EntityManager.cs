@@ -267,14 +267,14 @@ public class EntityManager : MonoBehaviour
                 int ncount = CompanionManager.getCompanions().length;
                 for (int i = 0; i < ncount; i++)
                 {
-                    k companion = ((k)CompanionManager.getCompanions()[i]);
+                    CompanionMain companion = ((CompanionMain)CompanionManager.getCompanions()[i]);
                     // Only root-level companions are put back into the list. Parented ones are
                     // still enabled but are not tracked here.
                     if (companion.transform.parent == null)
                     {
                         companions.Push(companion.gameObject);
                     }
-                    ((k)companion.GetComponent(typeof(k))).enabled = true;
+                    ((CompanionMain)companion.GetComponent(typeof(CompanionMain))).enabled = true;
                 }
             }
             if (!RuntimeServices.EqualityOperator(enemies, null))
@@ -531,7 +531,7 @@ public class EntityManager : MonoBehaviour
         {
             companions = new UnityScript.Lang.Array();
         }
-        ((k)companion.GetComponent(typeof(k))).SetPlayerReference(player);
+        ((CompanionMain)companion.GetComponent(typeof(CompanionMain))).SetPlayerReference(player);
         ((EntityMain)companion.GetComponent(typeof(EntityMain))).SetManager(this);
         companions.Push(companion);
     }

@@ -4,7 +4,6 @@ using System;
 using Generic = System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using ArabicSupport;
 using Array = UnityScript.Lang.Array;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GalmeTec.GUIFramework;
 
 [Serializable]
 public class FixForGuiParentNotUpdating : MonoBehaviour {

@@ -4,7 +4,6 @@ using UnityEngine;
 using Generic = System.Collections.Generic;
 using System;
 using System.Collections;
-using ArabicSupport;
 using Array = UnityScript.Lang.Array;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using GalmeTec.GUIFramework;
-using Variables;
 
 
 [Serializable]
@@ -218,7 +216,7 @@ public class MiniMap : UAnimatedSprite {
         int i;
         for ( i=0; companions != null && i<companions.length; i++)
         {
-            k at = companions[i] as k;
+            CompanionMain at = companions[i] as CompanionMain;
             if ( at )
             {
                 drawMinimapObjectReference( at.transform.position, clrCompanions );

@@ -124,7 +124,7 @@ public class PlayerController : UnityEngine.MonoBehaviour
 	private EntityMain entityMain;
 	private CharacterAnimator animator;
 	private UnityEngine.Camera cam;
-	private f camScript;
+	private CameraController camScript;
 	private UnityEngine.Transform character;
 	private UnityEngine.ParticleEmitter particlesMove;
 	private UnityScript.Lang.Array returnMouseCollision;
@@ -167,7 +167,7 @@ public class PlayerController : UnityEngine.MonoBehaviour
 	[System.NonSerialized]
 	private static UnityEngine.GameObject playerReference;
 	[System.NonSerialized]
-	private static f camReference;
+	private static CameraController camReference;
 	/// <summary>
 	/// Re-registers this object as the shared player whenever the static reference has been cleared
 	/// or its object destroyed, so getPlayer() recovers without a new Start.
@@ -209,7 +209,7 @@ public class PlayerController : UnityEngine.MonoBehaviour
 		// "EntityCommonAtts/Character/MoveParticles" and "SpecificParticleSystems"; a missing
 		// child stops Start with a null reference.
 		this.cam = (UnityEngine.Camera)this.transform.Find("Camera").GetComponent(typeof(UnityEngine.Camera));
-		this.camScript = (f)this.cam.gameObject.GetComponent(typeof(f));
+		this.camScript = (CameraController)this.cam.gameObject.GetComponent(typeof(CameraController));
 		this.cameraLocalPosOriginal = this.cam.transform.localPosition;
 		UnityEngine.Transform commonAtts = this.transform.Find("EntityCommonAtts");
 		this.character = commonAtts.transform.Find("Character");
@@ -1451,7 +1451,7 @@ public class PlayerController : UnityEngine.MonoBehaviour
 	{
 		return this.cam;
 	}
-	public virtual f GetCameraScript()
+	public virtual CameraController GetCameraScript()
 	{
 		return this.camScript;
 	}
@@ -1818,11 +1818,11 @@ public class PlayerController : UnityEngine.MonoBehaviour
 	/// Finds and caches the camera script under the player on first use. If it has been destroyed,
 	/// it is looked up again.
 	/// </summary>
-	public static f getCameraScript()
+	public static CameraController getCameraScript()
 	{
 		if (!(bool)PlayerController.camReference)
 		{
-			PlayerController.camReference = (f)PlayerController.getPlayer().GetComponentInChildren(typeof(f));
+			PlayerController.camReference = (CameraController)PlayerController.getPlayer().GetComponentInChildren(typeof(CameraController));
 		}
 		return PlayerController.camReference;
 	}

@@ -730,7 +730,7 @@ public class QuestSystem : IScriptable
 						entityGuide = getEntityByTag(tag);
 						if (entityGuide)
 						{
-							var c = (PlayerController.getPlayer().GetComponentInChildren(typeof(PlayerCamera)) as PlayerCamera);
+							var c = (PlayerController.getPlayer().GetComponentInChildren(typeof(CameraController)) as CameraController);
 							if (@params.Length > 2)
 								c.lookAt(entityGuide.transform.position , @params[2]);
 							else
@@ -741,7 +741,7 @@ public class QuestSystem : IScriptable
 				}
 			case QEvents.LOOK_AT:
 			{
-				var c = (PlayerController.getPlayer().GetComponentInChildren(typeof(PlayerCamera)) as PlayerCamera);
+				var c = (PlayerController.getPlayer().GetComponentInChildren(typeof(CameraController)) as CameraController);
 				if (s.lastSpawnEntity)
 		              if (@params.Length > 1)
 						  c.lookAt(s.lastSpawnEntity.transform.position , @params[1]);
@@ -751,7 +751,7 @@ public class QuestSystem : IScriptable
 			}
 			case QEvents.END_LOOK_AT_ENTITY:
 				{
-					var c = (PlayerController.getPlayer().GetComponentInChildren(typeof(PlayerCamera)) as PlayerCamera);
+					var c = (PlayerController.getPlayer().GetComponentInChildren(typeof(CameraController)) as CameraController);
 					c.endScript();
 					break;
 				}
@@ -1027,9 +1027,9 @@ public class QuestSystem : IScriptable
 				// playerPercentage.
 				var percentage = @params[1]/100f;
 				if (percentage > 101)
-					PlayerCamera.setPercentage(PlayerCamera.playerPercentage);
+					CameraController.setPercentage(CameraController.playerPercentage);
 				else
-					PlayerCamera.setPercentage(percentage);
+					CameraController.setPercentage(percentage);
 
 				break;
 			case QEvents.MODIFY_PORTAL_DESTINATION:

@@ -20,7 +20,7 @@ public class SignPrefab : MonoBehaviour
 	{
 		if (!cameraTransform)
 		{
-			f cameraComponent = (f)PlayerController.getPlayer().GetComponentInChildren(typeof(f));
+			CameraController cameraComponent = (CameraController)PlayerController.getPlayer().GetComponentInChildren(typeof(CameraController));
 			if (cameraComponent)
 			{
 				cameraTransform = cameraComponent.transform;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31.Haloo;
 
 /// <summary>
 /// Nine-slice panel drawn from corner, edge and center textures. All corners are assumed to share

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31.Haloo;
 
 /// <summary>
 /// Invisible rectangle that takes mouse clicks over it so they do not reach the world below.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31.Haloo;
 
 /// <summary>
 /// The states are bit values, but the code compares them with == and treats them as a single state,

@@ -79,9 +79,9 @@ public class guiRefresher : MonoBehaviour
 	//Control de camara, para que no enganche los lugares ocultos detras de la rueda de la habilidades
 	static Camera cam;
 	/// <summary>
-	/// Zoom and offset come from the f component on the player camera, looked up lazily in Update.
+	/// Zoom and offset come from the CameraController component on the player camera, looked up lazily in Update.
 	/// </summary>
-	static f camScript;
+	static CameraController camScript;
 	static float camRightClip;
 	static float camLeftClip;
 	/// <summary>
@@ -287,8 +287,8 @@ public class guiRefresher : MonoBehaviour
 				// Saves the zoom only on the first forced frame, so the stored value is never 0
 				// from our own override.
 				if(!forcedZoom)
-					lastZoomPercent = f.getPercentage();
-				f.setPercentage(0);
+					lastZoomPercent = CameraController.getPercentage();
+				CameraController.setPercentage(0);
 				forcedZoom = true;
 			}
 			else
@@ -296,7 +296,7 @@ public class guiRefresher : MonoBehaviour
 				if(forcedZoom)
 				{
 					forcedZoom = false;
-					f.setPercentage(lastZoomPercent);
+					CameraController.setPercentage(lastZoomPercent);
 				}
 			}
 
@@ -307,7 +307,7 @@ public class guiRefresher : MonoBehaviour
 				{
 					cam = ((PlayerController)(go.GetComponent(typeof(PlayerController)))).GetCamera();
 					if(cam)
-						camScript = (f)(cam.GetComponent(typeof(f)));
+						camScript = (CameraController)(cam.GetComponent(typeof(CameraController)));
 				}
 			}
 			else

@@ -1,0 +1,1 @@
+namespace UnityArabicSupport { class Placeholder {} }
