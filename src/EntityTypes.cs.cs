@@ -39,23 +39,23 @@ public class EntityTypes : MonoBehaviour
     [global::System.NonSerialized]
     public static int NEUTRAL_SUBTYPE_PORTAL;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_GOBLIN;
+    public const int ENEMY_SUBTYPE_GOBLIN = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_GHOUL = 1;
+    public const int ENEMY_SUBTYPE_GHOUL = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_BANSHEE = 2;
+    public const int ENEMY_SUBTYPE_BANSHEE = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_TROLL = 3;
+    public const int ENEMY_SUBTYPE_TROLL = 3;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_DEMON = 4;
+    public const int ENEMY_SUBTYPE_DEMON = 4;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_DRAGON = 5;
+    public const int ENEMY_SUBTYPE_DRAGON = 5;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_ORC = 6;
+    public const int ENEMY_SUBTYPE_ORC = 6;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_GLAMAZON = 7;
+    public const int ENEMY_SUBTYPE_GLAMAZON = 7;
     [global::System.NonSerialized]
-    public static int ENEMY_SUBTYPE_GOLEM = 8;
+    public const int ENEMY_SUBTYPE_GOLEM = 8;
     [global::System.NonSerialized]
     public static int ENEMY_SUBTYPE_SERPENT = 9;
     [global::System.NonSerialized]
@@ -108,17 +108,17 @@ public class EntityTypes : MonoBehaviour
     [global::System.NonSerialized]
     public static int CONTAINER_CHEST_SUBSUBTYPE_03 = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_GOBLIN_SUBSUBTYPE_GOBLIN;
+    public const int ENEMY_GOBLIN_SUBSUBTYPE_GOBLIN = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_GOBLIN_SUBSUBTYPE_ARCHER = 1;
+    public const int ENEMY_GOBLIN_SUBSUBTYPE_ARCHER = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_GOBLIN_SUBSUBTYPE_GOOBLIN = 2;
+    public const int ENEMY_GOBLIN_SUBSUBTYPE_GOOBLIN = 2;
     /// <summary>
     /// ENEMY_GOBLIN_SUBSUBTYPE_UNDEAD and ENEMY_GOBLIN_SUBSUBTYPE_SPEARER are both 4, so a
     /// comparison cannot tell them apart.
     /// </summary>
     [global::System.NonSerialized]
-    public static int ENEMY_GOBLIN_SUBSUBTYPE_UNDEAD = 4;
+    public const int ENEMY_GOBLIN_SUBSUBTYPE_UNDEAD = 4;
     [global::System.NonSerialized]
     public static int ENEMY_GOBLIN_SUBSUBTYPE_KING_THADEUS = 3;
     [global::System.NonSerialized]
@@ -128,31 +128,31 @@ public class EntityTypes : MonoBehaviour
     [global::System.NonSerialized]
     public static int ENEMY_GOBLIN_SUBSUBTYPE_RAXEUS_THE_GOBLIN_KING = 6;
     [global::System.NonSerialized]
-    public static int ENEMY_GHOUL_SUBSUBTYPE_GHOUL;
+    public const int ENEMY_GHOUL_SUBSUBTYPE_GHOUL = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_GHOUL_SUBSUBTYPE_UNDREAD = 1;
+    public const int ENEMY_GHOUL_SUBSUBTYPE_UNDREAD = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_GHOUL_SUBSUBTYPE_CHARRED = 2;
+    public const int ENEMY_GHOUL_SUBSUBTYPE_CHARRED = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_GHOUL_SUBSUBTYPE_CRYPT_O_KNIGHT = 3;
+    public const int ENEMY_GHOUL_SUBSUBTYPE_CRYPT_O_KNIGHT = 3;
     [global::System.NonSerialized]
     public static int ENEMY_GHOUL_SUBSUBTYPE_FADED_DREAD_KING = 4;
     [global::System.NonSerialized]
-    public static int ENEMY_BANSHEE_SUBSUBTYPE_SINGING_OF_DOOM;
+    public const int ENEMY_BANSHEE_SUBSUBTYPE_SINGING_OF_DOOM = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_BANSHEE_SUBSUBTYPE_CRYING_OF_SORROW = 1;
+    public const int ENEMY_BANSHEE_SUBSUBTYPE_CRYING_OF_SORROW = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_BANSHEE_SUBSUBTYPE_PSYCHO_OF_HATE = 2;
+    public const int ENEMY_BANSHEE_SUBSUBTYPE_PSYCHO_OF_HATE = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_BANSHEE_SUBSUBTYPE_MANIACAL_OF_DEATH = 3;
+    public const int ENEMY_BANSHEE_SUBSUBTYPE_MANIACAL_OF_DEATH = 3;
     [global::System.NonSerialized]
-    public static int ENEMY_TROLL_SUBSUBTYPE_TROLL;
+    public const int ENEMY_TROLL_SUBSUBTYPE_TROLL = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_TROLL_SUBSUBTYPE_THROWING = 1;
+    public const int ENEMY_TROLL_SUBSUBTYPE_THROWING = 1;
     [global::System.NonSerialized]
     public static int ENEMY_TROLL_SUBSUBTYPE_BERSERK = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_TROLL_SUBSUBTYPE_MAGIC = 3;
+    public const int ENEMY_TROLL_SUBSUBTYPE_MAGIC = 3;
     [global::System.NonSerialized]
     public static int ENEMY_TROLL_SUBSUBTYPE_SWAMP = 4;
     /// <summary>
@@ -161,15 +161,15 @@ public class EntityTypes : MonoBehaviour
     [global::System.NonSerialized]
     public static int ENEMY_TROLL_SUBSUBTYPE_TRINITROLLTOLUENE = 6;
     [global::System.NonSerialized]
-    public static int ENEMY_DEMON_SUBSUBTYPE_CURSING;
+    public const int ENEMY_DEMON_SUBSUBTYPE_CURSING = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_DEMON_SUBSUBTYPE_DEMONAID = 1;
+    public const int ENEMY_DEMON_SUBSUBTYPE_DEMONAID = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_DEMON_SUBSUBTYPE_ROCK = 2;
+    public const int ENEMY_DEMON_SUBSUBTYPE_ROCK = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_DEMON_SUBSUBTYPE_ARCH = 3;
+    public const int ENEMY_DEMON_SUBSUBTYPE_ARCH = 3;
     [global::System.NonSerialized]
-    public static int ENEMY_DRAGON_SUBSUBTYPE_GREEN;
+    public const int ENEMY_DRAGON_SUBSUBTYPE_GREEN = 0;
     [global::System.NonSerialized]
     public static int ENEMY_DRAGON_SUBSUBTYPE_RED = 1;
     [global::System.NonSerialized]
@@ -180,29 +180,29 @@ public class EntityTypes : MonoBehaviour
     [global::System.NonSerialized]
     public static int ENEMY_DRAGON_SUBSUBTYPE_CUBAN = 4;
     [global::System.NonSerialized]
-    public static int ENEMY_ORC_SUBSUBTYPE_ORKISH;
+    public const int ENEMY_ORC_SUBSUBTYPE_ORKISH = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_ORC_SUBSUBTYPE_SHAMAN = 1;
+    public const int ENEMY_ORC_SUBSUBTYPE_SHAMAN = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_ORC_SUBSUBTYPE_CHIEFTAIN = 2;
+    public const int ENEMY_ORC_SUBSUBTYPE_CHIEFTAIN = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_ORC_SUBSUBTYPE_DREAD = 3;
+    public const int ENEMY_ORC_SUBSUBTYPE_DREAD = 3;
     [global::System.NonSerialized]
     public static int ENEMY_ORC_SUBSUBTYPE_SPRAGUE = 4;
     [global::System.NonSerialized]
-    public static int ENEMY_GLAMAZON_SUBSUBTYPE_GLAMAZON;
+    public const int ENEMY_GLAMAZON_SUBSUBTYPE_GLAMAZON = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_GLAMAZON_SUBSUBTYPE_SNIPER = 1;
+    public const int ENEMY_GLAMAZON_SUBSUBTYPE_SNIPER = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_GLAMAZON_SUBSUBTYPE_FAERY = 2;
+    public const int ENEMY_GLAMAZON_SUBSUBTYPE_FAERY = 2;
     [global::System.NonSerialized]
-    public static int ENEMY_GLAMAZON_SUBSUBTYPE_GLAMAZONIAN = 3;
+    public const int ENEMY_GLAMAZON_SUBSUBTYPE_GLAMAZONIAN = 3;
     [global::System.NonSerialized]
-    public static int ENEMY_GOLEM_SUBSUBTYPE_EVIL_SNOWMAN;
+    public const int ENEMY_GOLEM_SUBSUBTYPE_EVIL_SNOWMAN = 0;
     [global::System.NonSerialized]
-    public static int ENEMY_GOLEM_SUBSUBTYPE_GREAT_BALLS_OF_FIRE = 1;
+    public const int ENEMY_GOLEM_SUBSUBTYPE_GREAT_BALLS_OF_FIRE = 1;
     [global::System.NonSerialized]
-    public static int ENEMY_GOLEM_SUBSUBTYPE_BALL_LIGHTNING = 2;
+    public const int ENEMY_GOLEM_SUBSUBTYPE_BALL_LIGHTNING = 2;
     [global::System.NonSerialized]
     public static int ENEMY_GOLEM_SUBSUBTYPE_GOERKEL = 3;
     [global::System.NonSerialized]

@@ -5,6 +5,7 @@ using Generic = System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Array = UnityScript.Lang.Array;
+using Runtime = Boo.Lang.Runtime;
 
 /// <summary>
 /// Wearable item with rolled modifiers plus a level or stat requirement. The static factors tune

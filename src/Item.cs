@@ -5,6 +5,7 @@ using Generic = System.Collections.Generic;
 using System;
 using System.Collections;
 using Array = UnityScript.Lang.Array;
+using Runtime = Boo.Lang.Runtime;
 
 /// <summary>
 /// Base inventory item: identity, stacking, price and the random-generation pipeline.

@@ -183,8 +183,8 @@ public class ItemBehaviour : MonoBehaviour
 			}
 	}
 	entityMain.PlaySoundAtObject(gameObject, item.getType() == UssableTypes.GOLD  ?
-									SoundLibrary.IObjectPickupCoinV1 : 
-									SoundLibrary.IObjectPickupObject
+									SoundLibrary.PickupGold : 
+									SoundLibrary.PickupGeneric
 		);
   }
 

@@ -24,7 +24,7 @@ public class Player : PC
 	}
 
 	#region Initialization
-	public override void Initialize(GameObject entityOwner ,Weapon weapon){
+	public virtual void Initialize(GameObject entityOwner ,Weapon weapon){
 		base.Initialize(weapon);
 		inventory.Initialize(entityOwner);
 	}

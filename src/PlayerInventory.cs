@@ -1287,8 +1287,6 @@ public class PlayerInventory : System.Object
 	{
 		switch (QuestSystem.mapType)
 		{
-			case	eMapType.ISLAND	:
-				break;
 		}
 	}
 	public	virtual	Weapon	GetMainWeapon ()

@@ -154,6 +154,7 @@ public class QuestScript {
             }
 
             //process time
+            currentTime += Time.deltaTime;
             if (currentTime > QuestSystem.QS.questDialog.getTextLength() / QuestSystem.QS.charsPerSecond + QuestSystem.QS.baseTextDelay) {
                 //remove from queue
                 currentTime = 0;

@@ -321,7 +321,7 @@ public class QuestSystem : IScriptable
 			ret[i].scriptId = (QS.scripts[i] as QuestScript).scriptNumer;
 			ret[i].lastQuestId = (QS.scripts[i] as QuestScript).scriptMe.getLevel();
 			ret[i].lastQuestData = (QS.scripts[i] as QuestScript).scriptMe.getVars();
-			ret[i].lastQuestKillData = (QS.scripts[i] as QuestScript).getKillsSaveData();
+			ret[i].lastQuestKillData = (int[])RuntimeServices.Coerce((QS.scripts[i] as QuestScript).getKillsSaveData(), typeof(int[]));
 		}
 		return ret;
 	}

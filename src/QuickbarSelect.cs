@@ -100,7 +100,7 @@ public class QuickbarSelect : U9Grid
         }
     }
 
-    public override void showOptions(UUssableLink ugui)
+    public virtual void showOptions(UUssableLink ugui)
     {
         this.gameObject.active = true;
         // Destroys the buttons from any earlier opening before the lists are rebuilt for the new
@@ -240,11 +240,11 @@ public class QuickbarSelect : U9Grid
         ((UGUIObject) component).setEventHandler((MonoBehaviour) this);
     }
 
-    public override void OnClick(UGUIObject uobj)
+    public virtual void OnClick(UGUIObject uobj)
     {
     }
 
-    public override void hideOptions()
+    public virtual void hideOptions()
     {
         for (int index = 0; index < this.currentOptions.length; ++index)
             UnityRuntimeServices.Invoke(this.currentOptions[index], "destroy", new object[0], typeof (MonoBehaviour));

@@ -95,7 +95,7 @@ public partial class Scroll : Consumable
     /// The clone takes its spell data from setReference rather than from the copied base fields,
     /// which it overwrites.
     /// </summary>
-    protected override void CloneProperties(Scroll itemToClone)
+    protected virtual void CloneProperties(Scroll itemToClone)
     {
         base.CloneProperties((Consumable)itemToClone);
         // Cast types since this classs derives from Consumable

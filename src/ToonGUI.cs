@@ -146,7 +146,7 @@ public class ToonGUI : UEventHandler
         return self;
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         helpScreenInit = false;
         // The reload flag is consumed once, so a reloaded scene hard-loads the saved data a single
@@ -186,7 +186,7 @@ public class ToonGUI : UEventHandler
         wellcomePopup.gameObject.active = true;
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         if (!helpScreenInit)
         {
@@ -347,7 +347,7 @@ public class ToonGUI : UEventHandler
         }
     }
 
-    public override void addCharacter(GameObject newCharacter)
+    public virtual void addCharacter(GameObject newCharacter)
     {
         if (PlayerSpawnPos.getInstance() == null)
         {
@@ -372,7 +372,7 @@ public class ToonGUI : UEventHandler
         resetNewToon();
     }
 
-    public override void createCharacter(PlayerClasses playerClass, int sex)
+    public virtual void createCharacter(PlayerClasses playerClass, int sex)
     {
         GameObject original = null;
         GameObject gameObject = null;
@@ -405,7 +405,7 @@ public class ToonGUI : UEventHandler
         resetNewToon();
     }
 
-    public override void destroyCharacter(GameObject characterInstance)
+    public virtual void destroyCharacter(GameObject characterInstance)
     {
         characters.Remove(characterInstance);
         UnityEngine.Object.Destroy(characterInstance);
@@ -414,7 +414,7 @@ public class ToonGUI : UEventHandler
         selectCharacter(currentSelected - 1);
     }
 
-    public override void selectCharacter(int slot)
+    public virtual void selectCharacter(int slot)
     {
         if (characters.length == 0)
         {
@@ -455,7 +455,7 @@ public class ToonGUI : UEventHandler
         }
     }
 
-    public override void resetNewToon()
+    public virtual void resetNewToon()
     {
         if ((bool)heightSlidder && (bool)currentSelectedPC)
         {
@@ -487,12 +487,12 @@ public class ToonGUI : UEventHandler
         currentSelectedPC.refreshCustomization();
     }
 
-    public override void OnScrollEnd(UGUIObject obj)
+    public virtual void OnScrollEnd(UGUIObject obj)
     {
         setActiveScreen(ToonGuiID.TOONSELECTION);
     }
 
-    public override void SelectAchievement(UGUIObject obj)
+    public virtual void SelectAchievement(UGUIObject obj)
     {
         Texture2D achievementImage = charDesc.GetAchievementImage(obj);
         if (achievementImage == null)
@@ -768,7 +768,7 @@ public class ToonGUI : UEventHandler
         guiRefresher.needForceRefreshInventory = true;
     }
 
-    public override void setActiveScreen(ToonGuiID screenId)
+    public virtual void setActiveScreen(ToonGuiID screenId)
     {
         // Deactivates all three screens first, so only the requested one ends up active; an
         // unlisted id leaves all of them hidden.

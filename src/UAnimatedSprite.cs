@@ -22,12 +22,12 @@ public class UAnimatedSprite : UGUIObject {
 		return (animatedSprite == null? 0 : animatedSprite.getHeight());
 	}
 
-	public override void setClip (Rect clip) {
+	public virtual void setClip (Rect clip) {
 		if(animatedSprite != null)
 			animatedSprite.setClip(clip);
 	}
 
-	public override Rect getClip () {
+	public virtual Rect getClip () {
 		Rect rect = new Rect();
 		return (animatedSprite == null? rect : animatedSprite.getClip());
 	}

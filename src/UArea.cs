@@ -26,11 +26,11 @@ public class UArea : UGUIObject {
 		return area.height;
 	}
 	
-	public override bool isMouseOver () {
+	public virtual bool isMouseOver () {
 		return rectum.Contains(mouse);
 	}
 	
-	public override bool isClicked () {
+	public virtual bool isClicked () {
 		bool click = mouseLDown;
 		if(click)
 			click = isMouseOver();

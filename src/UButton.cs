@@ -47,14 +47,14 @@ public class UButton : UKeyListener {
 		dummyCurrent = new UAnimatedTexture();
 	}
 
-	public override void setState (int nState) {
+	public virtual void setState (int nState) {
 		// A request to go idle is ignored while hovered, so an outside reset cannot override
 		// hover.
 		if(nState == UState.IDLE && state == UState.HOVER) return;
 		state = nState;
 	}
 	
-	public override int getState () {
+	public virtual int getState () {
 		return state;
 	}
 	

@@ -16,7 +16,7 @@ public class UButtonOption : UButton {
 	/// Only one option in the group stays selected. siblingOptions is expected not to contain this
 	/// button.
 	/// </summary>
-	public override void select () {
+	public virtual void select () {
 		for(int i = 0; i < siblingOptions.Length; i++)
 			siblingOptions[i].selected = false;
 		selected = true;

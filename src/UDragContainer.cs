@@ -72,19 +72,19 @@ public class UDragContainer : UKeyListener {
 		base.destroy();
 	}
 	
-	public override Item getContent () {
+	public virtual Item getContent () {
 		UUssable carry =  (UUssable) content;
 		return (carry && carry.itemReference != null) ? carry.itemReference : null;
 	}
 
-	public override void destroyContent () {
+	public virtual void destroyContent () {
 		if(content) {
 			content.destroy();
 			content = null;
 		}
 	}
 	
-	public override void KeyAction () {
+	public virtual void KeyAction () {
 		if(sendKeyToContent && content) content.OnKeyAction();
 		else base.OnKeyAction();
 	}
@@ -92,7 +92,7 @@ public class UDragContainer : UKeyListener {
 	/// <summary>
 	/// Moves the item and empties its old container, so an item is only ever in one container.
 	/// </summary>
-	public override void adquire(UDraggableButton item) {
+	public virtual void adquire(UDraggableButton item) {
 		quietReject = false;
 		dropRejected = false;
 		if(item.container) item.container.content = null;

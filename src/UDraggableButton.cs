@@ -16,7 +16,7 @@ public class UDraggableButton : UButton
 	private bool mouseReleased;
 	private Vector3 usedScale;
 	
-	public override Vector3 getUsedScale()
+	public virtual Vector3 getUsedScale()
 	{
 		return usedScale;
 	}
@@ -39,7 +39,7 @@ public class UDraggableButton : UButton
 	/// Always null here, so the owner checks below never see an item; subclasses that carry an item
 	/// override this.
 	/// </summary>
-	public override Item getReference()
+	public virtual Item getReference()
 	{
 		return null;
 	}
@@ -57,32 +57,32 @@ public class UDraggableButton : UButton
 		base.destroy();
 	}
 	
-	public override bool isDragged()
+	public virtual bool isDragged()
 	{
 		return dragged;
 	
 	}
 	
-	public override bool isOwnedByShop()
+	public virtual bool isOwnedByShop()
 	{
 		return false;
 	}
 	
-	public override bool isOwnedByPlayer()
+	public virtual bool isOwnedByPlayer()
 	{
 		return false;
 	
 	}
 	
 	
-	public override void droppedOnVoid() {	
+	public virtual void droppedOnVoid() {	
 	}
 		
 	/// <summary>
 	/// Starts a drag: tells the container it lost its content, reparents to the root and claims the
 	/// mouse so no other object starts a drag.
 	/// </summary>
-	public override void drag() {
+	public virtual void drag() {
 		
 		if(container) {
 			container.dispatch("OnSteal", this);
@@ -280,7 +280,7 @@ public class UDraggableButton : UButton
 		}
 	}
 	
-	public override void restoreToOriginalContainer()
+	public virtual void restoreToOriginalContainer()
 	{
 		container.adquire(this);
 	}

@@ -42,17 +42,17 @@ public class ULabel : UGUIObject {
 	/// Returns the text as last processed by refreshWithText, which can lag behind the public text
 	/// field until the next update.
 	/// </summary>
-	public override string getText()
+	public virtual string getText()
 	{
 		return savedText;
 	}
 	
-	public override GUIStyle getGuiStyle()
+	public virtual GUIStyle getGuiStyle()
 	{
 		return guiStyle;
 	}
 	
-	public override float getTextHeight()
+	public virtual float getTextHeight()
 	{
 		return totalTextHeight;
 	}
@@ -70,7 +70,7 @@ public class ULabel : UGUIObject {
 		return this.totalTextHeight + (addExtraLine ? lineHeight : 0);
 	}
 	
-	public override float getTextWidth()
+	public virtual float getTextWidth()
 	{
 		return maxTextWidth;
 	}
@@ -116,12 +116,12 @@ public class ULabel : UGUIObject {
 		this.text = TextManager.Get().Text(this.text);
 	}
 	
-	public override void refreshFont()
+	public virtual void refreshFont()
 	{
 		this.font = TextManager.Get().UnicodeFont(this.font);
 	}
 	
-	public override bool setText(string s)
+	public virtual bool setText(string s)
 	{
 		// Compares against the raw string, so translated text that differs from its key is
 		// translated and refreshed again on every call.
@@ -138,7 +138,7 @@ public class ULabel : UGUIObject {
 		}
 	}
 	
-	public override void refreshColor()
+	public virtual void refreshColor()
 	{
 		// Only single-line labels are recoloured here; multi-line rich text keeps the colours its
 		// tags set.
@@ -155,7 +155,7 @@ public class ULabel : UGUIObject {
 	/// Rebuilds textLines from s. A null or empty string returns early and keeps the previous lines
 	/// and height.
 	/// </summary>
-	public override void refreshWithText(string s)
+	public virtual void refreshWithText(string s)
 	{
 		var lines = new Array();
 		
@@ -448,7 +448,7 @@ public class ULabel : UGUIObject {
 		drawTextLines();
 	}
 	
-	public override void drawTextLines()
+	public virtual void drawTextLines()
 	{
 		if (this.textLines == null) 
 			return;

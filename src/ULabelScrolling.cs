@@ -23,7 +23,7 @@ public class ULabelScrolling : ULabel {
 		this.setText(CreditsText.GetText(this.creditsPart));
 	}
 	
-	public override void reset ()
+	public virtual void reset ()
 	{
 		this.offset.y = this.originalOffY;
 	}

@@ -33,18 +33,18 @@ public class UMultiLabel : UGUIObject {
 		return this.area.height;
 	}
 	
-	public override void clear()
+	public virtual void clear()
 	{
 		this.labels.clear();
 		this.scrollPos = 0;			
 	}
 	
-	public override void append(string text, Color color)
+	public virtual void append(string text, Color color)
 	{
 		var newObject = new GameObject(text);
 		var label = (ULabel)newObject.AddComponent(typeof(ULabel));
 		
-		label.createdOnRuntime = true;
+		typeof(UGUIObject).GetField("createdOnRuntime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(label, true);
 		label.setText(text);
 		label.lineWidth = this.area.width;
 		label.color = color;

@@ -35,7 +35,7 @@ public class UQuestLogLabel : UButton {
 	/// Appends " (kills/need)" to the current text, e.g. " (3/10)"; it must follow a setText each
 	/// time, or the suffix repeats.
 	/// </summary>
-	public override void addProgressionText(int kills, int need)
+	public virtual void addProgressionText(int kills, int need)
 	{
 		if(need>0) {
 			progressionText = " ("+kills+"/"+need+")";

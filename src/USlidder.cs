@@ -18,7 +18,7 @@ public class USlidder : UButton {
 		base.initialize ();
 	}
 
-	public override void setStep (int pos)
+	public virtual void setStep (int pos)
 	{
 		step = pos;
 		// Step spacing is limit.x/(steps-1): a limit of 100 with 5 steps puts step 2 at 50. One
@@ -29,12 +29,12 @@ public class USlidder : UButton {
 		transform.localPosition = localPos;
 	}
 
-	public override int getStep ()
+	public virtual int getStep ()
 	{
 		return step;
 	}
 
-	public override void setValue (float val)
+	public virtual void setValue (float val)
 	{
 		float posVal = limit.x * val;
 		Vector3 localPos = transform.localPosition;
@@ -42,7 +42,7 @@ public class USlidder : UButton {
 		transform.localPosition = localPos;
 	}
 
-	public override float getValue ()
+	public virtual float getValue ()
 	{
 		// Normalised x position, 0 to 1 when limit.x is positive.
 		return transform.localPosition.x/limit.x;

@@ -55,7 +55,7 @@ public class UTipManager : UGUIObject {
 	}
 	
 	
-	public override void OnClick(UGUIObject uobj) {
+	public virtual void OnClick(UGUIObject uobj) {
 	
 		if (uobj.name == "btnOkTip") { 
 		label.gameObject.active = false;

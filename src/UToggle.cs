@@ -16,7 +16,7 @@ public class UToggle : UButton {
 	/// This override is spelled intialize, not initialize, so it is a separate method; it runs only
 	/// where something calls that name.
 	/// </summary>
-	public override void intialize() {
+	public virtual void intialize() {
 		base.initialize();
 		if(isDefault) OnClick(this);
 	}
@@ -25,7 +25,7 @@ public class UToggle : UButton {
 	/// Exclusive group: every toggle in others goes to the idle color and this one to the active
 	/// color. others must not be null.
 	/// </summary>
-	public override void OnClick(UGUIObject ugui) {
+	public virtual void OnClick(UGUIObject ugui) {
 		for (int i = 0; i < others.Length; i++) others[i].color = colorIdle;
 		color   = colorActive;
 	}

@@ -29,7 +29,7 @@ public class UToolTip : U9Grid {
 		
 	}
 	
-	public override void setText(string newTooltipText) {
+	public virtual void setText(string newTooltipText) {
 	
 
 		// Unchanged text skips the font refresh and relayout.
@@ -52,7 +52,7 @@ public class UToolTip : U9Grid {
 
 
 
-	public override float getTextLength() { return label.getText().Length; }
+	public virtual float getTextLength() { return label.getText().Length; }
 	/// <summary>
 	/// The box is the label width plus both corner widths, minus the border overlap on each side.
 	/// For example, 200 + 16 + 16 - 20 gives 232.
@@ -63,7 +63,7 @@ public class UToolTip : U9Grid {
 	/// </summary>
 	public override float getHeight() { return  label.getHeight() + topLeft.height + bottomLeft.height - fixedBorder.y*2 - 4   ; }
 
-	public override void refreshGridAndLabel() {
+	public virtual void refreshGridAndLabel() {
 		label.offset.x = topLeft.width - fixedBorder.x; 
 		label.offset.y = topLeft.height - fixedBorder.y; 
 		label.alignment = alignment;

@@ -48,7 +48,7 @@
 
 		public override bool isOwnedByShop() { return itemReference.ownerType == OwnerType.SHOP; } 
 		public override bool isOwnedByPlayer() { return itemReference.ownerType == OwnerType.PLAYER; } 
-	public override void setItemReference(Ussable ussable) {		
+	public virtual void setItemReference(Ussable ussable) {		
 		itemReference = (Item)ussable;
 		if (ussable.getUI() != this) ussable.setUIReference(this);
 	
@@ -64,7 +64,7 @@
 	
 	public override Item getReference() { return itemReference; }
 	
-	public override void OnKill(UUssable ugui) { if (container) (container as UUssableContainer).clearToolTip(); }
+	public virtual void OnKill(UUssable ugui) { if (container) (container as UUssableContainer).clearToolTip(); }
 	
 	public override void droppedOnVoid() {
 		
@@ -109,16 +109,16 @@
 	}
 	
 		
-	public override void OnActionKey(UGUIObject ugui) {   }
+	public virtual void OnActionKey(UGUIObject ugui) {   }
 		
-	public override UssableTypes getType() {    
+	public virtual UssableTypes getType() {    
 		if(itemReference == null) return UssableTypes.NULL;
 		return itemReference.getType();
 	
 	} 
 	
 	
-	public override void OnRightClick(UGUIObject ugui) {  
+	public virtual void OnRightClick(UGUIObject ugui) {  
 		
 		if (itemReference != null && itemReference.ownerType == OwnerType.PLAYER && itemReference.ussableFromQuickbar()) itemReference.use();
 

@@ -25,7 +25,7 @@ using UnityEngine;
 		}
 		
 		public override void destroyContent() { base.destroyContent(); clearToolTip(); }
-		public override void OnKicked(UGUIObject uobj) { OnSteal(uobj); }
+		public virtual void OnKicked(UGUIObject uobj) { OnSteal(uobj); }
 		
 			public override void adquire(UDraggableButton item) {
 			
@@ -68,13 +68,13 @@ using UnityEngine;
 			refreshToolTip();
 		}
 		
-		public override void OnSteal(UGUIObject uobj) { 
+		public virtual void OnSteal(UGUIObject uobj) { 
 			if (ownerType == OwnerType.PLAYER) UInventory.removeItem((uobj as UUssable).itemReference, RemoveItemFrom.PLAYER);
 			clearToolTip();
 		}
 
 		
-		  public override bool IsPlayerRestrictionOK(Item item) {
+		  public virtual bool IsPlayerRestrictionOK(Item item) {
 			 
 				// Only equipment slots check level and stat requirements; non-Equipment items
 				// always pass.
@@ -95,7 +95,7 @@ using UnityEngine;
 				return true;
 			}
 			
-			public override bool acceptType(UssableTypes utype) {
+			public virtual bool acceptType(UssableTypes utype) {
 		
 				bool ok = false;
 				
@@ -108,7 +108,7 @@ using UnityEngine;
 			
 			 
 		
-			public override void OnDrop(UGUIObject uobj) {
+			public virtual void OnDrop(UGUIObject uobj) {
 		
 					if (!(uobj is UUssable)) { UUssableContainer.rejectDrop(); return; } // no es un objeto ussable, reject
 					
@@ -191,7 +191,7 @@ using UnityEngine;
 	
 	}
 	
-	public override void clearToolTip() { 
+	public virtual void clearToolTip() { 
 		
 		if (acceptedTypes != null && acceptedTypes.Length > 0) {
 				UssableTypes _test = acceptedTypes[0];

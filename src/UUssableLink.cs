@@ -24,11 +24,11 @@ public class UUssableLink : UUssableContainer {
 	[System.NonSerialized]
 	public static int CONTADOR;
 	
-	public override int getPosition() { return position; }
-	public override bool isAttack()  { return ussableReference == QuickbarSelect.attackReference; } 
-	public override Ussable getReference() { return ussableReference; } 
-	public override int getSpellID() { return spellID; } 
-	public override UAnimatedTexture getLinkImage() { return linkImage; } 
+	public virtual int getPosition() { return position; }
+	public virtual bool isAttack()  { return ussableReference == QuickbarSelect.attackReference; } 
+	public virtual Ussable getReference() { return ussableReference; } 
+	public virtual int getSpellID() { return spellID; } 
+	public virtual UAnimatedTexture getLinkImage() { return linkImage; } 
 	public override void refreshToolTip() {
 		if (ussableReference != null)  {
 			if  (ussableReference == QuickbarSelect.attackReference) toolTip =    (PlayerInventory.getInventory().GetCurrentWeapon() as Item).getToolTipText();
@@ -36,7 +36,7 @@ public class UUssableLink : UUssableContainer {
 		}
 		else toolTip = "Right click to place a Power or Potion for quick use";
 	}
-	public override int getSpellIDOnInventory(Spell spell)  {
+	public virtual int getSpellIDOnInventory(Spell spell)  {
 		
 			int i = 0;
 			for (i = 0; i < PlayerInventory.getInventory().spells.Length; i++) if (PlayerInventory.getInventory().spells[i] == spell) return i;
@@ -61,9 +61,9 @@ public class UUssableLink : UUssableContainer {
 	}
 	
 	public override void  OnKeyAction()    {	OnAction(false); }
-	public override void  OnClick()	{		OnAction(true);		}
+	public virtual void  OnClick()	{		OnAction(true);		}
 	
-	public override void OnAction(bool mouseClick)		
+	public virtual void OnAction(bool mouseClick)		
 	{
 		
 			 PlayerController playerController; 
@@ -94,7 +94,7 @@ public class UUssableLink : UUssableContainer {
 	 }
 	
 	
-	public override void OnRightClick() {
+	public virtual void OnRightClick() {
 	if (locked) return;
 	QuickbarSelect.getInstance().showOptions(this);
 	}
@@ -137,7 +137,7 @@ public class UUssableLink : UUssableContainer {
 		
 	}
 	
-	public override void updateLink()
+	public virtual void updateLink()
 	{
 		
 	if (ussableReference == null) setText(string.Empty);
@@ -215,7 +215,7 @@ public class UUssableLink : UUssableContainer {
 			
 	}
 	
-	public override void setReference(Ussable ussable) {
+	public virtual void setReference(Ussable ussable) {
 		ussableReference = ussable;
 		if (getName() == "slot1") { 
 		
@@ -244,9 +244,9 @@ public class UUssableLink : UUssableContainer {
 		updateLinks();
 		}
 	
-	public override void OnSwap(UGUIObject uobj) {	OnDrop(uobj);	}
+	public virtual void OnSwap(UGUIObject uobj) {	OnDrop(uobj);	}
 	
-	public override void setText(string s) {
+	public virtual void setText(string s) {
 		// The quantity label shows only for text of two or more characters, such as "x2".
 		showQuantityLabel = s.Length > 1;
 		// Empty text keeps the old label object, but the flag above still hides it.

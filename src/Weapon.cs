@@ -65,7 +65,7 @@ public partial class Weapon : Equipment
         }
     }
 
-    public override void initializeEffect(EffectData eff)
+    protected override void initializeEffect(EffectData eff)
     {
         this.effect = new Effect();
 
@@ -90,7 +90,7 @@ public partial class Weapon : Equipment
         this.effect.areaUseCone = eff.areaUseCone;
     }
 
-    public override void applyEffectModifiers(UnityScript.Lang.Array mods)
+    protected override void applyEffectModifiers(UnityScript.Lang.Array mods)
     {
         // initializeEffect must run first, because modifiers are stored on the effect it creates.
         if (this.effect == null)

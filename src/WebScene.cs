@@ -28,7 +28,7 @@ public class WebScene : WebBased
 		done = true;
 		}
 
-	public override void OnError()
+	public override void OnError(string errorMsg)
 		{
 		done = true;
 		}

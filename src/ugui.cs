@@ -10,7 +10,7 @@ public class UGUI : UGUIObject
 	[System.NonSerialized]
 	public static UGUI root;
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// With no root yet in these levels, disables every behaviour under this object and under
 		// LocalAssets, then loads VillageToonSelect.
@@ -65,7 +65,7 @@ public class UGUI : UGUIObject
 	/// <summary>
 	/// The request lasts one frame; LateUpdate drops the owner unless it is requested again.
 	/// </summary>
-	public override void setToolTip(UGUIObject uguio, bool strongCollision)
+	public virtual void setToolTip(UGUIObject uguio, bool strongCollision)
 	{
 		if (!uguio)
 		{
@@ -81,17 +81,17 @@ public class UGUI : UGUIObject
 		
 	}
 	
-	public override UGUIObject getCurrentToolTipOwner () {
+	public virtual UGUIObject getCurrentToolTipOwner () {
 		return lastGuiObjTooltip;
 	}
 	
-	public override void forceRefreshToolTip() {
+	public virtual void forceRefreshToolTip() {
 	
 		savedGuiObjTooltip = null;
 	
 	}
 	
-	public override void setToolTipToCompare(UGUIObject uguio)
+	public virtual void setToolTipToCompare(UGUIObject uguio)
 	{
 		
 		if (!uguio) return;
@@ -252,7 +252,7 @@ public class UGUI : UGUIObject
 	/// <summary>
 	/// An id that is out of range or has no texture falls back to the system cursor.
 	/// </summary>
-	public override void SetCursor (int id)
+	public virtual void SetCursor (int id)
 	{
 		if (id >= 0 && id < cursors.Length && cursors[id] != null) {
 			
@@ -287,7 +287,7 @@ public class UGUI : UGUIObject
 		
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		
 		
@@ -359,7 +359,7 @@ public class UGUI : UGUIObject
 		}
 	}
 	
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		
 		render(rootColor);

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Screen side the unlock popup of an achievement shows on.
+/// </summary>
+[System.Serializable]
+public enum AchievementPopupSide {
+	LEFT,
+	RIGHT
+}

@@ -1,0 +1,313 @@
+// Stand-in for the game engine (UnityEngine): colliders as boxes, Physics queries, CharacterController and Camera.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Collider
+	{
+		// Every collider ever made; destroyed ones are skipped and dropped while enumerating.
+		internal static readonly List<Collider> all = new List<Collider>();
+		public Collider() { all.Add(this); }
+
+		public bool enabled { get; set; } = true;
+
+		// The collider's box in its transform's local space (before scale).
+		internal virtual void LocalBox(out Vector3 center, out Vector3 half) { center = Vector3.zero; half = new Vector3(0.5f, 0.5f, 0.5f); }
+
+		internal void WorldBox(out Vector3 center, out Quaternion rot, out Vector3 half)
+		{
+			Vector3 c, h;
+			LocalBox(out c, out h);
+			Transform t = transform;
+			Vector3 s = t.lossyScale;
+			rot = t.rotation;
+			center = t.position + rot * Vector3.Scale(c, s);
+			Vector3 hs = Vector3.Scale(h, s);
+			half = new Vector3(Math.Abs(hs.x), Math.Abs(hs.y), Math.Abs(hs.z));
+		}
+
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 c, h; Quaternion r;
+				WorldBox(out c, out r, out h);
+				Vector3 ax = r * new Vector3(h.x, 0, 0), ay = r * new Vector3(0, h.y, 0), az = r * new Vector3(0, 0, h.z);
+				Vector3 e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+				return new Bounds(c, e * 2f);
+			}
+		}
+
+		// Live: not destroyed, enabled, in the scene (not a prefab asset) and active with its parents.
+		internal bool Live { get { return this != null && enabled && gameObject != null && gameObject.inScene && gameObject.activeInHierarchy; } }
+
+		internal static List<Collider> LiveColliders(int layerMask)
+		{
+			all.RemoveAll(c => c == null);
+			List<Collider> list = new List<Collider>();
+			foreach (Collider c in all)
+				if (c.Live && (layerMask & (1 << c.gameObject.layer)) != 0) list.Add(c);
+			return list;
+		}
+
+		// Ray against the box; a ray starting inside does not hit it.
+		internal bool RayBox(Vector3 origin, Vector3 dir, float maxDistance, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			Vector3 c, h; Quaternion r;
+			WorldBox(out c, out r, out h);
+			Quaternion inv = Quaternion.Inverse(r);
+			Vector3 o = inv * (origin - c), d = inv * dir;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			int axis = -1;
+			float sign = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1E-9f)
+				{
+					if (o[i] < -h[i] || o[i] > h[i]) return false;
+					continue;
+				}
+				float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
+				float near = Math.Min(t1, t2), far = Math.Max(t1, t2);
+				if (near > tmin) { tmin = near; axis = i; sign = d[i] > 0 ? -1f : 1f; }
+				if (far < tmax) tmax = far;
+			}
+			if (axis < 0 || tmin > tmax || tmin < 0 || tmin > maxDistance) return false;
+			Vector3 n = Vector3.zero;
+			n[axis] = sign;
+			hit.point = origin + dir * tmin;
+			hit.distance = tmin;
+			hit.normal = r * n;
+			hit.collider = this;
+			return true;
+		}
+
+		internal bool SphereBox(Vector3 p, float radius)
+		{
+			Vector3 c, h; Quaternion r;
+			WorldBox(out c, out r, out h);
+			Vector3 o = Quaternion.Inverse(r) * (p - c);
+			Vector3 q = new Vector3(Mathf.Clamp(o.x, -h.x, h.x), Mathf.Clamp(o.y, -h.y, h.y), Mathf.Clamp(o.z, -h.z, h.z));
+			return (o - q).sqrMagnitude <= radius * radius;
+		}
+	}
+
+	public partial class BoxCollider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+		internal override void LocalBox(out Vector3 c, out Vector3 h) { c = center; h = size * 0.5f; }
+	}
+
+	public partial class SphereCollider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+		internal override void LocalBox(out Vector3 c, out Vector3 h) { c = center; h = new Vector3(radius, radius, radius); }
+	}
+
+	public partial class CapsuleCollider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+		public float height = 2f;
+		public int direction = 1;
+		internal override void LocalBox(out Vector3 c, out Vector3 h)
+		{
+			c = center;
+			h = new Vector3(radius, radius, radius);
+			h[direction] = Math.Max(height * 0.5f, radius);
+		}
+	}
+
+	// Meshes are plain data here: a mesh collider is the unit box of its transform.
+	public partial class MeshCollider
+	{
+	}
+
+	public partial class CharacterController
+	{
+		public float height = 2f;
+		public float radius = 0.5f;
+		public Vector3 center = Vector3.zero;
+		public float stepOffset = 0.3f;
+		public float slopeLimit = 45f;
+		public bool detectCollisions = true;
+		public bool isGrounded { get; private set; }
+
+		internal override void LocalBox(out Vector3 c, out Vector3 h)
+		{
+			c = center;
+			h = new Vector3(radius, Math.Max(height * 0.5f, radius), radius);
+		}
+
+		// Moves the transform; after the horizontal move it casts down from a step above the feet
+		// and sets the feet on the highest collider top found there (other controllers and this
+		// object's own hierarchy are not ground).
+		public void Move(Vector3 motion)
+		{
+			Transform t = transform;
+			Vector3 s = t.lossyScale;
+			float sy = Math.Abs(s.y);
+			Vector3 pos = t.position + motion;
+			float feetOffset = center.y * s.y - Math.Max(height * 0.5f, radius) * sy;
+			float oldFeet = t.position.y + feetOffset, newFeet = pos.y + feetOffset;
+			float start = Math.Max(oldFeet, newFeet) + stepOffset * sy;
+			Vector3 from = new Vector3(pos.x, start, pos.z);
+			float best = float.NegativeInfinity;
+			bool found = false;
+			foreach (Collider c in LiveColliders(-1))
+			{
+				if (c is CharacterController || IsOwn(c)) continue;
+				RaycastHit hit;
+				if (c.RayBox(from, Vector3.down, start - newFeet + 0.001f, out hit) && hit.point.y > best)
+				{
+					best = hit.point.y;
+					found = true;
+				}
+			}
+			if (found) pos.y += best - newFeet;
+			isGrounded = found;
+			t.position = pos;
+		}
+
+		bool IsOwn(Collider c)
+		{
+			for (Transform p = c.transform; p != null; p = p.parent)
+				if (p == transform) return true;
+			return false;
+		}
+	}
+
+	public static partial class Physics
+	{
+		public const int DefaultRaycastLayers = ~4;
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit();
+			bool any = false;
+			Vector3 dir = ray.direction;
+			if (dir.sqrMagnitude == 0) return false;
+			foreach (Collider c in Collider.LiveColliders(layerMask))
+			{
+				RaycastHit h;
+				if (c.RayBox(ray.origin, dir, distance, out h) && (!any || h.distance < hitInfo.distance))
+				{
+					hitInfo = h;
+					any = true;
+				}
+			}
+			return any;
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
+		{
+			return Collider.LiveColliders(layerMask).FindAll(c => c.SphereBox(position, radius)).ToArray();
+		}
+
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
+		{
+			return OverlapSphere(position, radius, layerMask).Length > 0;
+		}
+	}
+
+	public partial class Camera
+	{
+		internal static readonly List<Camera> all = new List<Camera>();
+		public Camera() { all.Add(this); }
+
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public RenderTexture targetTexture;
+
+		float m_aspect = -1f;
+		public float aspect
+		{
+			get { return m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; }
+			set { m_aspect = value; }
+		}
+
+		bool customProjection;
+		Matrix4x4 m_projection;
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (customProjection) return m_projection;
+				if (orthographic)
+				{
+					float h = orthographicSize, w = h * aspect;
+					return Matrix4x4.Ortho(-w, w, -h, h, nearClipPlane, farClipPlane);
+				}
+				return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
+			}
+			set { m_projection = value; customProjection = true; }
+		}
+		public void ResetProjectionMatrix() { customProjection = false; }
+
+		// Camera space looks down -z: the transform's inverse with z flipped.
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
+		}
+
+		public float pixelWidth { get { return Screen.width; } }
+		public float pixelHeight { get { return Screen.height; } }
+
+		// The enabled camera tagged MainCamera, else the first live camera.
+		public static Camera main
+		{
+			get
+			{
+				all.RemoveAll(c => c == null);
+				Camera first = null;
+				foreach (Camera c in all)
+				{
+					if (!c.enabled || !c.gameObject.inScene || !c.gameObject.activeInHierarchy) continue;
+					if (c.gameObject.tag == "MainCamera") return c;
+					if (first == null) first = c;
+				}
+				return first;
+			}
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 p)
+		{
+			Vector3 v = worldToCameraMatrix.MultiplyPoint3x4(p);
+			Vector4 clip = projectionMatrix * new Vector4(v.x, v.y, v.z, 1f);
+			float w = clip.w == 0 ? 1f : clip.w;
+			return new Vector3((clip.x / w + 1f) * 0.5f, (clip.y / w + 1f) * 0.5f, -v.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 v = WorldToViewportPoint(p);
+			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+		}
+
+		public Ray ViewportPointToRay(Vector3 p)
+		{
+			Matrix4x4 inv = (projectionMatrix * worldToCameraMatrix).inverse;
+			float nx = p.x * 2f - 1f, ny = p.y * 2f - 1f;
+			Vector3 near = inv.MultiplyPoint(new Vector3(nx, ny, -1f)), far = inv.MultiplyPoint(new Vector3(nx, ny, 1f));
+			return new Ray(near, far - near);
+		}
+
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			return ViewportPointToRay(new Vector3(p.x / pixelWidth, p.y / pixelHeight, 0));
+		}
+	}
+}
