@@ -30,9 +30,9 @@ public static class Program
 	public static string Root()
 	{
 		for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
-			if (File.Exists(Path.Combine(d.FullName, "assets", "paths.txt"))) return d.FullName;
+			if (File.Exists(System.IO.Path.Combine(d.FullName, "assets", "paths.txt"))) return d.FullName;
 		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-			if (File.Exists(Path.Combine(d.FullName, "assets", "paths.txt"))) return d.FullName;
+			if (File.Exists(System.IO.Path.Combine(d.FullName, "assets", "paths.txt"))) return d.FullName;
 		throw new FileNotFoundException("assets/paths.txt");
 	}
 
@@ -43,7 +43,7 @@ public static class Program
 		// paths.txt names the assets folder relative to the project folder.
 		Directory.SetCurrentDirectory(root);
 		Screen.SetSize(1024, 768);
-		WebPage.Install(Path.GetFullPath(saves));
+		WebPage.Install(System.IO.Path.GetFullPath(saves));
 		Scenes.Register();
 		Scenes.FirstScene(root);
 	}

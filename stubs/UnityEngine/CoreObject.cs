@@ -35,6 +35,15 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 
+		/// <summary>Every live component of that type in the scene (for the host; prefabs left out).</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var found = new System.Collections.Generic.List<Object>();
+			foreach (GameObject go in Engine.s_Objects)
+				if (go.inScene) foreach (Component c in go.m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) found.Add(c);
+			return found.ToArray();
+		}
+
 		/// <summary>Keeps the object's root alive through Application.LoadLevel.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{

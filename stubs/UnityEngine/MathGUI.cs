@@ -61,6 +61,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image) { Record("DrawTexture", position, null, image); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("DrawTexture", position, null, image); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { Record("DrawTexture", position, null, image); }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { Record("DrawTexture", position, null, image); }
 
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content == null ? null : content.text, content == null ? null : content.image); }
