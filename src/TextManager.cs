@@ -98,14 +98,9 @@ public class TextManager : MonoBehaviour
 				continue;
 			string key = line.Substring(0, tab).Replace("\\n", "\n");
 			string text = line.Substring(tab + 1).Replace("\\n", "\n");
-			// Arabic is shaped once here, line by line, so labels draw it right to left as it is.
+			// Arabic is shaped once here, so labels draw it right to left as it is.
 			if (selected_language == Languages.ARABIC)
-			{
-				string[] textLines = text.Split('\n');
-				for (int j = 0; j < textLines.Length; j++)
-					textLines[j] = UnityArabicSupport.ArabicFixer.Fix(textLines[j]);
-				text = string.Join("\n", textLines);
-			}
+				text = UnityArabicSupport.ArabicFixer.Fix(text);
 			loaded[key] = text;
 		}
 		texts = loaded;

@@ -4,7 +4,7 @@ using Boo.Lang.Runtime;
 
 [Serializable]
 public class UGUIObject : MonoBehaviour {
-	protected bool createdOnRuntime;
+	protected internal bool createdOnRuntime;
 	/// <summary>
 	/// Shared by all widgets; set when any widget's rect contains the mouse during update.
 	/// </summary>

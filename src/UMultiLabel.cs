@@ -44,7 +44,7 @@ public class UMultiLabel : UGUIObject {
 		var newObject = new GameObject(text);
 		var label = (ULabel)newObject.AddComponent(typeof(ULabel));
 		
-		typeof(UGUIObject).GetField("createdOnRuntime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(label, true);
+		label.createdOnRuntime = true;
 		label.setText(text);
 		label.lineWidth = this.area.width;
 		label.color = color;
