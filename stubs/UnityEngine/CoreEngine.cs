@@ -75,6 +75,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			Application.loadedLevelName = "";
+			Application.s_StreamedLevels.Clear();
 			Application.loadedLevel = 0;
 		}
 

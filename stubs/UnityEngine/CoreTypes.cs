@@ -44,7 +44,10 @@ namespace UnityEngine
 		public static Action<string> externalEvalHandler;
 		public static void ExternalCall(string functionName, params object[] args) { if (externalCallHandler != null) externalCallHandler(functionName, args); }
 		public static void ExternalEval(string script) { if (externalEvalHandler != null) externalEvalHandler(script); }
-		public static bool CanStreamedLevelBeLoaded(string levelName) { return levelName != null && Engine.LevelBuilders.ContainsKey(levelName); }
+		// The web player streams its levels: one can load once its data (the scene bundle NAME.unity3d)
+		// has been downloaded, and where the host has a builder for it.
+		public static bool CanStreamedLevelBeLoaded(string levelName) { return levelName != null && Engine.LevelBuilders.ContainsKey(levelName) && s_StreamedLevels.Contains(levelName); }
+		internal static System.Collections.Generic.HashSet<string> s_StreamedLevels = new System.Collections.Generic.HashSet<string>();
 		/// <summary>Loads at the end of the current frame: destroys the scene (except DontDestroyOnLoad), runs the builder.</summary>
 		public static void LoadLevel(string name) { Engine.RequestLevel(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLevel(name, true); }

@@ -59,7 +59,11 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Bundle == null && error == null) m_Bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url ?? ""), bytes = m_Bytes };
+				if (m_Bundle == null && error == null)
+				{
+					m_Bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url ?? ""), bytes = m_Bytes };
+					if ((url ?? "").EndsWith(".unity3d")) Application.s_StreamedLevels.Add(m_Bundle.name);
+				}
 				return m_Bundle;
 			}
 		}
