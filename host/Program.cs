@@ -66,7 +66,7 @@ public static class Program
 			case "click": Click(new Vector3(F(a[1]), F(a[2]), 0), a.Length > 3 && a[3] == "right" ? 1 : 0); break;
 			case "clickgui": ClickGui(a[1]); break;
 			case "clickworld": ClickWorld(new Vector3(F(a[1]), F(a[2]), F(a[3]))); break;
-			case "type": Input.AddInputString(line.Substring(5)); Engine.Frame(); break;
+			case "type": Input.AddInputString(line.Substring(5).Replace("\\b", "\b")); Engine.Frame(); break;
 			case "dump": Console.Write(Dump()); break;
 			case "quit": return;
 			default: Console.WriteLine("unknown command: " + line); break;
@@ -90,10 +90,22 @@ public static class Program
 	/// <summary>Clicks the middle of the GUI widget of that name, where it was last laid out.</summary>
 	public static void ClickGui(string name)
 	{
-		UGUIObject widget = UnityEngine.Object.FindObjectsOfType(typeof(UGUIObject)).Cast<UGUIObject>().FirstOrDefault(w => w.gameObject.name == name && w.gameObject.active);
+		// Several panels hold a widget of the same name (btnClose): take the one that shows.
+		UGUIObject widget = UnityEngine.Object.FindObjectsOfType(typeof(UGUIObject)).Cast<UGUIObject>().FirstOrDefault(w => w.gameObject.name == name && Shown(w));
 		if (widget == null) { Console.WriteLine("clickgui: no widget " + name); return; }
 		Rect r = widget.rectum;
 		Click(new Vector3(r.x + r.width / 2, Screen.height - (r.y + r.height / 2), 0), 0);
+	}
+
+	static bool Shown(UGUIObject w)
+	{
+		if (w.rectum.width <= 0 || w.rectum.height <= 0) return false;
+		for (Transform t = w.transform; t != null; t = t.parent)
+		{
+			UGUIObject u = (UGUIObject)t.GetComponent(typeof(UGUIObject));
+			if (!t.gameObject.active || (u != null && !u.enabled)) return false;
+		}
+		return true;
 	}
 
 	/// <summary>Clicks where the main camera shows that world point.</summary>
