@@ -360,7 +360,8 @@ public static partial class Scenes
 		main.locked = true;
 		inv.weapon = new Weapon[] { null, null, main };
 		inv.spellIDAtStart = 0;
-		inv.spells = new Spell[6];
+		// Twelve powers: the character card and the spell sheet show twelve.
+		inv.spells = new Spell[12];
 		for (int i = 0; i < inv.spells.Length; i++)
 		{
 			Effect e = new Effect { targetSpecificType = target, entsQuant = Effect.ENTS_QUANTITY_ALL, areaRange = 3f + i, arcSize = 120f + 40 * i };
@@ -368,7 +369,11 @@ public static partial class Scenes
 			inv.spells[i] = MakeSpell(className + " Power " + (i + 1), i == 0 ? 1 : 0, 5f + 3 * i, "cast", e);
 			inv.spells[i].ownerLevelRestriction = 1 + 2 * i;
 		}
-		inv.spellIndexesSort = new[] { 0, 1, 2, 3, 4, 5 };
+		inv.spellIndexesSort = new int[inv.spells.Length];
+		for (int i = 0; i < inv.spellIndexesSort.Length; i++)
+		{
+			inv.spellIndexesSort[i] = i;
+		}
 		return go;
 	}
 

@@ -22,6 +22,10 @@ public static partial class Scenes
 	{
 		FirstParts.ResetGameStatics();
 		s_ManagerPrefabs = FirstParts.ManagerPrefabs();
+		// The achievements are there before character select starts (its card reads them in Start);
+		// ManagersCreator then skips them by name.
+		GameObject achievements = (GameObject)UnityEngine.Object.Instantiate(Array.Find(s_ManagerPrefabs, m => m.name == "AchievementController"));
+		achievements.name = "AchievementController";
 
 		// GameController reads its WebAssetsManager in Awake: the fields are set while the object is off.
 		GameObject controllerGO = new GameObject("GameController");
