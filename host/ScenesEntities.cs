@@ -613,6 +613,9 @@ public static partial class Scenes
 			GameObject mesh = Child(go, "Mesh");
 			Add<MeshFilter>(mesh).mesh = new Mesh();
 			Add<MeshRenderer>(mesh);
+			// The five scrolling parts of the portal's look.
+			portal.part1 = new UVAnimator(mesh); portal.part2 = new UVAnimator(mesh); portal.part3 = new UVAnimator(mesh);
+			portal.part4 = new UVAnimator(mesh); portal.part5 = new UVAnimator(mesh);
 			portal.goToPlace = new GotoPlace { world = 0, level = 0, toRoomId = 255 };
 			return go;
 		});

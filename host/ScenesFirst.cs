@@ -266,7 +266,7 @@ public static partial class Scenes
 			quests.logtextsMaps = QuestTexts("map");
 			quests.tutorials = new Texture[16];
 			for (int i = 0; i < quests.tutorials.Length; i++) quests.tutorials[i] = Tex("tutorial" + (i + 1), 256f, 128f);
-			quests.entities = new EntityMain[0];
+			quests.entities = QuestEntities();
 			quests.signPrefab = new SignPrefab[0];
 			quests.questDialogPrefab = QuestDialogPrefab();
 
