@@ -12,6 +12,9 @@ public static class Program
 	{
 		string input = null, saves = Environment.GetEnvironmentVariable("GAME_SAVES") ?? "saves";
 		int frames = 0;
+		// --debug (no value): GameController.debugMode, the debug build's setting.
+		bool debug = Array.IndexOf(args, "--debug") >= 0;
+		args = Array.FindAll(args, a => a != "--debug");
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--input") input = args[i + 1];
@@ -20,6 +23,7 @@ public static class Program
 		}
 		string[] script = input != null ? File.ReadAllLines(input) : new string[0];
 		Start(Root(), saves);
+		GameController.Get().debugMode = debug;
 		Run(script);
 		for (int i = 0; i < frames; i++) Engine.Frame();
 		Engine.Quit();
@@ -63,6 +67,7 @@ public static class Program
 			case "keydown": Input.SetKey(a[1], true); Engine.Frame(); break;
 			case "keyup": Input.SetKey(a[1], false); Engine.Frame(); break;
 			case "mouse": Input.SetMousePosition(new Vector3(F(a[1]), F(a[2]), 0)); Engine.Frame(); break;
+			case "wheel": Input.SetAxis("Mouse ScrollWheel", F(a[1])); Engine.Frame(); break;
 			case "click": Click(new Vector3(F(a[1]), F(a[2]), 0), a.Length > 3 && a[3] == "right" ? 1 : 0); break;
 			case "clickgui": ClickGui(a[1]); break;
 			case "clickworld": ClickWorld(new Vector3(F(a[1]), F(a[2]), F(a[3]))); break;
@@ -131,6 +136,16 @@ public static class Program
 			Vector3 pos = player.transform.position;
 			o.AppendLine("  player " + pc.characterName + " level " + p.level + " xp " + p.GetExperience() + " life " + p.GetFinalLife() + " mana " + p.GetFinalMana() + " gold " + p.gold
 				+ " at (" + pos.x.ToString("0.0") + ", " + pos.y.ToString("0.0") + ", " + pos.z.ToString("0.0") + ")");
+		}
+		// A generated dungeon level: its seed, rooms, corridor tiles and the creatures spawned.
+		Generator gen = Generator.getGenerator();
+		EntityManager manager = EntityManager.getManager();
+		if (gen && gen.transform.Find("Rooms") && manager && player)
+		{
+			System.Collections.Hashtable seeds = (System.Collections.Hashtable)((PlayerController)player.GetComponent(typeof(PlayerController))).components.mapsSeeds[QuestSystem.mapType];
+			o.AppendLine("  map " + QuestSystem.mapType + "/" + QuestSystem.mapID + " seed " + (seeds != null ? seeds[QuestSystem.mapID] : null) + " rooms " + gen.transform.Find("Rooms").childCount
+				+ " corridor tiles " + gen.transform.Find("Corridors").childCount + " enemies " + manager.GetComponentsInChildren<EnemyBehaviour>(true).Length
+				+ " containers " + manager.GetComponentsInChildren<ContainerBehaviour>(true).Length);
 		}
 		return o.ToString();
 	}

@@ -96,6 +96,13 @@ public static partial class Scenes
 						Add<MeshRenderer>(w);
 					}
 				}
+				// Streamed from the asset host, one placeholder file of each kind: the torso's texture, the
+				// body's mesh and an object added to the weapons (no dash: the equiper skips it).
+				WebBasedCharacter web = Add<WebBasedCharacter>(model);
+				web.materials = new[] { new WebMaterial { linkedSkinnedMeshRenderer = (SkinnedMeshRenderer)model.transform.Find("torso0").GetComponent(typeof(SkinnedMeshRenderer)),
+					textures = new[] { new WebTexture { url = "textures/placeholder.png", textureType = "_MainTex" } } } };
+				web.mesh = new WebMesh { url = "meshes/placeholder.assetbundle", linkedSkinnedMeshRenderer = (SkinnedMeshRenderer)model.GetComponent(typeof(SkinnedMeshRenderer)) };
+				web.gObj = new WebObject { url = "objects/placeholder.assetbundle", linkedObject = weapons, ObjectWanted = "placeholder" };
 				WeaponAuras auras = Add<WeaponAuras>(model);
 				auras.fireParticleSystems = new GameObject[0];
 				auras.iceParticleSystems = new GameObject[0];
@@ -229,7 +236,8 @@ public static partial class Scenes
 		{
 			title = title, typeTitle = "Spell", description = title, guiImage = new Texture2D(1, 1), guiImageAlt = new Texture2D(1, 1),
 			allowInQuickbar = true, level = level, manaCost = mana, manaCostAdditionalPerLevel = 1f, anim = anim, timeToDropEffect = 0.5f,
-			effect = effect, effectModifiersAdditionalPerLevel = new ModifierBaseAtts[0], useCharacterAttributes = true,
+			// One increment for each effect modifier, added at each level from 2 on; a scroll sells for value.
+			effect = effect, effectModifiersAdditionalPerLevel = Array.ConvertAll(effect.modifiers ?? new Modifier[0], m => new ModifierBaseAtts { points = 2 }), useCharacterAttributes = true, value = 40,
 			visualAnimations = new SpellVisualAnimationManager { animations = new SpellAnimation[0] },
 			visualParticleSystems = new SpellVisualParticleSystemManager { particleSystems = new SpellParticleSystem[0] },
 		};
@@ -280,6 +288,8 @@ public static partial class Scenes
 		cam.fieldOfView = 45f;
 		cam.enabled = false;
 		CameraController cc = Add<CameraController>(camGo);
+		// The share of the way to the zoom asked for that the camera goes each frame.
+		cc.smoothness = 0.1f;
 		Camera[] presets = new Camera[3];
 		for (int i = 0; i < presets.Length; i++)
 		{
@@ -328,7 +338,7 @@ public static partial class Scenes
 		p.experienceAtStart = 0;
 		PlayerInventory inv = new PlayerInventory();
 		p.inventory = inv;
-		inv.bagSlots = new Item[30];
+		inv.bagSlots = new Item[18]; // one for each slot of the bag GUI (6 x 3)
 		inv.scrolls = ScrollPrefabs();
 		inv.mainWeaponAdditionalModifiers = new[]
 		{
@@ -608,7 +618,10 @@ public static partial class Scenes
 		{
 			GameObject go = EntityBase(quest ? "QuestPortal" : "TownPortal", "Neutrals", EntityTypes.TYPE_NEUTRAL, EntityTypes.NEUTRAL_SUBTYPE_PORTAL, 0, 0.8f, 2.5f);
 			NeutralPortalBehaviour portal = Add<NeutralPortalBehaviour>(go);
-			Add<EntitySelection>(go).showPortalTip = true;
+			EntitySelection selection = Add<EntitySelection>(go);
+			selection.showPortalTip = true;
+			// No CharacterAnimator: the portal lights its halo instead of swapping shaders.
+			selection.selectionShader = "";
 			Add<EntityMouseCollisionAreaCheck>(go);
 			GameObject mesh = Child(go, "Mesh");
 			Add<MeshFilter>(mesh).mesh = new Mesh();
@@ -617,6 +630,8 @@ public static partial class Scenes
 			portal.part1 = new UVAnimator(mesh); portal.part2 = new UVAnimator(mesh); portal.part3 = new UVAnimator(mesh);
 			portal.part4 = new UVAnimator(mesh); portal.part5 = new UVAnimator(mesh);
 			portal.goToPlace = new GotoPlace { world = 0, level = 0, toRoomId = 255 };
+			// The engine's serializer fills every serializable field: a portal placed at a point owns no room area.
+			portal.aparitionAreaRef = new TelepAreaScriptData(null);
 			return go;
 		});
 	}

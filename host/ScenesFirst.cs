@@ -85,6 +85,10 @@ public static partial class Scenes
 		guest.gameObject.active = false;
 		launch.GuestLandingPage = guest;
 
+		// The debug menu: nothing shows until its key password (I D K F A) is typed; it stays for the run.
+		DebugGuiScript debugGui = Add<DebugGuiScript>(new GameObject("DebugGUI"));
+		debugGui.enemyType = new debugEntityRefernce[] { new debugEntityRefernce { enemySubtype = WorldEnemies(eMapType.MAP_CRYPT) } };
+
 		audioGO.active = true;
 		controllerGO.active = true;
 	}
@@ -102,16 +106,19 @@ public static partial class Scenes
 
 		GameObject cameraGO = Child(local, "Main Camera");
 		cameraGO.tag = "MainCamera";
-		cameraGO.transform.position = new Vector3(0f, 2f, -6f);
+		cameraGO.transform.position = new Vector3(120f, 2f, 114f);
 		Add<Camera>(cameraGO);
 
 		GameObject ground = Child(local, "Ground");
 		ground.layer = LayerMask.NameToLayer("Terrain");
-		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.transform.position = new Vector3(120f, -0.5f, 120f);
 		ground.transform.localScale = new Vector3(20f, 1f, 20f);
 		Add<BoxCollider>(ground);
 
+		// Character select stands in the village: a new character enters it where it was shown,
+		// by the village's start (a saved character's default x/z).
 		GameObject spawn = Child(local, "PlayerSpawnPos");
+		spawn.transform.position = new Vector3(120f, 0f, 120f);
 		Add<PlayerSpawnPos>(spawn);
 
 		UGUI root = FirstParts.Root(local, "UGUI", false);
@@ -264,6 +271,10 @@ public static partial class Scenes
 			quests.texts = QuestTexts("text");
 			quests.logtexts = QuestTexts("log");
 			quests.logtextsMaps = QuestTexts("map");
+			// Script 0 (src/Resources/ScriptMe0.txt) reads these entries: keys of the language texts.
+			quests.texts[0].texts[0].texts = new[] { "The old crypt is crawling with monsters. Go there and slay five of them!", "Well done! Take this gold as your reward." };
+			quests.logtexts[0].texts[0].texts = new[] { "Clear the Crypt", "Slay five monsters in the crypt.", "Back to the Village", "Take the portal back to the village." };
+			quests.logtextsMaps[0].texts[0].texts = new[] { "Crypt" };
 			quests.tutorials = new Texture[16];
 			for (int i = 0; i < quests.tutorials.Length; i++) quests.tutorials[i] = Tex("tutorial" + (i + 1), 256f, 128f);
 			quests.entities = QuestEntities();
@@ -291,7 +302,9 @@ public static partial class Scenes
 				drops.objSounds[i] = mesh == "GOLD" ? SoundLibrary.PickupGold : mesh.StartsWith("HEALTH") || mesh.StartsWith("MANA") ? SoundLibrary.PotionDrop
 					: mesh == "ARMOR" ? SoundLibrary.ArmorDrop : mesh == "RING" || mesh == "PENDANT" ? SoundLibrary.JewelDrop : SoundLibrary.WeaponDrop;
 			}
-			drops.guiImages = new Texture2D[0];
+			// The item icons by iconID (assets/items/items.txt uses 0..51).
+			drops.guiImages = new Texture2D[52];
+			for (int i = 0; i < drops.guiImages.Length; i++) drops.guiImages[i] = new Texture2D(40, 40) { name = "ItemIcon" + i };
 
 			AchievementController achievements = Add<AchievementController>(Manager("AchievementController", list));
 			int id = 0;
@@ -304,7 +317,8 @@ public static partial class Scenes
 				f.SetValue(achievements, a);
 			}
 
-			Add<ProjectManager>(Manager("ProjectManager", list));
+			// This build is "LevelUp" (its intro is LevelUp_intro_): a level up gives points to spend on the sheet.
+			Add<ProjectManager>(Manager("ProjectManager", list)).projectName = ProjectName.LevelUp;
 			return list.ToArray();
 		}
 
@@ -345,7 +359,20 @@ public static partial class Scenes
 			Add<MeshRenderer>(feedbackText);
 
 			GameObject colliding = Child(core, "CollidingObjectsManager");
-			Add<CollidingObjectsManager>(colliding).collidingObjectsTypes = new GameObject[0];
+			// The projectiles, one per CollidingType: a radial collision area and the Resources anchors.
+			string[] collidingTypes = Enum.GetNames(typeof(CollidingType));
+			GameObject[] projectiles = new GameObject[collidingTypes.Length];
+			for (int i = 0; i < projectiles.Length; i++)
+			{
+				projectiles[i] = Prefab("Colliding" + collidingTypes[i]);
+				CollidingObject projectile = Add<CollidingObject>(projectiles[i]);
+				projectile.aliveParticleSystemsPrefabs = new GameObject[0];
+				projectile.deadParticleSystemsPrefabs = new GameObject[0];
+				Child(Child(projectiles[i], "Areas"), "CollisionAreaRadial").transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+				GameObject resources = Child(projectiles[i], "Resources");
+				foreach (string r in new[] { "AliveParticleSystems", "AliveLight", "ExplodingParticleSystems", "ExplodingLight" }) Child(resources, r);
+			}
+			Add<CollidingObjectsManager>(colliding).collidingObjectsTypes = projectiles;
 			GameObject localiced = Child(core, "LocalicedEffectManager");
 			Add<LocalicedEffectManager>(localiced).localicedEffectsPrefabs = new GameObject[0];
 			GameObject feedback = Child(core, "FeedbackManager");

@@ -11,7 +11,10 @@ public static partial class Scenes
 	/// </summary>
 	static GameObject LocalAssets()
 	{
-		return new GameObject("LocalAssets");
+		GameObject root = new GameObject("LocalAssets");
+		// The parent of the scene's scripts; the debug build shows its "Disable Scripts" button.
+		Add<DebugScriptDisabler>(root).showDisablerButton = GameController.Get() != null && GameController.Get().debugMode;
+		return root;
 	}
 
 	/// <summary>Flat ground: a box on the Terrain layer whose top is y = 0.</summary>
@@ -63,6 +66,7 @@ public static partial class Scenes
 		Place(NpcPrefab("MagicStoreKeeper", EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_MAGIC_STORE_KEEPER, "Potions! Scrolls!", "Magic for every purse."), npcs, center + new Vector3(8, 0, 6), 210);
 		if (type == eMapType.MAP_VILLAGE)
 		{
+			Ending(root, center);
 			Place(NpcPrefab("Bard", EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_BARD, "La la la...", "Have you heard the one about the goblin king?"), npcs, center + new Vector3(0, 0, 12), 180);
 			Place(NpcPrefab("LordGraytail", EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_LORD_GRAYTAIL, "The village needs a hero.", "Speak to me when you are ready."), npcs, center + new Vector3(-4, 0, 16), 180);
 		}
@@ -70,10 +74,46 @@ public static partial class Scenes
 			Place(NpcPrefab("Wife", EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_WIFE, "Welcome to Newport!", "The sea breeze is lovely today."), npcs, center + new Vector3(0, 0, 12), 180);
 	}
 
+	/// <summary>
+	/// The ending the last quest event plays in the village (EndingManager hides it at start): its
+	/// terrain, cameras, characters, props and the credits as three text meshes, which scroll up from
+	/// 26.5 and leave for the character select at 28.
+	/// </summary>
+	static void Ending(GameObject root, Vector3 center)
+	{
+		GameObject go = Child(root, "Ending");
+		go.transform.position = center;
+		EndingManager ending = Add<EndingManager>(go);
+		ending.terrain = Child(go, "EndingTerrain");
+		ending.background = Child(go, "EndingBackground");
+		ending.character = Child(go, "EndingCharacter");
+		ending.props = Child(go, "EndingProps");
+		ending.particleSystems = Child(go, "EndingParticles");
+		ending.lights = Child(go, "EndingLights");
+		ending.collisions = Child(go, "Collisions");
+		ending.falsePlayers = Child(go, "FalsePlayers");
+		ending.oldProps = Child(go, "OldProps");
+		ending.cameraEndingTransition = Child(go, "CameraEndingTransition");
+		Add<Camera>(ending.cameraEndingTransition);
+		ending.cameraEnding = Child(go, "CameraEnding");
+		ending.cameraEnding.transform.localPosition = new Vector3(0, 6, -12);
+		Add<Camera>(ending.cameraEnding);
+		Add<EndingCamera>(ending.cameraEnding).endingManager = ending;
+		Add<EndingCameraKeys>(ending.cameraEnding);
+		// Off until the ending (as EndingManager.Start leaves them), so neither is taken for the main camera.
+		ending.cameraEndingTransition.active = ending.cameraEnding.active = false;
+		ending.creditsGroup = Child(go, "Credits");
+		ending.creditsGroup.transform.localPosition = new Vector3(0, 26.5f, 0);
+		ending.creditsLeftColumnMesh = Add<TextMesh>(Child(ending.creditsGroup, "CreditsLeft"));
+		ending.creditsRightColumnMesh = Add<TextMesh>(Child(ending.creditsGroup, "CreditsRight"));
+		ending.creditsBottomMesh = Add<TextMesh>(Child(ending.creditsGroup, "CreditsBottom"));
+	}
+
 	public static void Village(bool broken)
 	{
 		// World 0: the village (level 0) and the broken village (level 1), as QuestSystem names them.
 		Town(eMapType.MAP_VILLAGE, broken ? 1 : 0, new Vector3(120, 0, 120));
+		Add<CompanionsJoin>(new GameObject("CompanionsJoin"));
 	}
 
 	public static void Newport()
@@ -251,5 +291,40 @@ public static partial class Scenes
 			Add<MeshRenderer>(text);
 			return go;
 		});
+	}
+}
+
+/// <summary>
+/// Stands in for the ending camera's animation, whose keys set EndingCamera's flags (the engine
+/// stand-in animates no curves): old props off at 1 s, fade off at 2 s, credits at 4 s.
+/// </summary>
+public class EndingCameraKeys : MonoBehaviour
+{
+	float time;
+
+	public void Update()
+	{
+		time += Time.deltaTime;
+		EndingCamera keys = (EndingCamera)GetComponent(typeof(EndingCamera));
+		keys.removeOldResources = time >= 1f;
+		keys.fadeOff = time >= 2f;
+		keys.startCredits = time >= 4f;
+	}
+}
+
+/// <summary>
+/// Stands in for the quest that brings the companions: once the village has loaded (a companion made
+/// while a scene loads would get OnLevelWasLoaded before its Start), a knight and a mage join as a
+/// quest's spawned and preserved entities do: root objects working with the player, which CompanionMain
+/// keeps across scenes and registers with CompanionManager at Start. They join once a run.
+/// </summary>
+public class CompanionsJoin : MonoBehaviour
+{
+	public void Start()
+	{
+		if (UnityEngine.Object.FindObjectsOfType(typeof(CompanionMain)).Length == 0)
+			foreach (PlayerClasses cls in new[] { PlayerClasses.KNIGHT, PlayerClasses.MAGE })
+				((CompanionMain)((GameObject)UnityEngine.Object.Instantiate(Scenes.CompanionPrefab(cls), PlayerController.getPlayer().transform.position, Quaternion.identity)).GetComponent(typeof(CompanionMain))).workingWithPlayer = true;
+		Destroy(gameObject);
 	}
 }

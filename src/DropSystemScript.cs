@@ -575,7 +575,10 @@ public class DropSystemScript : MonoBehaviour
         item.dropMeshID = quality.dropMeshID;
         item.meshID = quality.equipedMeshID;
         item.guiImage = DropSystemScript.getGUIImage(quality.iconID);
-        item.initialize(gd, quality.qualityID, DropSystemScript.qualityNames[quality.qualityID], mainAttribute, playerLevel, max);
+        // A potion's title leaves out its name (Item.initialize), so its quality name carries it:
+        // "Small Health Potion", "Mana Potion".
+        string qualityName = DropSystemScript.qualityNames[quality.qualityID];
+        item.initialize(gd, quality.qualityID, (gd.itemType == (int)UssableTypes.POTION) ? (qualityName + " " + gd.name).Trim() : qualityName, mainAttribute, playerLevel, max);
     }
 
     private static Item newItem(UssableTypes type)

@@ -29,6 +29,9 @@ public class MapType : MonoBehaviour
 		QuestSystem.mapID = level;
 		
 		QuestSystem qs = QuestSystem.getQuestSystem();
+		// EntityManager.GotoPlace disabled the quest system while the scene loaded.
+		if (qs)
+			qs.enabled = true;
 		if (needResetQS && qs)
 		{
 			needResetQS = false;

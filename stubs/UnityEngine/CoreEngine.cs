@@ -76,6 +76,11 @@ namespace UnityEngine
 			Time.fixedDeltaTime = 0.02f;
 			Application.loadedLevelName = "";
 			Application.s_StreamedLevels.Clear();
+			// A new start of the program: the engine's own settings and input as at launch.
+			Random.seed = 12345;
+			Input.Clear();
+			Screen.SetResolution(1024, 768, false);
+			QualitySettings.currentLevel = QualityLevel.Good;
 			Application.loadedLevel = 0;
 		}
 

@@ -166,6 +166,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+		/// <summary>The old engine's Component.active: its game object's active flag.</summary>
+		public bool active { get { return m_GameObject.active; } set { m_GameObject.active = value; } }
 
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }

@@ -40,6 +40,7 @@ namespace UnityEngine
 		public static void SetMousePosition(Vector3 position) { m_mousePosition = position; }
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static void AddInputString(string text) { m_inputString += text; }
+		internal static void Clear() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); m_mousePosition = Vector3.zero; m_inputString = ""; }
 
 		// Called once at the end of each frame: presses and releases of this frame are over,
 		// typed text and mouse axes (deltas) go back to nothing.

@@ -41,9 +41,10 @@ public class WebPage : MonoBehaviour
 		switch (request)
 		{
 		case "loadGame":
-			// tips~achievements~tutorials~ID|record^ID|record, or nothing for an account never saved.
+			// tips~achievements~tutorials~ID|record^ID|record, or nothing for an account with no character
+			// (the game reads an empty character list as a record and fails on it).
 			string account = Path.Combine(saveFolder, "account.txt");
-			if (!File.Exists(account))
+			if (!File.Exists(account) || !CharacterFiles().Any())
 				return string.Empty;
 			string characters = string.Join("^", CharacterFiles().Select(f => Path.GetFileNameWithoutExtension(f) + "|" + File.ReadAllText(f)));
 			return File.ReadAllText(account) + "~" + characters;

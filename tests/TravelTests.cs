@@ -1,0 +1,120 @@
+// Job 4 (travel: portals, GotoPlace, scene loads with music) and job 5 (a dungeon level comes back
+// from its kept seed) through the game's own code as the start joins it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TravelTests
+{
+	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+	{
+		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
+	}
+
+	/// <summary>Boots, creates a knight and enters the Village.</summary>
+	static void StartInVillage()
+	{
+		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "travel-saves-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(saves);
+		Program.Start(Root(), saves);
+		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel",
+			"type \b\b\b\bHero", "clickgui btnCreate", "wait 300" });
+		Assert.Equal("Village", Application.loadedLevelName);
+	}
+
+	/// <summary>Walks into the portal the quest system opened beside the player (tag 9000) and waits for the next scene.</summary>
+	static void EnterPortal()
+	{
+		Program.Run(new[] { "wait 60" });
+		EntityMain portal = QuestSystem.getQuestSystem().getEntityByTag(9000);
+		Assert.NotNull(portal);
+		Program.ClickWorld(portal.transform.position + Vector3.up);
+		Program.Run(new[] { "wait 420" });
+	}
+
+	static GameObject Player()
+	{
+		return PlayerController.getPlayer();
+	}
+
+	static void AssertOnFloor()
+	{
+		Vector3 pos = Player().transform.position;
+		Assert.True(Physics.Raycast(pos + Vector3.up, Vector3.down, 1.5f, 1 << LayerMask.NameToLayer("Terrain")), "no floor under " + pos);
+	}
+
+	/// <summary>The generated level: seed, room and corridor tiles where they were placed, creatures spawned.</summary>
+	static List<string> Layout()
+	{
+		Assert.True(Generator.generated);
+		Generator gen = Generator.getGenerator();
+		Hashtable seeds = (Hashtable)Player().GetComponent<PlayerController>().components.mapsSeeds[QuestSystem.mapType];
+		List<string> layout = new List<string> { "seed " + seeds[QuestSystem.mapID] };
+		foreach (Transform room in gen.transform.Find("Rooms")) layout.Add(room.name + " " + room.position);
+		foreach (Transform tile in gen.transform.Find("Corridors")) layout.Add("corridor " + tile.position);
+		layout.Add("enemies " + EntityManager.getManager().GetComponentsInChildren<EnemyBehaviour>(true).Length);
+		layout.Add("containers " + EntityManager.getManager().GetComponentsInChildren<ContainerBehaviour>(true).Length);
+		return layout;
+	}
+
+	[Fact]
+	public void PortalsTakeThePlayerToTheCryptAndBackToTheTowns()
+	{
+		StartInVillage();
+		// The quest log's portal to the quest's map (Crypt, level 1).
+		Program.Run(new[] { "clickgui btnQuestLog", "wait 2", "clickgui Quest1", "wait 2", "clickgui btnQuestPortal", "wait 2", "clickgui btnQuestLog" });
+		EnterPortal();
+		Assert.Equal("DungeonCrypt", Application.loadedLevelName);
+		Assert.Equal(1, QuestSystem.mapType);
+		Assert.Equal(1, QuestSystem.mapID);
+		Assert.True(Generator.getGenerator().transform.Find("Rooms").childCount > 0);
+		Assert.Contains(AudioManager.Get().GetCurrentMusicPlaying(), new[] { MusicLibrary.InGameCryptIntro, MusicLibrary.InGameCryptLoop });
+		AssertOnFloor();
+
+		// The quest log's town portal, the first quest selected: the village, beside its arrival point.
+		Program.Run(new[] { "clickgui btnQuestLog", "wait 2", "clickgui Quest1", "wait 2", "clickgui btnTownPortal", "wait 2", "clickgui btnQuestLog" });
+		EnterPortal();
+		Assert.Equal("Village", Application.loadedLevelName);
+		Assert.Equal(0, QuestSystem.mapType);
+		Assert.Equal(MusicLibrary.InGameVillage, AudioManager.Get().GetCurrentMusicPlaying());
+		Assert.True(Vector3.Distance(Player().transform.position, new Vector3(118.5f, 0, 128.7f)) < 3, "at " + Player().transform.position);
+
+		// A town portal with another than the first quest selected leads to Newport (world 6).
+		QuestSystem.spawnTownPortal(true);
+		EnterPortal();
+		Assert.Equal("Newport", Application.loadedLevelName);
+		Assert.Equal(6, QuestSystem.mapType);
+		Assert.Equal(MusicLibrary.InGameNewPort, AudioManager.Get().GetCurrentMusicPlaying());
+		AssertOnFloor();
+	}
+
+	[Fact]
+	public void ADungeonLevelComesBackFromItsKeptSeed()
+	{
+		StartInVillage();
+		GotoPlace crypt1 = new GotoPlace { world = 1, level = 1, toRoomId = (int)eRoomType.FIRST_ROOM };
+		EntityManager.getManager().GotoPlace(crypt1);
+		Program.Run(new[] { "wait 420" });
+		List<string> first = Layout();
+		Assert.True(first.Count(l => l.StartsWith("room_")) >= 6, string.Join("\n", first));
+		AssertOnFloor();
+
+		EntityManager.getManager().GotoPlace(new GotoPlace { world = 0, level = 0, toRoomId = 255, toX = 122, toZ = 120 });
+		Program.Run(new[] { "wait 420" });
+		Assert.Equal("Village", Application.loadedLevelName);
+		EntityManager.getManager().GotoPlace(crypt1);
+		Program.Run(new[] { "wait 420" });
+		Assert.Equal(first, Layout());
+
+		// Another map of the same world has its own seed and layout.
+		EntityManager.getManager().GotoPlace(new GotoPlace { world = 1, level = 2, toRoomId = (int)eRoomType.FIRST_ROOM });
+		Program.Run(new[] { "wait 420" });
+		Assert.Equal(2, QuestSystem.mapID);
+		Assert.NotEqual(first, Layout());
+		AssertOnFloor();
+	}
+}
