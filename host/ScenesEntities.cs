@@ -562,7 +562,8 @@ public static partial class Scenes
 			Add<EntityKnockback>(go);
 			Add<CompanionController>(go);
 			Areas(go, cls == PlayerClasses.KNIGHT ? 1.5f : 7f, 0f);
-			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab("Companion" + className, false);
+			// Equipable: Respawn sets the default look and LateUpdate shows the weapon through its CharacterEquiper.
+			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab("Companion" + className, true);
 			SpecificParticleSystems(go);
 			GameObject respawn = Child(go, "RespawnParticlesPos");
 			cm.respawnParticlesPos = respawn;
