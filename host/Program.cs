@@ -11,19 +11,23 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string input = null, saves = Environment.GetEnvironmentVariable("GAME_SAVES") ?? "saves";
-		int frames = 0;
+		int frames = 0, language = 0;
 		// --debug (no value): GameController.debugMode, the debug build's setting.
 		bool debug = Array.IndexOf(args, "--debug") >= 0;
-		args = Array.FindAll(args, a => a != "--debug");
+		// --guest (no value): the page answers at start that nobody is signed in.
+		bool guest = Array.IndexOf(args, "--guest") >= 0;
+		args = Array.FindAll(args, a => a != "--debug" && a != "--guest");
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--input") input = args[i + 1];
 			else if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
 			else if (args[i] == "--saves") saves = args[i + 1];
+			else if (args[i] == "--lang") language = int.Parse(args[i + 1]);
 		}
 		string[] script = input != null ? File.ReadAllLines(input) : new string[0];
-		Start(Root(), saves);
+		Start(Root(), saves, language);
 		GameController.Get().debugMode = debug;
+		((WebPage)GameObject.Find("WebPage").GetComponent(typeof(WebPage))).guest = guest;
 		Run(script);
 		for (int i = 0; i < frames; i++) Engine.Frame();
 		Engine.Quit();
@@ -40,8 +44,9 @@ public static class Program
 		throw new FileNotFoundException("assets/paths.txt");
 	}
 
-	/// <summary>Hands ExternalCall to the page stand-in, registers the scenes and builds the first one.</summary>
-	public static void Start(string root, string saves)
+	/// <summary>Hands ExternalCall to the page stand-in, registers the scenes and builds the first one
+	/// (language: TextManager.selected_language, 0 English ... 3 Arabic).</summary>
+	public static void Start(string root, string saves, int language = 0)
 	{
 		Engine.Reset();
 		// paths.txt names the assets folder relative to the project folder.
@@ -49,7 +54,7 @@ public static class Program
 		Screen.SetSize(1024, 768);
 		WebPage.Install(System.IO.Path.GetFullPath(saves));
 		Scenes.Register();
-		Scenes.FirstScene(root);
+		Scenes.FirstScene(root, language);
 	}
 
 	/// <summary>Runs the commands of an input script, one a line.</summary>
@@ -147,6 +152,11 @@ public static class Program
 				+ " corridor tiles " + gen.transform.Find("Corridors").childCount + " enemies " + manager.GetComponentsInChildren<EnemyBehaviour>(true).Length
 				+ " containers " + manager.GetComponentsInChildren<ContainerBehaviour>(true).Length);
 		}
+		// The ending: its camera, the music, and the credits' height and first line.
+		EndingManager ending = EndingManager.Get();
+		if (ending && ending.IsActive())
+			o.AppendLine("  ending " + (ending.cameraEnding.active ? "cinematic camera" : ending.cameraEndingTransition.active ? "transition camera" : "no camera") + " music " + AudioManager.Get().GetCurrentMusicPlaying()
+				+ " credits at y " + ending.creditsGroup.transform.localPosition.y.ToString("0.00") + " \"" + ending.creditsLeftColumnMesh.text.Split('\n')[0] + "\"");
 		return o.ToString();
 	}
 }

@@ -214,8 +214,10 @@ public static partial class Scenes
 	static Effect WeaponEffect(WeaponType type, int target, int damage)
 	{
 		Effect e = new Effect { targetSpecificType = target, entsQuant = 1, entsQuantChances = 100, areaRange = 2f, arcSize = 90f };
-		if (type == WeaponType.RANGED) { e.style = EffectStyle.COLLIDER; e.collidedType = CollidingType.SHOOT_BASIC; e.collidedSpeed = 20f; e.collidedDuration = 1f; e.areaRange = 0.5f; }
-		if (type == WeaponType.STAVE) { e.style = EffectStyle.COLLIDER; e.collidedType = CollidingType.ICE_01; e.collidedSpeed = 12f; e.collidedDuration = 1.2f; e.areaRange = 0.8f; }
+		// A shot bursts at chest height where it touches its target: its range (plus the target's radius,
+		// measured in 3D) reaches the target's feet.
+		if (type == WeaponType.RANGED) { e.style = EffectStyle.COLLIDER; e.collidedType = CollidingType.SHOOT_BASIC; e.collidedSpeed = 20f; e.collidedDuration = 1f; e.areaRange = 1.5f; }
+		if (type == WeaponType.STAVE) { e.style = EffectStyle.COLLIDER; e.collidedType = CollidingType.ICE_01; e.collidedSpeed = 12f; e.collidedDuration = 1.2f; e.areaRange = 1.5f; }
 		e.modifiers = new[] { Mod(ModifierType.DAMAGE_BASE, damage) };
 		return e;
 	}
@@ -448,21 +450,34 @@ public static partial class Scenes
 			e.baseStatsAtStart = Stats(life, 0, 15, 10, 10, 15, 4f);
 			e.inventory = new EnemyInventory { weapon = MakeWeapon(name, WeaponType.MELEE, 0, Effect.TARGET_SPECIFIC_TYPE_PLAYER_AND_COMPANIONS, damage) };
 			bb.components = e;
-			bb.lifeSteps = new[] { BossStep(0) };
+			// Two phases: above half life it waits, chases and swings; below half it rages (short waits,
+			// a swing all around that hits harder).
+			bb.lifeSteps = new[] { BossStep((int)(life / 2), damage, 90f, 2f), BossStep(0, damage * 2, 360f, 0.5f) };
 			return go;
 		});
 	}
 
-	static BossLifeStep BossStep(int minLife)
+	/// <summary>The boss of each world's last level (level 10).</summary>
+	public static GameObject WorldBoss(eMapType world)
+	{
+		return BossPrefab(world + "Boss", 5, (int)world, 400, 20, 200);
+	}
+
+	static BossLifeStep BossStep(int minLife, int damage, float arc, float waitMax)
 	{
 		BossBehaviourSet wait = BossSet("wait", "idle");
 		wait.waitTime.on = true;
-		wait.waitTime.duration = Range(1f, 2f);
+		wait.waitTime.duration = Range(waitMax / 2f, waitMax);
 		wait.waitTime.whenFinishChangeToBehaviour = BossNext("attack");
 		BossBehaviourSet attack = BossSet("attack", "run");
 		attack.gotoClosestTarget.on = true;
-		attack.gotoClosestTarget.whenFinishChangeToBehaviour = BossNext("wait");
-		return new BossLifeStep { minLife = minLife, atStartGotoBehaviour = BossNext("wait"), behaviours = new[] { wait, attack } };
+		attack.gotoClosestTarget.whenFinishChangeToBehaviour = BossNext("hit");
+		// The swing: the cast effect is sent 0.5 s into the clip, then back to waiting.
+		BossBehaviourSet hit = BossSet("hit", "attack1");
+		hit.castEffect.on = true;
+		hit.castEffect.properties.effect = new Effect { areaRange = 3f, arcSize = arc, entsQuant = Effect.ENTS_QUANTITY_ALL, modifiers = new[] { Mod(ModifierType.DAMAGE_BASE, damage) } };
+		hit.castEffect.whenFinishChangeToBehaviour = BossNext("wait");
+		return new BossLifeStep { minLife = minLife, atStartGotoBehaviour = BossNext("wait"), behaviours = new[] { wait, attack, hit } };
 	}
 
 	static BossBehaviourSet BossSet(string name, string anim)
@@ -698,21 +713,23 @@ public static partial class Scenes
 		return list;
 	}
 
-	/// <summary>The enemies of each world, weakest first (the dungeon difficulty sets draw from them).</summary>
+	/// <summary>The enemies of each world, weakest first (the dungeon difficulty sets draw from them). A hit is the
+	/// damage (plus the strength share) against the defence, both rolled from half to all: a goblin's 12 gets past a
+	/// new knight's defence 12 about half the time.</summary>
 	public static GameObject[] WorldEnemies(eMapType world)
 	{
 		switch (world)
 		{
 		case eMapType.MAP_LAVA:
-			return new[] { EnemyPrefab("Orc", 7, 0, 60, 6, 20, false), EnemyPrefab("OrcArcher", 7, 1, 45, 5, 22, true), EnemyPrefab("Golem", 8, 0, 120, 10, 40, false) };
+			return new[] { EnemyPrefab("Orc", 7, 0, 60, 16, 20, false), EnemyPrefab("OrcArcher", 7, 1, 45, 15, 22, true), EnemyPrefab("Golem", 8, 0, 120, 22, 40, false) };
 		case eMapType.MAP_ICY:
-			return new[] { EnemyPrefab("Troll", 4, 0, 70, 7, 24, false), EnemyPrefab("IceGhoul", 3, 1, 55, 6, 22, false), EnemyPrefab("IceGolem", 8, 1, 130, 11, 44, false) };
+			return new[] { EnemyPrefab("Troll", 4, 0, 70, 17, 24, false), EnemyPrefab("IceGhoul", 3, 1, 55, 16, 22, false), EnemyPrefab("IceGolem", 8, 1, 130, 23, 44, false) };
 		case eMapType.MAP_SWAMP:
-			return new[] { EnemyPrefab("SwampTroll", 4, EntityTypes.ENEMY_TROLL_SUBSUBTYPE_SWAMP, 80, 8, 28, false), EnemyPrefab("Serpent", EntityTypes.ENEMY_SUBTYPE_SERPENT, EntityTypes.ENEMY_SERPENT_SUBSUBTYPE_SERPENT, 60, 7, 26, true), EnemyPrefab("SwampGolem", 8, 2, 140, 12, 48, false) };
+			return new[] { EnemyPrefab("SwampTroll", 4, EntityTypes.ENEMY_TROLL_SUBSUBTYPE_SWAMP, 80, 18, 28, false), EnemyPrefab("Serpent", EntityTypes.ENEMY_SUBTYPE_SERPENT, EntityTypes.ENEMY_SERPENT_SUBSUBTYPE_SERPENT, 60, 17, 26, true), EnemyPrefab("SwampGolem", 8, 2, 140, 24, 48, false) };
 		case eMapType.MAP_SCOVILLE:
-			return new[] { EnemyPrefab("FireGoblin", 1, 1, 70, 8, 30, false), EnemyPrefab("Dragonling", 6, 0, 90, 9, 34, true), EnemyPrefab("LavaGolem", 8, 4, 150, 13, 52, false) };
+			return new[] { EnemyPrefab("FireGoblin", 1, 1, 70, 18, 30, false), EnemyPrefab("Dragonling", 6, 0, 90, 19, 34, true), EnemyPrefab("LavaGolem", 8, 4, 150, 25, 52, false) };
 		default:
-			return new[] { EnemyPrefab("Goblin", 1, 0, 30, 3, 10, false), EnemyPrefab("GoblinSpearer", 1, EntityTypes.ENEMY_GOBLIN_SUBSUBTYPE_SPEARER, 35, 4, 12, true), EnemyPrefab("Ghoul", 3, 0, 60, 6, 20, false) };
+			return new[] { EnemyPrefab("Goblin", 1, 0, 30, 12, 10, false), EnemyPrefab("GoblinSpearer", 1, EntityTypes.ENEMY_GOBLIN_SUBSUBTYPE_SPEARER, 35, 12, 12, true), EnemyPrefab("Ghoul", 3, 0, 60, 16, 20, false) };
 		}
 	}
 }

@@ -17,10 +17,12 @@ public static partial class Scenes
 	static GameObject[] s_ManagerPrefabs;
 
 	/// <summary>GameController with its WebAssetsManager, FirstLaunch, LoginChecker, FadeScreen, AudioManager,
-	/// the intro movie and the guest landing page. These stay for the whole run: every later scene is added.</summary>
-	public static void FirstScene(string root)
+	/// the intro movie and the guest landing page. These stay for the whole run: every later scene is added.
+	/// language: the TextManager's selected_language (scene data), made first: everything asks it for texts.</summary>
+	public static void FirstScene(string root, int language = 0)
 	{
 		FirstParts.ResetGameStatics();
+		Add<TextManager>(new GameObject("TextManager")).selected_language = language;
 		s_ManagerPrefabs = FirstParts.ManagerPrefabs();
 		// The achievements are there before character select starts (its card reads them in Start);
 		// ManagersCreator then skips them by name.
@@ -265,7 +267,6 @@ public static partial class Scenes
 		internal static GameObject[] ManagerPrefabs()
 		{
 			List<GameObject> list = new List<GameObject>();
-			Add<TextManager>(Manager("TextManager", list));
 			QuestSystem quests = Add<QuestSystem>(Manager("QuestSystem", list));
 			// The quest texts were scene data: placeholders "Quest s text g.l" by script, group and line.
 			quests.texts = QuestTexts("text");

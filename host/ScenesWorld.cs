@@ -171,6 +171,10 @@ public static partial class Scenes
 				new DifficultySet { mapPercentage = 40, enemiesCount = 6 + level, enemies = new[] { enemies[0], enemies[1] } },
 				new DifficultySet { mapPercentage = 30, enemiesCount = 6 + level, enemies = new[] { enemies[1], enemies[2] } },
 			};
+			// The last level holds the world's boss: a fourth band the end of the main path (and the leaves of
+			// the third band) are raised to, with one creature.
+			if (level == 10)
+				set.difficultySets = new[] { set.difficultySets[0], set.difficultySets[1], set.difficultySets[2], new DifficultySet { mapPercentage = 0, enemiesCount = 1, enemies = new[] { WorldBoss(type) } } };
 			GameObject chest = ContainerPrefab(true), barrel = ContainerPrefab(false);
 			set.containerSets = new[]
 			{
@@ -316,11 +320,13 @@ public class EndingCameraKeys : MonoBehaviour
 /// Stands in for the quest that brings the companions: once the village has loaded (a companion made
 /// while a scene loads would get OnLevelWasLoaded before its Start), a knight and a mage join as a
 /// quest's spawned and preserved entities do: root objects working with the player, which CompanionMain
-/// keeps across scenes and registers with CompanionManager at Start. They join once a run.
+/// keeps across scenes and registers with CompanionManager at Start. They join once a run, after the
+/// first frame's Updates, where QuestSystem starts the level (a loaded character is moved to its saved
+/// place there and the companions with it: one not started yet would be taken for dead).
 /// </summary>
 public class CompanionsJoin : MonoBehaviour
 {
-	public void Start()
+	public void LateUpdate()
 	{
 		if (UnityEngine.Object.FindObjectsOfType(typeof(CompanionMain)).Length == 0)
 			foreach (PlayerClasses cls in new[] { PlayerClasses.KNIGHT, PlayerClasses.MAGE })

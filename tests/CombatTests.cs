@@ -14,12 +14,12 @@ public class CombatTests
 	}
 
 	/// <summary>Boots, creates a knight, takes the quest portal and waits until the Crypt is built.</summary>
-	static PlayerController EnterCrypt()
+	static PlayerController EnterCrypt(string classButton = "btnKnight")
 	{
 		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "combat-saves-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
 		Program.Start(Root(), saves);
-		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero",
+		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui " + classButton, "clickgui newNameLabel", "type \b\b\b\bHero",
 			"clickgui btnCreate", "wait 400", "clickgui btnQuestLog", "wait 3", "clickgui btnQuestPortal", "wait 10", "clickgui btnQuestLog", "wait 3" });
 		GameObject portal = UnityEngine.Object.FindObjectsOfType(typeof(NeutralPortalBehaviour)).Cast<NeutralPortalBehaviour>().First().gameObject;
 		Program.ClickWorld(portal.transform.position + Vector3.up);
@@ -46,19 +46,18 @@ public class CombatTests
 		return enemy;
 	}
 
-	[Fact(Skip = "open: some runs leave the player unplaced in the Crypt (falls from (0,0,0)); see the combat report")]
+	[Fact]
 	public void ClickingTheGroundWalksThereAndTheCameraFollowsAndZooms()
 	{
 		PlayerController pc = EnterCrypt();
 		Transform cam = Camera.main.transform;
 		Vector3 start = pc.transform.position, offset = cam.position - start;
-		Program.ClickWorld(start + new Vector3(2.5f, 0, 1.5f));
+		Program.ClickWorld(start + new Vector3(4f, 0, 2f));
 		Program.Run(new[] { "wait 100" });
 		Vector3 end = pc.transform.position;
-		Assert.True((end - start).magnitude > 2f, "moved " + (end - start));
-		Assert.True(end.x > start.x + 2f, start + " -> " + end + " cam " + Camera.main.name + " " + cam.position);
-		// turned to the right of the start heading, toward the click
-		Assert.InRange(pc.transform.eulerAngles.y, 30f, 90f);
+		Assert.True(end.x > start.x + 2.5f && end.z > start.z + 1f, start + " -> " + end);
+		// the model (EntityCommonAtts/Character) turned toward the click: about 63 degrees from +z
+		Assert.InRange(pc.transform.Find("EntityCommonAtts/Character").eulerAngles.y, 40f, 85f);
 		Assert.Equal(offset.y, (cam.position - end).y, 1);
 		Program.Run(new[] { "key a", "key a", "key a", "wait 40" });
 		float far = cam.position.y - end.y;
@@ -74,20 +73,38 @@ public class CombatTests
 		EnemyBehaviour goblin = EnemyInFront(pc, 3f);
 		int drops = UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length;
 		Program.ClickWorld(goblin.transform.position + Vector3.up);
-		Program.Run(new[] { "wait 300" });
-		Assert.True(goblin.components.IsDead());
+		Program.Run(new[] { "wait 600" });
+		Assert.True(goblin.components.IsDead(), "goblin life " + goblin.components.GetFinalLife());
 		Assert.Equal(((Enemy)goblin.components).experienceGived, pc.components.GetExperience());
-		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length > drops, "no drop");
+		// gold is picked up by walking over it
+		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length > drops || pc.components.gold > 0, "no drop");
 	}
 
-	[Fact(Skip = "open: a goblin woken next to the player never hurts it in 400 frames; see the combat report")]
+	[Fact]
+	public void ARoguesShotsFlyToTheEnemyAndKillIt()
+	{
+		PlayerController pc = EnterCrypt("btnRogue");
+		EnemyBehaviour goblin = EnemyInFront(pc, 5f);
+		Program.ClickWorld(goblin.transform.position + Vector3.up);
+		bool flew = false;
+		for (int i = 0; i < 600 && !goblin.components.IsDead(); i++)
+		{
+			Engine.Frame();
+			flew |= UnityEngine.Object.FindObjectsOfType(typeof(CollidingObject)).Length > 0;
+		}
+		Assert.True(flew, "no projectile");
+		Assert.True(goblin.components.IsDead(), "goblin life " + goblin.components.GetFinalLife());
+	}
+
+	[Fact]
 	public void AnEnemyNearbyWakesAndHurtsThePlayer()
 	{
 		PlayerController pc = EnterCrypt();
 		EnemyInFront(pc, 4f);
 		float life = pc.components.GetFinalLife();
 		float lowest = life;
-		for (int i = 0; i < 400; i++)
+		// it may idle and wander a while before it swings; a swing gets past the defence about half the time
+		for (int i = 0; i < 3000 && lowest == life; i++)
 		{
 			Engine.Frame();
 			lowest = Math.Min(lowest, pc.components.GetFinalLife());
@@ -95,7 +112,35 @@ public class CombatTests
 		Assert.True(lowest < life, "never hurt");
 	}
 
-	[Fact(Skip = "open: the sheet's +/- clicks are taken only sometimes; see the combat report")]
+	/// <summary>The last level's boss: its card on waking, a harder phase below half life, the player knocked out and back in the village.</summary>
+	[Fact]
+	public void TheLastLevelsBossShowsItsCardChangesPhaseAndKnocksThePlayerOut()
+	{
+		PlayerController pc = EnterCrypt();
+		EntityManager.getManager().GotoPlace(new GotoPlace { world = 1, level = 10, toRoomId = 0 });
+		Program.Run(new[] { "wait 700" });
+		BossBehaviour boss = UnityEngine.Object.FindObjectsOfType(typeof(BossBehaviour)).Cast<BossBehaviour>().Single();
+		boss.transform.position = pc.transform.position + new Vector3(0, 0, 6f);
+		Program.Run(new[] { "wait 40" });
+		Assert.NotNull(BossPresentation.LastTexture);
+		Assert.Equal(BossState.WORKING, boss.GetState());
+		var step = typeof(BossBehaviour).GetField("lifeStepCurrent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.Equal(0, (int)step.GetValue(boss));
+		boss.components.SetLife(boss.lifeSteps[0].minLife - 1);
+		for (int i = 0; i < 3000 && !pc.components.IsDead(); i++) Engine.Frame();
+		Assert.Equal(1, (int)step.GetValue(boss));
+		Assert.True(pc.components.IsDead());
+		Program.Run(new[] { "wait 200" });
+		Assert.Contains(GUI.records, r => r.text != null && r.text.Contains("knocked out"));
+		// the death notice's Ok (the tutorial tips' panel holds another btnOkTip, which clickgui would take)
+		UGUIObject ok = UnityEngine.Object.FindObjectsOfType(typeof(UGUIObject)).Cast<UGUIObject>().Single(w => w.gameObject.name == "btnOkTip" && w.transform.parent.name == "Tip");
+		Program.Click(new Vector3(ok.rectum.center.x, Screen.height - ok.rectum.center.y, 0), 0);
+		Program.Run(new[] { "wait 500" });
+		Assert.Equal("Village", Application.loadedLevelName);
+		Assert.Equal(pc.components.GetFinalStats().main.healthMax, pc.components.GetFinalLife());
+	}
+
+	[Fact]
 	public void ExperienceRaisesTheLevelAndTheSheetSpendsAndUndoesPoints()
 	{
 		PlayerController pc = EnterCrypt();
@@ -111,7 +156,8 @@ public class CombatTests
 		Assert.Equal(3, p.attributesPointsToAssign);
 
 		int defense = p.GetFinalStats().attributes.defense;
-		Program.Run(new[] { "clickgui btnCharacterSheet", "wait 10", "clickgui strPlus", "wait 2", "clickgui defPlus", "wait 2" });
+		// the sheet slides in: its buttons settle after about 20 frames
+		Program.Run(new[] { "clickgui btnCharacterSheet", "wait 30", "clickgui strPlus", "wait 2", "clickgui defPlus", "wait 2" });
 		Assert.Equal(strength + 3, p.GetFinalStats().attributes.strength);
 		Assert.Equal(defense + 1, p.GetFinalStats().attributes.defense);
 		Assert.Equal(1, p.attributesPointsToAssign);

@@ -81,7 +81,10 @@ public class SaveTests
 		pc.giveGold(250);
 		pc.forceLevelUp();
 		Program.Run(new[] { "wait 5", "clickgui btnCharacterSheet", "wait 30", "clickgui strPlus", "clickgui btnCharacterSheet", "wait 30" });
-		GameObject staff = DropSystemScript.getDropSystem().getItem(1, 1, pc.components.mainAttributesType);
+		GameObject staff;
+		// A staff with modifiers (how many it gets is drawn at random).
+		do staff = DropSystemScript.getDropSystem().getItem(1, 1, pc.components.mainAttributesType);
+		while (((Equipment)staff.GetComponent<ItemBehaviour>().item).modifiers.Length == 0);
 		staff.active = true;
 		Program.Run(new[] { "wait 5" });
 		pc.GetComponent<EntityMain>().PickupItem(staff);

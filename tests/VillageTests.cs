@@ -224,6 +224,8 @@ public class VillageTests
 		Assert.Equal("Well done! Take this gold as your reward.", qs.questDialog.label.text);
 		Program.Run(new[] { "wait 30" });
 		Assert.Equal(2, main.scriptMe.getLevel());
+		// Step 2, the last, ends the game: the ending plays.
+		Assert.True(EndingManager.Get().IsActive());
 	}
 
 	// ---------------------------------------------------------------- the rules

@@ -1,6 +1,7 @@
 // Stand-in for the web page that hosts the game and its game server's save service: answers
 // Application.ExternalCall("UnityRequest", object, replyMethod, request, data) for loadGame,
-// saveGame, deletePlayer and showLogin, keeping one account's saves as files in a folder.
+// saveGame, deletePlayer and showLogin, keeping one account's saves as files in a folder; set to guest,
+// it tells the game at start that nobody is signed in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,8 @@ using UnityEngine;
 public class WebPage : MonoBehaviour
 {
 	public string saveFolder = "saves";
+	/// <summary>Nobody is signed in on the page: at start it tells the game's LoginChecker its user is "guest".</summary>
+	public bool guest;
 	private readonly List<string[]> replies = new List<string[]>();
 
 	/// <summary>Creates the page object, kept across scenes, and hands it every ExternalCall.</summary>
@@ -69,6 +72,12 @@ public class WebPage : MonoBehaviour
 	private IEnumerable<string> CharacterFiles()
 	{
 		return Directory.GetFiles(saveFolder, "*.txt").Where(f => int.TryParse(Path.GetFileNameWithoutExtension(f), out _)).OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f)));
+	}
+
+	public void Start()
+	{
+		if (guest)
+			GameObject.Find("LoginChecker").SendMessage("LaunchReady", "guest");
 	}
 
 	public void Update()
