@@ -160,7 +160,10 @@ public static partial class Scenes
 		internal static void ResetGameStatics()
 		{
 			if (s_Statics == null) { SnapshotGameStatics(); return; }
-			foreach (KeyValuePair<FieldInfo, object> f in s_Statics) f.Key.SetValue(null, f.Value);
+			// Lists and tables the game fills in place come back as copies of their first contents.
+			foreach (KeyValuePair<FieldInfo, object> f in s_Statics)
+				f.Key.SetValue(null, f.Value is UnityScript.Lang.Array ? new UnityScript.Lang.Array((System.Collections.IEnumerable)f.Value)
+					: f.Value is ICloneable && !(f.Value is string) ? ((ICloneable)f.Value).Clone() : f.Value);
 		}
 
 		internal static Texture2D Tex(string name, float w, float h)

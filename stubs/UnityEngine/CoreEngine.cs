@@ -78,6 +78,7 @@ namespace UnityEngine
 			Application.s_StreamedLevels.Clear();
 			// A new start of the program: the engine's own settings and input as at launch.
 			Random.seed = 12345;
+			Object.s_NextInstanceID = 0;
 			Input.Clear();
 			Screen.SetResolution(1024, 768, false);
 			QualitySettings.currentLevel = QualityLevel.Good;

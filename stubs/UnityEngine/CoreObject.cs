@@ -10,6 +10,13 @@ namespace UnityEngine
 	{
 		internal string m_Name = "";
 		internal bool m_Destroyed;
+		internal static int s_NextInstanceID;
+		readonly int m_InstanceID = ++s_NextInstanceID;
+
+		// As the engine: an object hashes by its instance ID, so hashed collections of objects keep
+		// the same order from one run to the next.
+		public int GetInstanceID() { return m_InstanceID; }
+		public override int GetHashCode() { return m_InstanceID; }
 
 		public string name
 		{
