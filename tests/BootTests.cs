@@ -7,12 +7,6 @@ using Xunit;
 
 public class BootTests
 {
-	/// <summary>The project folder (Program.Root() looks beside the build, which a private artifacts path moves away).</summary>
-	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-	{
-		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
-	}
-
 	static string Saves()
 	{
 		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "boot-saves-" + Guid.NewGuid().ToString("N"));
@@ -23,7 +17,7 @@ public class BootTests
 	[Fact]
 	public void BootLoadsCharacterSelectWithItsMusic()
 	{
-		Program.Start(Root(), Saves());
+		Program.Start(TestSetup.Root(), Saves());
 		Program.Run(new[] { "wait 450" });
 		Assert.Equal("VillageToonSelect", Application.loadedLevelName);
 		Assert.NotNull(ToonGUI.getInstance());
@@ -34,7 +28,7 @@ public class BootTests
 	[Fact]
 	public void CreatingACharacterLoadsTheVillage()
 	{
-		Program.Start(Root(), Saves());
+		Program.Start(TestSetup.Root(), Saves());
 		bool built = false;
 		Engine.LevelBuilders["Village"] = () => { built = true; Scenes.Village(false); };
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui girl",
@@ -49,7 +43,7 @@ public class BootTests
 	[Fact]
 	public void AGuestIsOfferedSignInOrGuestPlay()
 	{
-		Program.Start(Root(), Saves());
+		Program.Start(TestSetup.Root(), Saves());
 		Program.Run(new[] { "wait 70" });
 		// The page answers that nobody is signed in.
 		LoginChecker.getInstance().LaunchReady("guest");

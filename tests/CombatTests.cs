@@ -8,17 +8,12 @@ using Xunit;
 
 public class CombatTests
 {
-	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-	{
-		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
-	}
-
 	/// <summary>Boots, creates a knight, takes the quest portal and waits until the Crypt is built.</summary>
 	static PlayerController EnterCrypt(string classButton = "btnKnight")
 	{
 		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "combat-saves-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui " + classButton, "clickgui newNameLabel", "type \b\b\b\bHero",
 			"clickgui btnCreate", "wait 400", "clickgui btnQuestLog", "wait 3", "clickgui btnQuestPortal", "wait 10", "clickgui btnQuestLog", "wait 3" });
 		GameObject portal = UnityEngine.Object.FindObjectsOfType(typeof(NeutralPortalBehaviour)).Cast<NeutralPortalBehaviour>().First().gameObject;

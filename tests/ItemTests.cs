@@ -9,17 +9,12 @@ using Xunit;
 
 public class ItemTests
 {
-	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-	{
-		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
-	}
-
 	/// <summary>Boots, creates a knight "Hero" and enters the village (an empty save).</summary>
 	static PlayerController EnterVillage()
 	{
 		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "item-saves-" + Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(saves);
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 250" });
 		return (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
 	}

@@ -8,16 +8,11 @@ using Xunit;
 
 public class MiscTests
 {
-	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-	{
-		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
-	}
-
 	static void Start()
 	{
 		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "misc-saves-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 	}
 
 	static readonly string[] CreateHero = { "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 300" };

@@ -10,11 +10,6 @@ using Xunit;
 
 public class SaveTests
 {
-	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-	{
-		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
-	}
-
 	static string Saves()
 	{
 		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "save-saves-" + Guid.NewGuid().ToString("N"));
@@ -25,7 +20,7 @@ public class SaveTests
 	/// <summary>A start of the host on that saves folder, up to the character select.</summary>
 	static void Start(string saves)
 	{
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450" });
 	}
 
@@ -195,7 +190,7 @@ public class SaveTests
 	public void AGuestSavesAndLoadsNothing()
 	{
 		string saves = Saves();
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		var requests = new List<string>();
 		Action<string, object[]> page = Application.externalCallHandler;
 		Application.externalCallHandler = (f, a) => { if (a.Length > 2) requests.Add("" + a[2]); page(f, a); };

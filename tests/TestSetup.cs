@@ -4,6 +4,13 @@
 static class TestSetup
 {
 	/// <summary>Each start puts the game's statics back as they were before any test ran.</summary>
+	/// <summary>The project folder: the one above this file's (Program.Root() looks beside the build, which a
+	/// private artifacts path moves away).</summary>
+	internal static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+	{
+		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
+	}
+
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void SnapshotStatics()
 	{

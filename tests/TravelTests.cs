@@ -10,17 +10,12 @@ using Xunit;
 
 public class TravelTests
 {
-	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-	{
-		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
-	}
-
 	/// <summary>Boots, creates a knight and enters the Village.</summary>
 	static void StartInVillage()
 	{
 		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "travel-saves-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel",
 			"type \b\b\b\bHero", "clickgui btnCreate", "wait 300" });
 		Assert.Equal("Village", Application.loadedLevelName);

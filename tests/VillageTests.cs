@@ -10,17 +10,12 @@ public class VillageTests
 {
 	static readonly Vector3 ArmorKeeper = new Vector3(112, 0, 126), MagicKeeper = new Vector3(128, 0, 126), Bard = new Vector3(120, 0, 132);
 
-	static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
-	{
-		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
-	}
-
 	/// <summary>Boots, creates a knight "Hero" and enters the village (an empty save).</summary>
 	static PlayerController EnterVillage()
 	{
 		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "village-saves-" + Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(saves);
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 250" });
 		return (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
 	}
@@ -157,7 +152,7 @@ public class VillageTests
 	{
 		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "village-saves-" + Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(saves);
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 250" });
 		PlayerController pc = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
 		pc.forceLevelUp();
@@ -166,7 +161,7 @@ public class VillageTests
 		Program.Run(new[] { "wait 5" });
 		Assert.Equal(3, pc.components.level);
 		// The next run plays the saved character: the companions join at its level.
-		Program.Start(Root(), saves);
+		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui Play", "wait 300" });
 		Assert.Equal(3, ((PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController))).components.level);
 		Assert.All(CompanionManager.getCompanions().Cast<CompanionMain>(), c => Assert.Equal(3, c.components.level));
