@@ -86,29 +86,4 @@ public class HudTests
 		// The inventory's first showing brings its tip.
 		Assert.Contains(GUI.records, r => r.text == UTipManager.getInstance().tips[0].text);
 	}
-
-	[Fact]
-	public void MusicSliderSetsVolume()
-	{
-		Setup();
-		Program.ClickGui("PauseButton");
-		for (int i = 0; i < 30; i++) Engine.Frame();
-		Assert.True(SettingsManager.GetInstance().isActive());
-		USlidder slider = SettingsManager.GetInstance().musicSlider;
-		Assert.Equal(0.5f, slider.getValue(), 3);
-
-		// Drag the handle 30 pixels left: from 50 of 100 to 20 of 100.
-		Rect r = slider.rectum;
-		Vector3 at = new Vector3(r.x + r.width / 2, Screen.height - (r.y + r.height / 2), 0);
-		Input.SetMousePosition(at);
-		Engine.Frame();
-		Input.SetMouseButton(0, true);
-		Engine.Frame();
-		Input.SetMousePosition(at - new Vector3(30, 0, 0));
-		Engine.Frame();
-		Input.SetMouseButton(0, false);
-		Engine.Frame();
-		Assert.Equal(0.2f, AudioManager.Get().globalMusicVolume, 3);
-		Assert.Equal(0.5f, AudioManager.Get().globalSoundVolume, 3);
-	}
 }

@@ -16,16 +16,7 @@ namespace Boo.Lang.Runtime
 
 		static bool IsNumber(object value)
 		{
-			if (value == null || value is bool || value is char) return false;
-			if (!(value is IConvertible)) return false;
-			switch (((IConvertible)value).GetTypeCode())
-			{
-				case TypeCode.SByte: case TypeCode.Byte: case TypeCode.Int16: case TypeCode.UInt16:
-				case TypeCode.Int32: case TypeCode.UInt32: case TypeCode.Int64: case TypeCode.UInt64:
-				case TypeCode.Single: case TypeCode.Double: case TypeCode.Decimal:
-					return true;
-			}
-			return false;
+			return value != null && IsNumericType(value.GetType());
 		}
 
 		static bool IsNumericType(Type type)
