@@ -29,6 +29,11 @@ public partial class Scroll : Consumable
         return true;
     }
 
+    public override UssableTypes getType()
+    {
+        return UssableTypes.SCROLL;
+    }
+
     public override bool ussableFromQuickbar()
     {
         return this.spellReference.clickableInQuickbar;

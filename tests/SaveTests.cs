@@ -72,7 +72,7 @@ public class SaveTests
 		Start(saves);
 		PlayerController pc = Create("btnKnight", "Hero");
 		// Play: gold, a level (with its points spent), a generated staff with its quality and
-		// modifiers picked up into the bag, a raised spell placed on the quickbar.
+		// modifiers and a scroll picked up into the bag, a raised spell placed on the quickbar.
 		pc.giveGold(250);
 		pc.forceLevelUp();
 		Program.Run(new[] { "wait 5", "clickgui btnCharacterSheet", "wait 30", "clickgui strPlus", "clickgui btnCharacterSheet", "wait 30" });
@@ -80,15 +80,18 @@ public class SaveTests
 		// A staff with modifiers (how many it gets is drawn at random).
 		do staff = DropSystemScript.getDropSystem().getItem(1, 1, pc.components.mainAttributesType);
 		while (((Equipment)staff.GetComponent<ItemBehaviour>().item).modifiers.Length == 0);
-		staff.active = true;
+		GameObject scroll = DropSystemScript.getDropSystem().getItem(48, 0, pc.components.mainAttributesType);
+		staff.active = scroll.active = true;
 		Program.Run(new[] { "wait 5" });
 		pc.GetComponent<EntityMain>().PickupItem(staff);
+		pc.GetComponent<EntityMain>().PickupItem(scroll);
 		pc.components.inventory.IncreaseSpellLevel(1);
 		((UUssableLink)UUssableLink.getLinks()[4]).setReference(pc.components.inventory.spells[1]);
 		QuestSystem.tutorialTipCombat = true;
 		Program.Run(new[] { "wait 5" });
 		Assert.Equal(2, pc.components.level);
 		Assert.Contains(pc.components.inventory.getItemSlots(), s => s.item.itemID == 1 && ((Equipment)s.item).modifiers.Length > 0);
+		Assert.Contains(pc.components.inventory.getItemSlots(), s => s.item.getType() == UssableTypes.SCROLL);
 		List<string> played = Saved(pc);
 		int time = pc.gameReport.timeInGame;
 		ExitToCharacterSelect();
