@@ -101,6 +101,10 @@ public static partial class Scenes
 	public static void VillageToonSelect()
 	{
 		GameObject local = new GameObject("LocalAssets");
+		// The quest system is the character select's own, outside LocalAssets: each load of the scene makes a new
+		// one, whose Awake tears the last character's down; ManagersCreator then skips it by name.
+		GameObject quests = (GameObject)UnityEngine.Object.Instantiate(Array.Find(s_ManagerPrefabs, m => m.name == "QuestSystem"));
+		quests.name = "QuestSystem";
 
 		GameObject creatorGO = Child(local, "ManagersCreator");
 		ManagersCreator creator = Add<ManagersCreator>(creatorGO);

@@ -140,6 +140,8 @@ public class SaveTests
 
 		Start(saves);
 		Assert.Equal(3, Roster().Length);
+		// Each character saved its own quest script, not the ones played before it in the run.
+		Assert.All(ToonGUI.getInstance().characters.Cast<GameObject>(), c => Assert.Single(c.GetComponent<PlayerController>().questDatas));
 		Assert.True(AchievementController.GetInstance().GetRecord().classActUnlocked);
 	}
 
