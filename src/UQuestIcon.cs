@@ -10,8 +10,8 @@ public class UQuestIcon : USprite {
 	public override void render (Color parentColor)
 	{
 		// Hidden while the label's text is blank or whitespace, such as the single space
-		// ULevelQuestLabel returns.
-		if(questLabel.getText().Trim().Length > 0)
+		// ULevelQuestLabel returns, or not set yet (the label is drawn before its first update).
+		if(!string.IsNullOrWhiteSpace(questLabel.getText()))
 			base.render(parentColor);
 	}
 }

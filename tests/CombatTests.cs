@@ -65,13 +65,17 @@ public class CombatTests
 	public void ClickingAnEnemyKillsItForExperienceAndDrops()
 	{
 		PlayerController pc = EnterCrypt();
-		EnemyBehaviour goblin = EnemyInFront(pc, 3f);
-		int drops = UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length;
-		Program.ClickWorld(goblin.transform.position + Vector3.up);
-		Program.Run(new[] { "wait 600" });
-		Assert.True(goblin.components.IsDead(), "goblin life " + goblin.components.GetFinalLife());
-		Assert.Equal(((Enemy)goblin.components).experienceGived, pc.components.GetExperience());
-		// gold is picked up by walking over it
+		int drops = UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length, experience = 0;
+		// A goblin drops gold (picked up by walking over it) or an item more often than not: goblins until one does.
+		for (int kills = 0; kills < 4 && UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length == drops && pc.components.gold == 0; kills++)
+		{
+			EnemyBehaviour goblin = EnemyInFront(pc, 3f);
+			Program.ClickWorld(goblin.transform.position + Vector3.up);
+			Program.Run(new[] { "wait 600" });
+			Assert.True(goblin.components.IsDead(), "goblin life " + goblin.components.GetFinalLife());
+			experience += ((Enemy)goblin.components).experienceGived;
+			Assert.Equal(experience, pc.components.GetExperience());
+		}
 		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length > drops || pc.components.gold > 0, "no drop");
 	}
 

@@ -79,8 +79,8 @@ public class VillageTests
 		WalkAndClick(MagicKeeper);
 		Assert.True(UShop.getInstance().isActive());
 		// Potions lie one a slot; with shift, a click trades one unit: two bought make a stack of two,
-		// and one of them is sold back.
-		UUssable[] potions = Items(Tab("TabMisc")).GroupBy(u => u.itemReference.title).First(g => g.Count() > 1).ToArray();
+		// one of them is sold back and a third bought.
+		UUssable[] potions = Items(Tab("TabMisc")).GroupBy(u => u.itemReference.title).First(g => g.Count() > 2).ToArray();
 		int price = potions[0].itemReference.value;
 		PlayerInventory.getInventory().giveGold(1000);
 		Program.Run(new[] { "keydown LeftShift" });
@@ -91,9 +91,17 @@ public class VillageTests
 		Assert.Equal(2, stack.quantity);
 		Assert.Equal(1000 - 2 * price, pc.components.gold);
 		ClickOn(stack.getUI());
-		Program.Run(new[] { "keyup LeftShift" });
 		Assert.Equal(1, stack.quantity);
 		Assert.Equal(1000 - price, pc.components.gold);
+		ClickOn(potions[2]);
+		Program.Run(new[] { "keyup LeftShift" });
+		Assert.Equal(2, stack.quantity);
+		// The shop closed, the bag opens with the stack's count drawn from its first frame.
+		System.IO.TextWriter stdout = Console.Out, output = new System.IO.StringWriter();
+		Console.SetOut(output);
+		try { Program.Run(new[] { "clickgui btnClose", "wait 10", "clickgui btnInventory", "wait 30" }); } finally { Console.SetOut(stdout); }
+		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.Contains(GUI.records, r => r.text == "x2");
 		// A new level stocks the tabs anew.
 		UUssable[] before = Items(Tab("TabScrolls"));
 		pc.forceLevelUp();

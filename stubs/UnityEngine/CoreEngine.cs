@@ -20,8 +20,9 @@ namespace UnityEngine
 		static Dictionary<(Type, string), MethodInfo[]> s_Methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
-		/// <summary>Runs one frame: time advances one fixed step; Start/Main; FixedUpdate; Update; coroutines;
-		/// LateUpdate; OnGUI; input rolls over; pending destroys; a requested level load.</summary>
+		/// <summary>Runs one frame: time advances one fixed step; Start/Main; FixedUpdate; Update; Start/Main of
+		/// what Update added (the engine's delayed calls) and coroutines; LateUpdate; OnGUI; input rolls over;
+		/// pending destroys; a requested level load.</summary>
 		public static void Frame()
 		{
 			Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
@@ -30,19 +31,10 @@ namespace UnityEngine
 			Time.time = (float)s_Time;
 			Time.realtimeSinceStartup = (float)s_RealTime;
 			Time.frameCount++;
-			for (bool any = true; any;)
-			{
-				any = false;
-				foreach (MonoBehaviour b in s_Behaviours.ToArray())
-				{
-					if (!b.m_On || b.m_Started || b.m_Destroyed) continue;
-					any = b.m_Started = true;
-					RunStart(b, "Start");
-					RunStart(b, "Main");
-				}
-			}
+			StartPending();
 			CallAll("FixedUpdate", true);
 			CallAll("Update", true);
+			StartPending();
 			foreach (Coroutine c in s_Coroutines.ToArray())
 			{
 				if (c.m_Done) continue;
@@ -132,6 +124,21 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (b.m_On && !b.m_Destroyed && (b.m_Started || !started)) Call(b, method);
+		}
+
+		static void StartPending()
+		{
+			for (bool any = true; any;)
+			{
+				any = false;
+				foreach (MonoBehaviour b in s_Behaviours.ToArray())
+				{
+					if (!b.m_On || b.m_Started || b.m_Destroyed) continue;
+					any = b.m_Started = true;
+					RunStart(b, "Start");
+					RunStart(b, "Main");
+				}
+			}
 		}
 
 		static void RunStart(MonoBehaviour b, string method)
