@@ -145,8 +145,7 @@ public class GameReport
 	/// </summary>
 	public int timeInGame; // in ms
 	/// <summary>
-	/// Sum of whole units per call; fractions are dropped on every call, so many small steps under
-	/// 1.0 add nothing.
+	/// Whole units walked; Walk keeps the fraction for the next step.
 	/// </summary>
 	public int milesWalked;
 	public int questsCompleted;
@@ -581,9 +580,14 @@ public class GameReport
 		timeInGame += time;
 	}
 	
+	// The fraction of a unit walked and not counted yet: a frame's step is under one.
+	private float distanceNotCounted;
+	
 	public virtual void Walk ( float distance  )
 	{
-		int roughDistance = (int)distance;
+		distanceNotCounted += distance;
+		int roughDistance = (int)distanceNotCounted;
+		distanceNotCounted -= roughDistance;
 		milesWalked += roughDistance;
 	}
 	#endregion	

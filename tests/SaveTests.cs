@@ -181,14 +181,20 @@ public class SaveTests
 		Assert.True(report.damageDoneTotal >= 30 * kills, "damage " + report.damageDoneTotal);
 		Assert.True(report.goldGathered > 0 && report.goldGathered == pc.components.gold, "gold " + report.goldGathered + " purse " + pc.components.gold);
 		Assert.True(report.timeInGame > 5000, "time " + report.timeInGame);
-		int[] counted = { report.enemiesDefeatedTotal, report.damageDoneTotal, report.goldGathered, report.timeInGame };
+		// The walk: about eight units more (it stops just short of the click), counted whole however small
+		// each frame's step.
+		int walked = report.milesWalked;
+		Program.ClickWorld(pc.transform.position + new Vector3(8, 0, 0));
+		Program.Run(new[] { "wait 200" });
+		Assert.InRange(report.milesWalked, walked + 7, walked + 8);
+		int[] counted = { report.enemiesDefeatedTotal, report.damageDoneTotal, report.goldGathered, report.milesWalked, report.timeInGame };
 		ExitToCharacterSelect();
 
 		Start(saves);
 		Program.Run(new[] { "clickgui Play", "wait 300" });
 		report = PlayerController.getPlayer().GetComponent<PlayerController>().gameReport;
-		Assert.Equal(counted.Take(3), new[] { report.enemiesDefeatedTotal, report.damageDoneTotal, report.goldGathered });
-		Assert.True(report.timeInGame >= counted[3]);
+		Assert.Equal(counted.Take(4), new[] { report.enemiesDefeatedTotal, report.damageDoneTotal, report.goldGathered, report.milesWalked });
+		Assert.True(report.timeInGame >= counted[4]);
 	}
 
 	[Fact]
