@@ -59,7 +59,7 @@ public class AreaScript : MonoBehaviour
 			if (relocate)
 			{
 				Vector3 location = getLocation(entity, entity.transform.position);
-				if (location != Vector3.zero)
+				if (location != entity.transform.position)
 					entity.transform.position = new Vector3(location.x, entity.transform.position.y, location.z);
 			}
 			
@@ -86,7 +86,7 @@ public class AreaScript : MonoBehaviour
 	/// where a capsule of this radius and height, standing on the floor and shifted by center's x
 	/// and z, touches nothing but floor and entities; obstacles lower than stepOffset are stepped
 	/// over. Points are tried at pos, then on rings of 8 around it every two radii (at least 0.5)
-	/// up to LOCATION_SEARCH_DISTANCE. Returns the floor point, or Vector3.zero when no point fits.
+	/// up to LOCATION_SEARCH_DISTANCE. Returns the floor point, or pos unchanged when no point fits.
 	/// </summary>
 	static public Vector3 getLocation (Vector3 pos, float radius, float height, float stepOffset, Vector3 center)
 	{
@@ -113,7 +113,7 @@ public class AreaScript : MonoBehaviour
 					return new Vector3(spotX, hit.point.y, spotZ);
 			}
 		}
-		return Vector3.zero;
+		return pos;
 	}
 	
 	// Checks the capsule with spheres from stepOffset (at most its top) up to its top, one radius

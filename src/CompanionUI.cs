@@ -33,7 +33,7 @@ public class CompanionUI : USprite {
 		healthBar.sprite.percentage = (companion.components.GetFinalStats().main.health * 100 / companion.components.GetFinalStats().main.healthMax);
 	}
 	
-	public override void  OnClick (UButton ugui){
+	public virtual void  OnClick (UButton ugui){
 		if (ugui.getName() == ("Aggressive"))
 		{
 			companion.currentMode = CompanionMode.Aggressive;

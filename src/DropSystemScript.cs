@@ -575,10 +575,14 @@ public class DropSystemScript : MonoBehaviour
         item.dropMeshID = quality.dropMeshID;
         item.meshID = quality.equipedMeshID;
         item.guiImage = DropSystemScript.getGUIImage(quality.iconID);
-        // A potion's title leaves out its name (Item.initialize), so its quality name carries it:
-        // "Small Health Potion", "Mana Potion".
         string qualityName = DropSystemScript.qualityNames[quality.qualityID];
-        item.initialize(gd, quality.qualityID, (gd.itemType == (int)UssableTypes.POTION) ? (qualityName + " " + gd.name).Trim() : qualityName, mainAttribute, playerLevel, max);
+        item.initialize(gd, quality.qualityID, qualityName, mainAttribute, playerLevel, max);
+        // A potion's title leaves out its name (Item.initialize); it is put back, as the other items'
+        // titles read ("Small Health Potion", "Mana Potion"), so that each kind stacks and takes its own bag slot.
+        if (gd.itemType == (int)UssableTypes.POTION)
+        {
+            item.title = TextManager.Get().ReArrangeItemDesc(qualityName, gd.name, null);
+        }
     }
 
     private static Item newItem(UssableTypes type)

@@ -159,7 +159,7 @@ public class QuestSystem : IScriptable
 	/// Only one QuestSystem may live at a time. An earlier instance is disabled, destroyed and has
 	/// its statics reset before this one's Start sets QS.
 	/// </summary>
-	public override void Awake(){
+	public virtual void Awake(){
 		if (QS != null) {
 			QS.enabled = false; 
 			QS.gameObject.active = false;
@@ -172,7 +172,7 @@ public class QuestSystem : IScriptable
 	/// Start, not Awake, claims QS, so Awake on a new instance still sees the old one and can tear
 	/// it down first.
 	/// </summary>
-	public override void Start (){
+	public virtual void Start (){
 		QuestSystem.QS = this;
 		questLogs = new QuestLoguer();
 		companions = new Array();
@@ -258,7 +258,7 @@ public class QuestSystem : IScriptable
 	/// the entity manager exists, the level is generated or is a town, and the UI root exists.
 	/// realStartLevel then runs once and script updates resume on the next frame.
 	/// </summary>
-	public override void Update () {
+	public virtual void Update () {
 		if (startedFirstTime)
 			if (needStart) {
 				if (EntityManager.getManager())
@@ -582,7 +582,7 @@ public class QuestSystem : IScriptable
 	/// Ids 1 to 8 map to one tip flag each. A tip is still to do only while the tutorial is active
 	/// and it hasn't been shown. Unknown ids return true.
 	/// </summary>
-	public override bool tutorialTodo(int tutoId) {
+	public virtual bool tutorialTodo(int tutoId) {
 		var ret = true;
 		switch(tutoId) {
 			case 1:
@@ -1384,7 +1384,7 @@ public class QuestSystem : IScriptable
 	/// Searches every portal on every map. With duplicate tags the last one found wins. Returns
 	/// null when none match.
 	/// </summary>
-	public override PortalData getPortalDataByTag(int tag) {
+	public virtual PortalData getPortalDataByTag(int tag) {
 		PortalData ret = null;
 		foreach (DictionaryEntry ht in activePortals) {
 			if (ht.Value != null && ht.Value is Hashtable) {
@@ -1405,7 +1405,7 @@ public class QuestSystem : IScriptable
 		
 		return ret;
 	}
-	public override void setPlayerSpawn(int toRoomId , float toX , float toZ , int toTag) {
+	public virtual void setPlayerSpawn(int toRoomId , float toX , float toZ , int toTag) {
 		playerToRoomId = (eRoomType)toRoomId;
 		playerToX = toX; 
 		playerToZ = toZ;
@@ -1416,7 +1416,7 @@ public class QuestSystem : IScriptable
 	/// Marks every placed portal as unspawned so the next spawnPortals recreates it in the newly
 	/// loaded scene.
 	/// </summary>
-	public override void resetSpawnedPortals() {
+	public virtual void resetSpawnedPortals() {
 		foreach (PortalData p in spawnedPortals) {
 			p.spawned =false;
 		}
@@ -1428,7 +1428,7 @@ public class QuestSystem : IScriptable
 	/// of those that do. A null script makes every script's lastSpawnEntity point to the new
 	/// portal.
 	/// </summary>
-	public override void spawnPortals(QuestScript script) {
+	public virtual void spawnPortals(QuestScript script) {
 		GameObject e = null;
 		if (activePortals.ContainsKey(mapType) && (activePortals[mapType] as Hashtable).ContainsKey(mapID)) {
 			var arr = (activePortals[mapType] as Hashtable)[mapID] as UnityScript.Lang.Array;
@@ -1507,19 +1507,19 @@ public class QuestSystem : IScriptable
 	/// <summary>
 	/// Tag 255 always resolves to the player. Unknown tags give null.
 	/// </summary>
-	public override EntityMain getEntityByTag(int tag) {
+	public virtual EntityMain getEntityByTag(int tag) {
 		if (tag == 255)
 			return (PlayerController.getPlayer().GetComponent(typeof(EntityMain)) as EntityMain);
 		return entityTags.ContainsKey(tag) ? entityTags[tag] as EntityMain : null;
 	}
-	public override void reportEntityTag(EntityMain e) {
+	public virtual void reportEntityTag(EntityMain e) {
 		entityTags[e.entityTag] = e;
 	}
 	
 	/// <summary>
 	/// Saves right away and defers level setup to Update until the scene is ready.
 	/// </summary>
-	public override void changeLevel(){
+	public virtual void changeLevel(){
 		startedFirstTime = true;
 		needStart = true;
 		Persistenciator.getInstance().savePlayer();
@@ -1586,7 +1586,7 @@ public class QuestSystem : IScriptable
 	/// <summary>
 	/// Tags belong to the scene, so they are dropped when the level resets.
 	/// </summary>
-	public override void resetLevel() {
+	public virtual void resetLevel() {
 		entityTags = new Hashtable();
 		for(var i = 0 ; i < scripts.length ; i++) {
 			(scripts[i] as QuestScript).reset();
@@ -1597,7 +1597,7 @@ public class QuestSystem : IScriptable
 	/// params[0] selects the property: 0 portal target (4 params use a room, otherwise an x/z point
 	/// in tenths), 1 tag, 2 orientation, 3 companion mode (0 idle and stop, 1 stop, 2 continue).
 	/// </summary>
-	public override void setEntityProperty(EntityMain entity , int[] @params) {
+	public virtual void setEntityProperty(EntityMain entity , int[] @params) {
 		switch(@params[0]) {
 			case 0: //set portal data
 				var n = entity.gameObject.GetComponent(typeof(NeutralPortalBehaviour)) as NeutralPortalBehaviour;
@@ -1650,7 +1650,7 @@ public class QuestSystem : IScriptable
 	/// Only FIRST_ROOM and LAST_ROOM are handled. Any other room type spawns nothing and returns
 	/// null.
 	/// </summary>
-	public override GameObject spawnEntityOnRoom(QuestScript script , GameObject e , eRoomType rType) {
+	public virtual GameObject spawnEntityOnRoom(QuestScript script , GameObject e , eRoomType rType) {
 		GameObject ret = null;
 		Room r = null;
 		Generator generator = Generator.getGenerator();
@@ -1696,7 +1696,7 @@ public class QuestSystem : IScriptable
 		return ret;
 	}
 	
-	public override bool checkEntityState(EntityMain e , eEntityState sType) {
+	public virtual bool checkEntityState(EntityMain e , eEntityState sType) {
 		if (e && e.GetCharacter() != null)
 			switch (sType) {
 				case eEntityState.STATE_DEAD :
@@ -1709,7 +1709,7 @@ public class QuestSystem : IScriptable
 	/// A negative type only refreshes the log displays without counting a kill. Logs with killsNeed
 	/// 0 are not tracked.
 	/// </summary>
-	public override void countKill(int type , int subtype , int subsubtype) {
+	public virtual void countKill(int type , int subtype , int subsubtype) {
 		if (type >= 0)
 		for(var i = 0 ; i < scripts.length ; i++) {
 			(scripts[i] as QuestScript).countKill(type , subtype , subsubtype);
@@ -1723,20 +1723,20 @@ public class QuestSystem : IScriptable
 		questLogsChanged = true;
 
 	}
-	public override void countLevelUp() {
+	public virtual void countLevelUp() {
 		for(var i = 0 ; i < scripts.length ; i++)
 			(scripts[i] as QuestScript).countLevelUp();
 	}
-	public override void countDead() {
+	public virtual void countDead() {
 		for(var i = 0 ; i < scripts.length ; i++)
 			(scripts[i] as QuestScript).countDead();
 	}
-	public override void useItem(int UId) {
+	public virtual void useItem(int UId) {
 		for(var i = 0 ; i < scripts.length ; i++)
 			(scripts[i] as QuestScript).useItem(UId);
 	}
 	
-	public override void Main() {
+	public virtual void Main() {
 	}
 
 	/// <summary>

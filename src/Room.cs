@@ -746,7 +746,7 @@ public class Room
 
     /// <summary>
     /// Places an entity at the center of a random enemy area. It first tries AreaScript.getLocation
-    /// with the entity's collision shape in world space. If that returns Vector3.zero (no spot) or the
+    /// with the entity's collision shape in world space. If that returns its input unchanged or the
     /// entity has no EntityMain, it falls back to setting a local position. A room with no areas
     /// leaves the entity untouched.
     /// </summary>
@@ -783,9 +783,9 @@ public class Room
                 vector.z = distance * Mathf.Sin(angle);
                 Vector3 position = AreaScript.getLocation(vector, entityMain.GetCollisionAreaRadius(), entityMain.GetCollisionAreaHeight(),
                                    entityMain.GetCollisionAreaStepOffset(), entityMain.GetCollisionAreaCenter());
-                // getLocation returning Vector3.zero means no location found, which
+                // getLocation returning its input unchanged is read as no location found, which
                 // leads to the local-position fallback below.
-                if (position != Vector3.zero)
+                if (position != vector)
                 {
                     Vector3 worldPosition = entity.transform.position;
                     worldPosition.x = position.x;

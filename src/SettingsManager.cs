@@ -139,7 +139,7 @@ public class SettingsManager : USprite
 		this.showSettings = false;
 	}
 	
-	public override void  OnChange ( UGUIObject ugui  )
+	public virtual void  OnChange ( UGUIObject ugui  )
 	{
 		if (this != null)
 		{
@@ -165,7 +165,7 @@ public class SettingsManager : USprite
 		this.OnClick(ugui);
 	}
 	
-	public override void  Show ()
+	public virtual void  Show ()
 	{
 		this.showSettings = true;
 		this.soundSlider.setValue(AudioManager.Get().globalSoundVolume);
@@ -178,7 +178,7 @@ public class SettingsManager : USprite
 		this.refreshFS();
 	}
 	
-	public override void  refreshFS ()
+	public virtual void  refreshFS ()
 	{
 		if (Screen.fullScreen)
 		{
@@ -207,7 +207,7 @@ public class SettingsManager : USprite
 		}
 	}
 	
-	public override void  FullScreenToggle ()
+	public virtual void  FullScreenToggle ()
 	{
 		// The mode is read back from the label text, so both fullScreenTexts entries must differ
 		// or toggling cannot tell the modes apart.
@@ -341,7 +341,7 @@ public class SettingsManager : USprite
 		}
 	}
 	
-	public override void  applySettings ()
+	public virtual void  applySettings ()
 	{
 		Resolution[] resolutions = Screen.resolutions;
 		bool fullScreen;

@@ -21,7 +21,7 @@ public class UCharDesc : USprite {
 	/// least 12 sorted spell indexes. Unlearned spells show their alternate image through the
 	/// disabled state.
 	/// </summary>
-	public override void setSpells (PlayerInventory inventory) {
+	public virtual void setSpells (PlayerInventory inventory) {
 		title.anchor.anchoredTo = this;
 		int spellCounter = 0;
 		
@@ -60,7 +60,7 @@ public class UCharDesc : USprite {
 	/// The text after the first "_" in a button's name must equal the achievement name. Only
 	/// unlocked achievements enable a button.
 	/// </summary>
-	public override void SetupAchievementButton(Achievement achievement) {
+	public virtual void SetupAchievementButton(Achievement achievement) {
 		if(achievement.unlocked) {
 			for(int i = 0; i < achievementButtons.Length; i++) {
 				string buttonName = achievementButtons[i].getName();
@@ -77,7 +77,7 @@ public class UCharDesc : USprite {
 	/// <summary>
 	/// Every button is disabled first, so only unlocked achievements end up enabled.
 	/// </summary>
-	public override void setAchievements() {
+	public virtual void setAchievements() {
 		for(int i = 0; i < achievementButtons.Length; i++) {
 			achievementButtons[i].setState(UState.DISABLED);
 		}
@@ -102,7 +102,7 @@ public class UCharDesc : USprite {
 	/// <summary>
 	/// achievementImages is matched to achievementButtons by index.
 	/// </summary>
-	public override Texture2D GetAchievementImage(UGUIObject obj) {
+	public virtual Texture2D GetAchievementImage(UGUIObject obj) {
 		for(int i = 0; i < achievementButtons.Length; i++) {
 			if(obj == achievementButtons[i]) {
 				return achievementImages[i];

@@ -79,7 +79,7 @@ public class UQuestLog : USprite {
 		CompanionsRefresher.showingPortraits = false;
 	}
 
-	public override void updateButtonsState (  )
+	public virtual void updateButtonsState (  )
 	{
 		if(QuestSystem.isTown()) {
 			//We deactivate portal to town in town

@@ -88,7 +88,7 @@ public class UShop : USprite {
 		}
 	}
 
-	public override void initializeTabs() {
+	public virtual void initializeTabs() {
 		fillTabsWithRandomItems();
 		for(int i=0;i<merchants.Length;i++) {
 			if(merchants[i].gameObject.name.Contains("Magic"))
@@ -98,7 +98,7 @@ public class UShop : USprite {
 		}
 	}
 
-	public override UTab getActiveTab() {
+	public virtual UTab getActiveTab() {
 		foreach(UTab uTab in tabs) {
 			if(uTab.isActive() && uTab.parent.enabled && uTab.parent.gameObject.active) {
 				return uTab;
@@ -107,7 +107,7 @@ public class UShop : USprite {
 		return null;
 	}
 
-	public override void fillTabsWithRandomItems() {
+	public virtual void fillTabsWithRandomItems() {
 		if(!currentSceneHasShop || !DropSystemScript.isDBLoaded())
 			return;
 		
@@ -147,7 +147,7 @@ public class UShop : USprite {
 		}
 	}
 	
-	public override void emptyAllTabs() {
+	public virtual void emptyAllTabs() {
 		for(int i=0;i<tabs.Length;i++) {
 			for(int j=0; j<tabs[i].slots.Length; j++) {
 				tabs[i].removeItem(j);
@@ -159,7 +159,7 @@ public class UShop : USprite {
 	/// Moves an item between containers and settles the gold. A purchase without enough gold is
 	/// rejected before anything moves.
 	/// </summary>
-	public override bool tryToCommerce(UUssable uSrc, UUssableContainer slotSrc, UUssableContainer slotDest, int quant) {
+	public virtual bool tryToCommerce(UUssable uSrc, UUssableContainer slotSrc, UUssableContainer slotDest, int quant) {
 		if(slotDest == null)
 			return false;
 
@@ -270,7 +270,7 @@ public class UShop : USprite {
 		return true;
 	}
 	
-	public override void makeGoldTransaction (int value,int quant, OwnerType currentOwner)
+	public virtual void makeGoldTransaction (int value,int quant, OwnerType currentOwner)
 	{
 		// Shop to player is a purchase, so the total is negated: value 50 with quant 3 costs 150
 		// gold.
@@ -287,7 +287,7 @@ public class UShop : USprite {
 	/// <summary>
 	/// First empty slot of the active tab, or null when no tab is active or all slots are full.
 	/// </summary>
-	public override UUssableContainer findSuitableSlotForItem(Item item) {
+	public virtual UUssableContainer findSuitableSlotForItem(Item item) {
 		UTab selectedPanel = getActiveTab();
 		if(!selectedPanel) {
 			return null;

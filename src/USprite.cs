@@ -56,68 +56,6 @@ public class USprite : UGUIObject {
 	public virtual void OnClick (UGUIObject uobj) {
 	}
 	
-	/// <summary>
-	/// A click from a button goes to OnClick(UGUIObject) unless a panel handles buttons itself.
-	/// </summary>
-	public virtual void OnClick (UButton ugui) {
-		OnClick((UGUIObject)ugui);
-	}
-	
 	public virtual void OnKeyAction (UGUIObject uobj) {
-	}
-	
-	public virtual void OnChange (UGUIObject uobj) {
-	}
-	
-	public virtual void Show () {
-	}
-	
-	public virtual void refreshFS () {
-	}
-	
-	public virtual void FullScreenToggle () {
-	}
-	
-	public virtual void applySettings () {
-	}
-	
-	public virtual void setSpells (PlayerInventory inventory) {
-	}
-	
-	public virtual void SetupAchievementButton (Achievement achievement) {
-	}
-	
-	public virtual void setAchievements () {
-	}
-	
-	public virtual Texture2D GetAchievementImage (UGUIObject obj) {
-		return null;
-	}
-	
-	public virtual void updateButtonsState () {
-	}
-	
-	public virtual void initializeTabs () {
-	}
-	
-	public virtual UTab getActiveTab () {
-		return null;
-	}
-	
-	public virtual void fillTabsWithRandomItems () {
-	}
-	
-	public virtual void emptyAllTabs () {
-	}
-	
-	public virtual bool tryToCommerce (UUssable uSrc, UUssableContainer slotSrc, UUssableContainer slotDest, int quant) {
-		return false;
-	}
-	
-	public virtual void makeGoldTransaction (int value, int quant, OwnerType currentOwner) {
-	}
-	
-	public virtual UUssableContainer findSuitableSlotForItem (Item item) {
-		return null;
 	}
 }
