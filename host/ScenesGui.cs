@@ -205,28 +205,19 @@ public static partial class Scenes
 		tipManager.button = Btn<UButton>(tipManager, "btnOkTip", 140, 78, 80, 25, tipManager, "");
 
 		// The refresher's own tip (death notice), shown by showTip.
-		USprite tip = Spr<USprite>(root, "Tip", 270, 200, 360, 130);
-		tip.transform.localPosition = new Vector3(270, 200, 7);
-		tip.enabled = false;
-		hud.tip = tip;
-		Lbl(tip, "TipText", 10, 10, 340, "");
-		Btn<UButton>(tip, "btnOkTip", 140, 95, 80, 25, hud, "");
+		hud.tip = Dialog(root, "Tip", 270, 200, 360, 130, 7);
+		Lbl(hud.tip, "TipText", 10, 10, 340, "");
+		Btn<UButton>(hud.tip, "btnOkTip", 140, 95, 80, 25, hud, "");
 
-		USprite exitBox = Spr<USprite>(root, "ExitConfirm", 300, 240, 300, 120);
-		exitBox.transform.localPosition = new Vector3(300, 240, 8);
-		exitBox.enabled = false;
-		hud.exitGameContainer = exitBox;
-		Lbl(exitBox, "ExitText", 10, 10, 280, "Exit to the character selection?", TextAnchor.UpperCenter);
-		Btn<UButton>(exitBox, "btnExitYes", 40, 80, 80, 28, hud, "");
-		Btn<UButton>(exitBox, "btnExitNo", 180, 80, 80, 28, hud, "");
+		hud.exitGameContainer = Dialog(root, "ExitConfirm", 300, 240, 300, 120, 8);
+		Lbl(hud.exitGameContainer, "ExitText", 10, 10, 280, "Exit to the character selection?", TextAnchor.UpperCenter);
+		Btn<UButton>(hud.exitGameContainer, "btnExitYes", 40, 80, 80, 28, hud, "");
+		Btn<UButton>(hud.exitGameContainer, "btnExitNo", 180, 80, 80, 28, hud, "");
 
-		USprite signBox = Spr<USprite>(root, "SignIn", 270, 230, 360, 140);
-		signBox.transform.localPosition = new Vector3(270, 230, 8);
-		signBox.enabled = false;
-		hud.signGameContainer = signBox;
-		Lbl(signBox, "SignInText", 10, 10, 340, "Sign in to keep your progress.", TextAnchor.UpperCenter);
-		Btn<UButton>(signBox, "btnSIGNUP", 40, 100, 120, 28, hud, "");
-		Btn<UButton>(signBox, "btnSIGNUP_NO", 200, 100, 120, 28, hud, "");
+		hud.signGameContainer = Dialog(root, "SignIn", 270, 230, 360, 140, 8);
+		Lbl(hud.signGameContainer, "SignInText", 10, 10, 340, "Sign in to keep your progress.", TextAnchor.UpperCenter);
+		Btn<UButton>(hud.signGameContainer, "btnSIGNUP", 40, 100, 120, 28, hud, "");
+		Btn<UButton>(hud.signGameContainer, "btnSIGNUP_NO", 200, 100, 120, 28, hud, "");
 
 		UNoticeInventoryFull notice = Grid<UNoticeInventoryFull>(root, "NoticeInventoryFull", 330, 455);
 		notice.inventoryButton = btnInventory;
@@ -492,6 +483,15 @@ public static partial class Scenes
 		T s = W<T>(parent, name, x, y);
 		s.sprite.texture = Tex(name, w, h);
 		return s;
+	}
+
+	/// <summary>A hidden dialog box at (x, y), over the HUD at depth z.</summary>
+	static USprite Dialog(Component root, string name, float x, float y, int w, int h, float z)
+	{
+		USprite box = Spr<USprite>(root, name, x, y, w, h);
+		box.transform.localPosition = new Vector3(x, y, z);
+		box.enabled = false;
+		return box;
 	}
 
 	static T Btn<T>(Component parent, string name, float x, float y, int w, int h, MonoBehaviour handler, string toolTip) where T : UButton

@@ -415,21 +415,10 @@ public class DropSystemScript : MonoBehaviour
                 {
                     continue;
                 }
-                float total = 0;
-                foreach (GoldData gold in goldGroup.golds)
+                GoldData picked = DropSystemScript.pickWeighted(goldGroup.golds, gold => gold.chance);
+                if (picked == null)
                 {
-                    total += gold.chance;
-                }
-                float roll = UnityEngine.Random.Range(0f, total);
-                GoldData picked = goldGroup.golds[goldGroup.golds.Length - 1];
-                foreach (GoldData gold in goldGroup.golds)
-                {
-                    if (roll < gold.chance)
-                    {
-                        picked = gold;
-                        break;
-                    }
-                    roll -= gold.chance;
+                    continue;
                 }
                 Gold goldItem = new Gold(UnityEngine.Random.Range(picked.min, picked.max + 1));
                 this.initializeItem(goldItem, this.goldItem, (ItemQualityData)this.goldItem.qualityData[this.goldItem.qualityDataIDs[0]], mainAttribute, playerLevel, 0);
@@ -453,30 +442,35 @@ public class DropSystemScript : MonoBehaviour
     /// </summary>
     private DropItemData pickDrop(DropGroup group, int category, int playerClass)
     {
+        return DropSystemScript.pickWeighted(System.Array.FindAll(group.items, drop => this.getCategory(drop.itemID) == category), drop => drop.dropChances[playerClass]);
+    }
+
+    /// <summary>
+    /// One of the candidates, weighted by weight (those of weight 0 never); null when none weighs anything.
+    /// </summary>
+    private static T pickWeighted<T>(System.Collections.Generic.IList<T> candidates, Func<T, float> weight) where T : class
+    {
         float total = 0;
-        foreach (DropItemData drop in group.items)
+        foreach (T candidate in candidates)
         {
-            if (this.getCategory(drop.itemID) == category)
-            {
-                total += drop.dropChances[playerClass];
-            }
+            total += weight(candidate);
         }
         if (total <= 0)
         {
             return null;
         }
         float roll = UnityEngine.Random.Range(0f, total);
-        DropItemData picked = null;
-        foreach (DropItemData drop in group.items)
+        T picked = null;
+        foreach (T candidate in candidates)
         {
-            if (this.getCategory(drop.itemID) == category && drop.dropChances[playerClass] > 0)
+            if (weight(candidate) > 0)
             {
-                picked = drop;
-                if (roll < drop.dropChances[playerClass])
+                picked = candidate;
+                if (roll < weight(candidate))
                 {
                     break;
                 }
-                roll -= drop.dropChances[playerClass];
+                roll -= weight(candidate);
             }
         }
         return picked;
@@ -684,31 +678,16 @@ public class DropSystemScript : MonoBehaviour
     /// </summary>
     private ItemQualityData pickQuality(ItemGenerationData gd, int playerLevel)
     {
-        float total = 0;
-        ItemQualityData picked = null;
+        System.Collections.Generic.List<ItemQualityData> offered = new System.Collections.Generic.List<ItemQualityData>();
         for (int i = 0; i < gd.qualityDataIDs.length; i++)
         {
             ItemQualityData quality = (ItemQualityData)gd.qualityData[gd.qualityDataIDs[i]];
             if (quality.restrictionType != DropSystemScript.RESTRICTION_LEVEL || playerLevel >= quality.restrictionValue)
             {
-                total += quality.restrictionChance;
+                offered.Add(quality);
             }
         }
-        float roll = UnityEngine.Random.Range(0f, total);
-        for (int i = 0; i < gd.qualityDataIDs.length; i++)
-        {
-            ItemQualityData quality = (ItemQualityData)gd.qualityData[gd.qualityDataIDs[i]];
-            if ((quality.restrictionType != DropSystemScript.RESTRICTION_LEVEL || playerLevel >= quality.restrictionValue) && quality.restrictionChance > 0)
-            {
-                picked = quality;
-                if (roll < quality.restrictionChance)
-                {
-                    break;
-                }
-                roll -= quality.restrictionChance;
-            }
-        }
-        return picked;
+        return DropSystemScript.pickWeighted(offered, quality => quality.restrictionChance);
     }
     #endregion
 

@@ -3,7 +3,6 @@
 
 static class TestSetup
 {
-	/// <summary>Each start puts the game's statics back as they were before any test ran.</summary>
 	/// <summary>The project folder: the one above this file's (Program.Root() looks beside the build, which a
 	/// private artifacts path moves away).</summary>
 	internal static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "")
@@ -11,6 +10,7 @@ static class TestSetup
 		return System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(file));
 	}
 
+	/// <summary>Each start puts the game's statics back as they were before any test ran.</summary>
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void SnapshotStatics()
 	{

@@ -165,52 +165,24 @@ namespace Boo.Lang.Runtime
 			}
 			TypeCode l = ((IConvertible)lhs).GetTypeCode(), r = ((IConvertible)rhs).GetTypeCode();
 			if (l == TypeCode.Double || r == TypeCode.Double || l == TypeCode.Decimal || r == TypeCode.Decimal)
+				return Arithmetic(operatorName, Convert.ToDouble(lhs), Convert.ToDouble(rhs));
+			if (l == TypeCode.Single || r == TypeCode.Single)
+				return Arithmetic(operatorName, Convert.ToSingle(lhs), Convert.ToSingle(rhs));
+			if (l == TypeCode.Int64 || r == TypeCode.Int64 || l == TypeCode.UInt64 || r == TypeCode.UInt64 || l == TypeCode.UInt32 || r == TypeCode.UInt32)
+				return Arithmetic(operatorName, Convert.ToInt64(lhs), Convert.ToInt64(rhs));
+			return Arithmetic(operatorName, Convert.ToInt32(lhs), Convert.ToInt32(rhs));
+		}
+
+		/// <summary>The five arithmetic operators in the type both operands were widened to.</summary>
+		static object Arithmetic<T>(string operatorName, T a, T b) where T : System.Numerics.INumber<T>
+		{
+			switch (operatorName)
 			{
-				double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-			}
-			else if (l == TypeCode.Single || r == TypeCode.Single)
-			{
-				float a = Convert.ToSingle(lhs), b = Convert.ToSingle(rhs);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-			}
-			else if (l == TypeCode.Int64 || r == TypeCode.Int64 || l == TypeCode.UInt64 || r == TypeCode.UInt64 || l == TypeCode.UInt32 || r == TypeCode.UInt32)
-			{
-				long a = Convert.ToInt64(lhs), b = Convert.ToInt64(rhs);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-			}
-			else
-			{
-				int a = Convert.ToInt32(lhs), b = Convert.ToInt32(rhs);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
+				case "op_Addition": return a + b;
+				case "op_Subtraction": return a - b;
+				case "op_Multiply": return a * b;
+				case "op_Division": return a / b;
+				case "op_Modulus": return a % b;
 			}
 			throw new MissingMethodException("No numeric operator " + operatorName);
 		}

@@ -128,10 +128,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			foreach (MonoBehaviour b in GetComponentsInChildren(typeof(MonoBehaviour))) Engine.CallMessage(b, methodName, value);
-		}
 
 		/// <summary>Finds an active object by name, or by a path "a/b" from a root object.</summary>
 		public static GameObject Find(string name)

@@ -40,10 +40,9 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		/// <summary>Where ExternalCall goes (the page stand-in sets this).</summary>
 		public static Action<string, object[]> externalCallHandler;
-		/// <summary>Where ExternalEval goes (the page stand-in sets this).</summary>
-		public static Action<string> externalEvalHandler;
 		public static void ExternalCall(string functionName, params object[] args) { if (externalCallHandler != null) externalCallHandler(functionName, args); }
-		public static void ExternalEval(string script) { if (externalEvalHandler != null) externalEvalHandler(script); }
+		/// <summary>The page stand-in runs no script.</summary>
+		public static void ExternalEval(string script) { }
 		// The web player streams its levels: one can load once its data (the scene bundle NAME.unity3d)
 		// has been downloaded, and where the host has a builder for it.
 		public static bool CanStreamedLevelBeLoaded(string levelName) { return levelName != null && Engine.LevelBuilders.ContainsKey(levelName) && s_StreamedLevels.Contains(levelName); }

@@ -66,7 +66,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return m_mousePosition; } }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
-		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static string inputString { get { return m_inputString; } }
 	}

@@ -255,7 +255,6 @@ namespace UnityEngine
 			}
 			set { m_projection = value; customProjection = true; }
 		}
-		public void ResetProjectionMatrix() { customProjection = false; }
 
 		// Camera space looks down -z: the transform's inverse with z flipped.
 		public Matrix4x4 worldToCameraMatrix

@@ -45,7 +45,6 @@ namespace UnityEngine
 		void Anchor(float t) { m_Time = t; m_Clock = Time.time; }
 
 		public float time { get { Sync(); return current; } set { Sync(); Anchor(value); } }
-		public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
 		public float speed { get { return m_Speed; } set { Sync(); Anchor(current); m_Speed = value; } }
 		public bool enabled
 		{

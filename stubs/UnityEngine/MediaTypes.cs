@@ -117,7 +117,6 @@ namespace UnityEngine
 		public Texture GetTexture(string propertyName) { Texture t; return m_Textures.TryGetValue(propertyName, out t) ? t : null; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset
 		{
 			get { Vector2 v; return m_Offsets.TryGetValue("_MainTex", out v) ? v : new Vector2(0f, 0f); }
