@@ -378,7 +378,15 @@ public static partial class Scenes
 			}
 			Add<CollidingObjectsManager>(colliding).collidingObjectsTypes = projectiles;
 			GameObject localiced = Child(core, "LocalicedEffectManager");
-			Add<LocalicedEffectManager>(localiced).localicedEffectsPrefabs = new GameObject[0];
+			// One area effect per LocalicedType: a particle system at the spot, hitting 0.5 s in.
+			Add<LocalicedEffectManager>(localiced).localicedEffectsPrefabs = Array.ConvertAll(Enum.GetNames(typeof(LocalicedType)), n =>
+			{
+				LocalicedEffect l = Add<LocalicedEffect>(Prefab("Localiced" + n));
+				l.timeToApplyEffect = 0.5f;
+				l.animations = new LocalicedEffectAnimation[0];
+				l.particleSystems = new[] { new LocalicedEffectParticleSystem { prefab = ParticlePrefab("Localiced" + n + "Particles") } };
+				return l.gameObject;
+			});
 			GameObject feedback = Child(core, "FeedbackManager");
 			FeedbackTextGroup[] groups = new FeedbackTextGroup[Enum.GetValues(typeof(FeedbackTextType)).Length];
 			for (int i = 0; i < groups.Length; i++) groups[i] = new FeedbackTextGroup { textFeedbackReference = feedbackText };
@@ -389,7 +397,14 @@ public static partial class Scenes
 			globalEffects.damageBadVisualPSPrefabs = new GameObject[0];
 			globalEffects.damageGoodVisualPSPrefabs = new GameObject[0];
 			GameObject aura = Child(core, "AuraManager");
-			Add<AuraManager>(aura).aurasPrefabs = new GameObject[0];
+			// One aura per AuraType: a particle system on the character's centre while it lasts.
+			Add<AuraManager>(aura).aurasPrefabs = Array.ConvertAll(Enum.GetNames(typeof(AuraType)), n =>
+			{
+				Aura a = Add<Aura>(Prefab("Aura" + n));
+				a.animations = new AuraAnimation[0];
+				a.particleSystems = new[] { new AuraParticleSystem { location = AuraPosition.CHARACTER_CENTER, prefab = ParticlePrefab("Aura" + n + "Particles") } };
+				return a.gameObject;
+			});
 
 			// EntityManager's children are what it spawns in a level (OnLevelWasLoaded destroys them):
 			// the other managers are its siblings.
