@@ -245,6 +245,32 @@ public static partial class Scenes
 		};
 	}
 
+	/// <summary>A kind the game names: an AuraType is a buff on the caster (defence +5 for 10 s, its aura shown
+	/// meanwhile); a LocalicedType lands where the player clicked and, 0.5 s in, hits the enemies within 3.</summary>
+	static void Kind(Effect e, Enum kind)
+	{
+		e.arcSize = 360f;
+		if (kind is AuraType)
+		{
+			e.targetSelf = true;
+			e.targetOponent = false;
+			e.modifiers = new[] { new Modifier { modifierType = ModifierType.DEFENSE_BASE, points = 5, chances = 100, duration = 10f, auraType = (AuraType)kind } };
+			return;
+		}
+		e.style = EffectStyle.LOCALICED;
+		e.localicedType = (LocalicedType)kind;
+		e.localicedDuration = 1.5f;
+		e.areaRange = 3f;
+	}
+
+	/// <summary>The scrolls named like a power of those kinds; the others hit the enemies around the player.</summary>
+	static readonly Dictionary<string, Enum> s_ScrollKinds = new Dictionary<string, Enum>
+	{
+		{ "AnimalStyle", AuraType.SPELL_KNIGHT_ANIMAL_STYLE }, { "ShieldsUp", AuraType.SPELL_ROGUE_SHIELD_UP }, { "MBF", AuraType.SPELL_ROGUE_MBF },
+		{ "BouncingBomb", LocalicedType.SPELL_ROGUE_BOUNCING_BOMB }, { "HaleysVomit", LocalicedType.SPELL_SORCERER_HALEYS_VOMIT },
+		{ "MalachiPunch", LocalicedType.SPELL_SORCERER_MALACHI_PUNCH }, { "Zukalot", LocalicedType.SPELL_SORCERER_ZUCKALOT },
+	};
+
 	/// <summary>The scroll prefabs, one per ScrollType, each with the spell it casts.</summary>
 	static GameObject[] ScrollPrefabs()
 	{
@@ -254,6 +280,7 @@ public static partial class Scenes
 			GameObject go = Prefab("Scroll" + n);
 			Effect e = new Effect { targetSpecificType = Effect.TARGET_SPECIFIC_TYPE_ENEMIES, entsQuant = Effect.ENTS_QUANTITY_ALL, areaRange = 4f, arcSize = 360f };
 			e.modifiers = new[] { Mod(ModifierType.DAMAGE_BASE, 20) };
+			if (s_ScrollKinds.ContainsKey(n)) Kind(e, s_ScrollKinds[n]);
 			Add<ScrollAtts>(go).spell = MakeSpell(n, 1, 0f, "cast", e);
 			return go;
 		}));
@@ -372,13 +399,25 @@ public static partial class Scenes
 		main.locked = true;
 		inv.weapon = new Weapon[] { null, null, main };
 		inv.spellIDAtStart = 0;
-		// Twelve powers: the character card and the spell sheet show twelve.
+		// Twelve powers: the character card and the spell sheet show twelve. The ones the game names for the
+		// class (LocalicedType, then AuraType: SPELL_<CLASS>_..., BARBARIAN_...) come first, with their kinds.
+		string tag = (cls == PlayerClasses.MAGE ? "SORCERER" : cls.ToString()) + "_";
+		List<Enum> kinds = new List<Enum>();
+		foreach (Array values in new[] { Enum.GetValues(typeof(LocalicedType)), Enum.GetValues(typeof(AuraType)) })
+			foreach (Enum k in values) if (k.ToString().Contains(tag)) kinds.Add(k);
 		inv.spells = new Spell[12];
 		for (int i = 0; i < inv.spells.Length; i++)
 		{
 			Effect e = new Effect { targetSpecificType = target, entsQuant = Effect.ENTS_QUANTITY_ALL, areaRange = 3f + i, arcSize = 120f + 40 * i };
 			e.modifiers = new[] { Mod(ModifierType.DAMAGE_BASE, 8 + 4 * i) };
-			inv.spells[i] = MakeSpell(className + " Power " + (i + 1), i == 0 ? 1 : 0, 5f + 3 * i, "cast", e);
+			string title = className + " Power " + (i + 1);
+			if (i < kinds.Count)
+			{
+				Kind(e, kinds[i]);
+				string k = kinds[i].ToString();
+				title = System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(k.Substring(k.IndexOf(tag) + tag.Length).ToLower().Replace('_', ' '));
+			}
+			inv.spells[i] = MakeSpell(title, i == 0 ? 1 : 0, 5f + 3 * i, "cast", e);
 			inv.spells[i].ownerLevelRestriction = 1 + 2 * i;
 		}
 		inv.spellIndexesSort = new int[inv.spells.Length];
