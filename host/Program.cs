@@ -142,6 +142,9 @@ public static class Program
 			o.AppendLine("  player " + pc.characterName + " level " + p.level + " xp " + p.GetExperience() + " life " + p.GetFinalLife() + " mana " + p.GetFinalMana() + " gold " + p.gold
 				+ " at (" + pos.x.ToString("0.0") + ", " + pos.y.ToString("0.0") + ", " + pos.z.ToString("0.0") + ")");
 		}
+		// The auras (buffs, shocks) and area effects showing.
+		foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(Aura)).Concat(UnityEngine.Object.FindObjectsOfType(typeof(LocalicedEffect))).Cast<Component>())
+			o.AppendLine("  " + c.name + (c is Aura ? "" : " at " + c.transform.position));
 		// A generated dungeon level: its seed, rooms, corridor tiles and the creatures spawned.
 		Generator gen = Generator.getGenerator();
 		EntityManager manager = EntityManager.getManager();
