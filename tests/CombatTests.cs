@@ -75,11 +75,32 @@ public class CombatTests
 		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length > drops || pc.components.gold > 0, "no drop");
 	}
 
+	/// <summary>The rogue's power 1, Bouncing Bomb (a LocalicedType), lands where she right-clicks and hurts the enemies
+	/// within its range only; then her shots fly to the goblin and kill it.</summary>
 	[Fact]
-	public void ARoguesShotsFlyToTheEnemyAndKillIt()
+	public void ARoguesBombHurtsOnlyAroundWhereItLandsAndHerShotsFlyToTheEnemyAndKillIt()
 	{
 		PlayerController pc = EnterCrypt("btnRogue");
 		EnemyBehaviour goblin = EnemyInFront(pc, 5f);
+		EnemyBehaviour other = UnityEngine.Object.FindObjectsOfType(typeof(EnemyBehaviour)).Cast<EnemyBehaviour>().First(e => e != goblin && !e.components.IsDead());
+		other.transform.position = pc.transform.position + new Vector3(6f, 0, 5f);
+		Vector3 spot = pc.transform.position + new Vector3(-2f, 0, 4f);
+		Program.Click(Camera.main.WorldToScreenPoint(spot), 1);
+		LocalicedEffect bomb = null;
+		for (int i = 0; i < 100 && bomb == null; i++)
+		{
+			Engine.Frame();
+			bomb = UnityEngine.Object.FindObjectsOfType(typeof(LocalicedEffect)).Cast<LocalicedEffect>().FirstOrDefault();
+		}
+		Assert.True(bomb != null && (bomb.transform.position - spot).magnitude < 0.5f, "bomb at " + (bomb ? bomb.transform.position : Vector3.zero) + ", clicked " + spot);
+		// it bursts 0.5 s after landing: the goblin 1 from it, the other 6
+		goblin.transform.position = bomb.transform.position + new Vector3(1f, 0, 0);
+		other.transform.position = bomb.transform.position + new Vector3(6f, 0, 0);
+		float life = goblin.components.GetFinalLife(), otherLife = other.components.GetFinalLife();
+		Program.Run(new[] { "wait 40" });
+		Assert.True(goblin.components.GetFinalLife() < life, "goblin life " + life);
+		Assert.True(EntityManager.getManager().CharacterIsCheckable(other.gameObject));
+		Assert.Equal(otherLife, other.components.GetFinalLife());
 		Program.ClickWorld(goblin.transform.position + Vector3.up);
 		bool flew = false;
 		for (int i = 0; i < 600 && !goblin.components.IsDead(); i++)
@@ -89,6 +110,52 @@ public class CombatTests
 		}
 		Assert.True(flew, "no projectile");
 		Assert.True(goblin.components.IsDead(), "goblin life " + goblin.components.GetFinalLife());
+	}
+
+	/// <summary>The shock of that kind on a Superior weapon of the item database (a roll may leave it out), made certain.</summary>
+	static Modifier Shock(int weaponId, ModifierType type)
+	{
+		Modifier shock = Enumerable.Range(0, 100).Select(i => ((Weapon)((ItemBehaviour)DropSystemScript.getDropSystem().getItem(weaponId, 3, eStats.STRENGTH)
+			.GetComponent(typeof(ItemBehaviour))).item).effect.modifiers.FirstOrDefault(m => m.modifierType == type)).First(m => m != null);
+		shock.chances = 100;
+		return shock;
+	}
+
+	/// <summary>The knight's sword carries the item database's shocks in turn: a knockback, after which the goblin's
+	/// stats are as they were; a stun, which holds it still for its time. The kill after them gives experience.</summary>
+	[Fact]
+	public void ShocksHoldAnEnemyForTheirTimeLeaveItsStatsAndTheKillStillGivesExperience()
+	{
+		PlayerController pc = EnterCrypt();
+		Effect attack = pc.components.inventory.GetCurrentWeapon().effect;
+		Modifier[] plain = attack.modifiers;
+		EnemyBehaviour goblin = EnemyInFront(pc, 3f);
+		Enemy g = (Enemy)goblin.components;
+		g.SetLifeMax(1000);
+		g.SetLife(1000);
+		float speed = g.GetFinalStats().move.speed;
+		Program.ClickWorld(goblin.transform.position + Vector3.up);
+		foreach (ShockOn kind in new[] { ShockOn.KNOCKBACK, ShockOn.STUN })
+		{
+			attack.modifiers = new[] { plain[0], kind == ShockOn.STUN ? Shock(5, ModifierType.SHOCK_STUN) : Shock(3, ModifierType.SHOCK_KNOCKBACK) };
+			for (int i = 0; i < 300 && g.GetCurrentShock() != kind; i++) Engine.Frame();
+			Assert.Equal(kind, g.GetCurrentShock());
+			attack.modifiers = plain;
+			Vector3 at = goblin.transform.position;
+			if (kind == ShockOn.STUN)
+			{
+				Program.Run(new[] { "wait 60" });
+				Assert.Equal(ShockOn.STUN, g.GetCurrentShock());
+				Assert.Equal(at, goblin.transform.position);
+			}
+			Program.Run(new[] { "wait 60" });
+			Assert.Equal(ShockOn.NONE, g.GetCurrentShock());
+			Assert.Equal(speed, g.GetFinalStats().move.speed);
+		}
+		g.SetLife(1);
+		Program.Run(new[] { "wait 100" });
+		Assert.True(g.IsDead());
+		Assert.Equal(g.experienceGived, pc.components.GetExperience());
 	}
 
 	[Fact]

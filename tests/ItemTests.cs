@@ -209,11 +209,17 @@ public class ItemTests
 	{
 		PlayerController pc = EnterVillage();
 		PlayerInventory inv = pc.components.inventory;
-		// The second mouse action holds power 1: cast it on the ground.
+		// The second mouse action holds power 1, Animal Style (an AuraType): cast on the ground, it raises the
+		// knight's defence by 5 for 10 s, its aura's particles on her meanwhile.
 		float mana = pc.components.GetFinalMana();
+		int defence = pc.components.GetFinalStats().resistances.@base;
 		Vector3 at = PlayerController.getPlayer().transform.position;
 		Program.Run(new[] { "click " + 450 + " " + 300 + " right", "wait 60" });
 		Assert.True(pc.components.GetFinalMana() <= mana - inv.spells[0].manaCost + 1);
+		Assert.Equal(defence + 5, pc.components.GetFinalStats().resistances.@base);
+		Transform center = pc.transform.Find("EntityCommonAtts/Character/References/Center");
+		Assert.True(((ParticleEmitter)center.GetComponentInChildren(typeof(ParticleEmitter))).emit);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Aura)));
 		// A spell point learns power 2 once the level allows it.
 		Program.Run(new[] { "clickgui btnSkillSheet", "wait 20", "clickgui Spell2" });
 		Assert.Equal(0, inv.spells[1].level);
@@ -235,6 +241,10 @@ public class ItemTests
 		Wait(60);
 		Assert.DoesNotContain(scroll, inv.bagSlots);
 		Assert.True(pc.components.GetFinalMana() >= mana);
+		// Animal Style has worn off, its aura gone.
+		Wait(300);
+		Assert.Equal(defence, pc.components.GetFinalStats().resistances.@base);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Aura)));
 	}
 
 	[Fact]
