@@ -575,7 +575,6 @@ public static partial class Scenes
 			Add<EntityAurasSystem>(go);
 			Add<EntityGoto>(go);
 			Add<EntityKnockback>(go);
-			Add<CompanionController>(go);
 			Areas(go, cls == PlayerClasses.KNIGHT ? 1.5f : 7f, 0f);
 			// Equipable: Respawn sets the default look and LateUpdate shows the weapon through its CharacterEquiper.
 			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab("Companion" + className, true);
@@ -703,12 +702,15 @@ public static partial class Scenes
 
 	/// <summary>
 	/// QuestSystem's entity list, indexed by the entity ids of the quest scripts: the quest portal
-	/// at EID_PORTAL (0) and the town portal at EID_PORTAL2 (100); the shipped script spawns no others.
+	/// at EID_PORTAL (0), the knight and mage companions (1, 2) that quest script 0 spawns beside the
+	/// player, and the town portal at EID_PORTAL2 (100).
 	/// </summary>
 	public static EntityMain[] QuestEntities()
 	{
 		EntityMain[] list = new EntityMain[QuestSystem.EID_PORTAL2 + 1];
 		list[QuestSystem.EID_PORTAL] = (EntityMain)PortalPrefab(true).GetComponent(typeof(EntityMain));
+		list[1] = (EntityMain)CompanionPrefab(PlayerClasses.KNIGHT).GetComponent(typeof(EntityMain));
+		list[2] = (EntityMain)CompanionPrefab(PlayerClasses.MAGE).GetComponent(typeof(EntityMain));
 		list[QuestSystem.EID_PORTAL2] = (EntityMain)PortalPrefab(false).GetComponent(typeof(EntityMain));
 		return list;
 	}

@@ -113,7 +113,6 @@ public static partial class Scenes
 	{
 		// World 0: the village (level 0) and the broken village (level 1), as QuestSystem names them.
 		Town(eMapType.MAP_VILLAGE, broken ? 1 : 0, new Vector3(120, 0, 120));
-		Add<CompanionsJoin>(new GameObject("CompanionsJoin"));
 	}
 
 	public static void Newport()
@@ -313,24 +312,5 @@ public class EndingCameraKeys : MonoBehaviour
 		keys.removeOldResources = time >= 1f;
 		keys.fadeOff = time >= 2f;
 		keys.startCredits = time >= 4f;
-	}
-}
-
-/// <summary>
-/// Stands in for the quest that brings the companions: once the village has loaded (a companion made
-/// while a scene loads would get OnLevelWasLoaded before its Start), a knight and a mage join as a
-/// quest's spawned and preserved entities do: root objects working with the player, which CompanionMain
-/// keeps across scenes and registers with CompanionManager at Start. They join once a run, after the
-/// first frame's Updates, where QuestSystem starts the level (a loaded character is moved to its saved
-/// place there and the companions with it: one not started yet would be taken for dead).
-/// </summary>
-public class CompanionsJoin : MonoBehaviour
-{
-	public void LateUpdate()
-	{
-		if (UnityEngine.Object.FindObjectsOfType(typeof(CompanionMain)).Length == 0)
-			foreach (PlayerClasses cls in new[] { PlayerClasses.KNIGHT, PlayerClasses.MAGE })
-				((CompanionMain)((GameObject)UnityEngine.Object.Instantiate(Scenes.CompanionPrefab(cls), PlayerController.getPlayer().transform.position, Quaternion.identity)).GetComponent(typeof(CompanionMain))).workingWithPlayer = true;
-		Destroy(gameObject);
 	}
 }
