@@ -255,6 +255,7 @@ public class CompanionMain : MonoBehaviour {
 		restingTimeToTalkEnd = timeToTalkWhenResting.GetRandomVal();
 		prevShock = ShockOn.NONE;
 		UpdateAnimatorMeshes();
+		components.Initialize(components.inventory.weapon);
 		GameObject gameObject2 = PlayerController.getPlayer();
 		if (gameObject2 != null)
 		{
@@ -298,7 +299,6 @@ public class CompanionMain : MonoBehaviour {
 	
 	public virtual void StartInUpdate()
 	{
-		components.Initialize(components.inventory.weapon);
 		originalSpeed = ((Character)components).GetOriginStats().move.speed;
 		prevHealth = (int)((Character)components).GetFinalLife();
 		AddToManager();

@@ -112,6 +112,9 @@ public class VillageTests
 		CompanionMain[] companions = CompanionManager.getCompanions().Cast<CompanionMain>().ToArray();
 		Assert.Equal(2, companions.Length);
 		Assert.All(companions, c => Assert.True(c.IsWorkingWithPlayer()));
+		// Quest script 0 spawned them beside the player and tagged them (21 the knight, 22 the mage).
+		Assert.Same(companions[0].gameObject, QuestSystem.QS.getEntityByTag(21).gameObject);
+		Assert.Same(companions[1].gameObject, QuestSystem.QS.getEntityByTag(22).gameObject);
 		Assert.True(((CompanionUI)UnityEngine.Object.FindObjectsOfType(typeof(CompanionUI)).First(u => u.name == "Companion1")).enabled);
 		// They follow the player.
 		Program.ClickWorld(new Vector3(20, 0, 10));
@@ -155,16 +158,21 @@ public class VillageTests
 		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 250" });
 		PlayerController pc = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
+		// The companions level up one after the other, 1.5 s apart.
 		pc.forceLevelUp();
-		Program.Run(new[] { "wait 5" });
+		Program.Run(new[] { "wait 160" });
 		pc.forceLevelUp();
-		Program.Run(new[] { "wait 5" });
+		Program.Run(new[] { "wait 160" });
 		Assert.Equal(3, pc.components.level);
-		// The next run plays the saved character: the companions join at its level.
+		// Two levels: the knight gains 150 life a level, the mage 125.
+		Func<int[]> lives = () => CompanionManager.getCompanions().Cast<CompanionMain>().Select(c => (int)c.components.GetFinalStats().main.healthMax).ToArray();
+		Assert.Equal(new[] { 400, 350 }, lives());
+		// The next run plays the saved character: the companions join at its level, with its life.
 		Program.Start(TestSetup.Root(), saves);
 		Program.Run(new[] { "wait 450", "clickgui Play", "wait 300" });
 		Assert.Equal(3, ((PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController))).components.level);
 		Assert.All(CompanionManager.getCompanions().Cast<CompanionMain>(), c => Assert.Equal(3, c.components.level));
+		Assert.Equal(new[] { 400, 350 }, lives());
 	}
 
 	[Fact]
