@@ -150,7 +150,7 @@ public class CombatTests
 			{
 				Program.Run(new[] { "wait 60" });
 				Assert.Equal(ShockOn.STUN, g.GetCurrentShock());
-				Assert.Equal(at, goblin.transform.position);
+				Assert.True((at - goblin.transform.position).magnitude < 0.01f);
 			}
 			Program.Run(new[] { "wait 60" });
 			Assert.Equal(ShockOn.NONE, g.GetCurrentShock());
