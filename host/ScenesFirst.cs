@@ -75,15 +75,15 @@ public static partial class Scenes
 		movie.launcher = launch;
 		movie.videoFileName = "LevelUp_intro_";
 		movie.ChildGUI = FirstParts.Root(movieGO, "IntroGUI", true);
-		FirstParts.Button(movie.ChildGUI.gameObject, "btnSkipVideo", 680, 540, 100, 40, movie);
+		Btn<UButton>(movie.ChildGUI, "btnSkipVideo", 680, 540, 100, 40, movie);
 		launch.movieIntro = movie;
 
 		// Offered to a guest after the intro: sign in or play as a guest.
 		UGUI guest = FirstParts.Root(null, "GuestLandingPage", false);
 		guest.dispatchChildEvents = true;
-		FirstParts.Sprite(guest.gameObject, "guestBackground", 200, 150, 400, 300, null);
-		FirstParts.Button(guest.gameObject, "btnLogin", 250, 380, 120, 40, launch);
-		FirstParts.Button(guest.gameObject, "btnGuest", 430, 380, 120, 40, launch);
+		Spr<USprite>(guest, "guestBackground", 200, 150, 400, 300);
+		Btn<UButton>(guest, "btnLogin", 250, 380, 120, 40, launch);
+		Btn<UButton>(guest, "btnGuest", 430, 380, 120, 40, launch);
 		guest.gameObject.active = false;
 		launch.GuestLandingPage = guest;
 
@@ -138,7 +138,7 @@ public static partial class Scenes
 		toon.playerPrefabRogueFemale = PlayerPrefab(PlayerClasses.ROGUE, 1);
 		toon.playerPrefabMageFemale = PlayerPrefab(PlayerClasses.MAGE, 1);
 		toon.playerPrefabBarbarianFemale = PlayerPrefab(PlayerClasses.BARBARIAN, 1);
-		FirstParts.ToonWidgets(root.gameObject, toon);
+		FirstParts.ToonWidgets(root, toon);
 	}
 
 	/// <summary>The pieces of the two scenes above.</summary>
@@ -170,11 +170,6 @@ public static partial class Scenes
 					: f.Value is ICloneable && !(f.Value is string) ? ((ICloneable)f.Value).Clone() : f.Value);
 		}
 
-		internal static Texture2D Tex(string name, float w, float h)
-		{
-			return new Texture2D(Math.Max(1, (int)w), Math.Max(1, (int)h)) { name = name };
-		}
-
 		/// <summary>A UGUI root object (deny: it does not take UGUI.root, for the first scene's own screens).</summary>
 		internal static UGUI Root(GameObject parent, string name, bool deny)
 		{
@@ -185,67 +180,6 @@ public static partial class Scenes
 			return u;
 		}
 
-		static T Widget<T>(GameObject parent, string name, float x, float y, MonoBehaviour handler) where T : UGUIObject
-		{
-			GameObject go = Child(parent, name);
-			go.transform.localPosition = new Vector3(x, y, 0f);
-			T w = Add<T>(go);
-			w.eventHandler = handler;
-			return w;
-		}
-
-		internal static UGUIObject Container(GameObject parent, string name, float x, float y, MonoBehaviour handler)
-		{
-			return Widget<UGUIObject>(parent, name, x, y, handler);
-		}
-
-		internal static T Button<T>(GameObject parent, string name, float x, float y, float w, float h, MonoBehaviour handler) where T : UButton
-		{
-			T b = Widget<T>(parent, name, x, y, handler);
-			b.idle.texture = Tex(name, w, h);
-			return b;
-		}
-
-		internal static UButton Button(GameObject parent, string name, float x, float y, float w, float h, MonoBehaviour handler)
-		{
-			return Button<UButton>(parent, name, x, y, w, h, handler);
-		}
-
-		internal static T Label<T>(GameObject parent, string name, float x, float y, float w, string text, MonoBehaviour handler) where T : ULabel
-		{
-			T l = Widget<T>(parent, name, x, y, handler);
-			l.lineWidth = w;
-			l.text = text;
-			return l;
-		}
-
-		internal static ULabel Label(GameObject parent, string name, float x, float y, float w, string text)
-		{
-			return Label<ULabel>(parent, name, x, y, w, text, null);
-		}
-
-		internal static T Sprite<T>(GameObject parent, string name, float x, float y, float w, float h, MonoBehaviour handler) where T : USprite
-		{
-			T s = Widget<T>(parent, name, x, y, handler);
-			s.sprite.texture = Tex(name, w, h);
-			return s;
-		}
-
-		internal static USprite Sprite(GameObject parent, string name, float x, float y, float w, float h, MonoBehaviour handler)
-		{
-			return Sprite<USprite>(parent, name, x, y, w, h, handler);
-		}
-
-		/// <summary>A slider on a track: the handle moves from 0 to 100 along the track.</summary>
-		static USlidder Slider(GameObject parent, string name, float x, float y, int steps, MonoBehaviour handler)
-		{
-			UGUIObject track = Container(parent, name + "Track", x, y, null);
-			USlidder s = Button<USlidder>(track.gameObject, name, 0f, 0f, 16f, 16f, handler);
-			s.limit = new Vector2(100f, 0f);
-			s.steps = steps;
-			return s;
-		}
-
 		/// <summary>The load screen WebAssetsManager shows between scenes: SceneLoader with its labels,
 		/// progress bar, background and tips on a UGUI of its own.</summary>
 		internal static GameObject ScreenLoaderPrefab()
@@ -254,12 +188,12 @@ public static partial class Scenes
 			SceneLoader loader = Add<SceneLoader>(prefab);
 			UGUI gui = Root(prefab, "LoaderGUI", true);
 			loader.loaderGui = gui;
-			loader.backgroundImageRef = Sprite(gui.gameObject, "background", 0f, 0f, 900f, 600f, null);
+			loader.backgroundImageRef = Spr<USprite>(gui, "background", 0f, 0f, 900f, 600f);
 			loader.backTextureList = Tex("loadingBackground", 900f, 600f);
-			loader.progressBar = Sprite(gui.gameObject, "progressBar", 250f, 540f, 400f, 16f, null);
-			loader.labelProgressShadow = Label(gui.gameObject, "labelProgressShadow", 251f, 511f, 400f, "");
-			loader.labelProgress = Label(gui.gameObject, "labelProgress", 250f, 510f, 400f, "");
-			loader.tipLabel = Label(gui.gameObject, "tipLabel", 150f, 450f, 600f, "");
+			loader.progressBar = Spr<USprite>(gui, "progressBar", 250f, 540f, 400f, 16f);
+			loader.labelProgressShadow = Lbl(gui, "labelProgressShadow", 251f, 511f, 400f, "");
+			loader.labelProgress = Lbl(gui, "labelProgress", 250f, 510f, 400f, "");
+			loader.tipLabel = Lbl(gui, "tipLabel", 150f, 450f, 600f, "");
 			loader.tips = new string[] {
 				"Click on the ground to walk there.",
 				"Click on an enemy to attack it.",
@@ -427,118 +361,125 @@ public static partial class Scenes
 		}
 
 		/// <summary>Every widget ToonGUI reads, named as its OnClick compares them. Virtual screen: 600 high.</summary>
-		internal static void ToonWidgets(GameObject root, ToonGUI t)
+		internal static void ToonWidgets(UGUI root, ToonGUI t)
 		{
-			UGUIObject all = Container(root, "containerofall", 0f, 0f, null);
+			UGUIObject all = W<UGUIObject>(root, "containerofall", 0f, 0f);
 			t.containerofall = all;
-			GameObject a = all.gameObject;
+			UGUIObject a = all;
 
 			// The roster.
-			UGUIObject select = Container(a, "toonSelectUGUI", 0f, 0f, t);
+			UGUIObject select = W<UGUIObject>(a, "toonSelectUGUI", 0f, 0f);
+			select.eventHandler = t;
 			t.toonSelectUGUI = select;
-			GameObject s = select.gameObject;
-			t.nameLabel = Label(s, "nameLabel", 300f, 20f, 200f, "");
-			t.titleText = Label(s, "titleText", 300f, 45f, 200f, "");
-			t.charText = Label(s, "charText", 300f, 70f, 200f, "");
-			Button(s, "charLeft", 230f, 280f, 40f, 40f, t);
-			Button(s, "charRight", 530f, 280f, 40f, 40f, t);
-			t.playButton = Button(s, "Play", 350f, 540f, 100f, 40f, t);
-			t.newToonButton = Button(s, "btnNewToon", 20f, 540f, 120f, 40f, t);
-			t.deleteButton = Button(s, "btnDelete", 160f, 540f, 120f, 40f, t);
-			t.btnLogin = Button(s, "btnLogin", 660f, 10f, 100f, 30f, t);
-			t.USER_NAME = Label(s, "USER_NAME", 660f, 45f, 120f, "");
-			Button(s, "helpBtn", 660f, 420f, 100f, 30f, t);
-			Button(s, "AboutBtn", 660f, 460f, 100f, 30f, t);
-			Button(s, "OptionsBtn", 660f, 500f, 100f, 30f, t);
-			UGUIObject deleteBox = Container(s, "deleteCharacterContainer", 300f, 200f, t);
-			Label(deleteBox.gameObject, "deleteQuestion", 0f, -30f, 200f, "Delete this character?");
-			Button(deleteBox.gameObject, "btnDeleteYes", 0f, 0f, 80f, 30f, t);
-			Button(deleteBox.gameObject, "btnDeleteNo", 100f, 0f, 80f, 30f, t);
+			UGUIObject s = select;
+			t.nameLabel = Lbl(s, "nameLabel", 300f, 20f, 200f, "");
+			t.titleText = Lbl(s, "titleText", 300f, 45f, 200f, "");
+			t.charText = Lbl(s, "charText", 300f, 70f, 200f, "");
+			Btn<UButton>(s, "charLeft", 230f, 280f, 40f, 40f, t);
+			Btn<UButton>(s, "charRight", 530f, 280f, 40f, 40f, t);
+			t.playButton = Btn<UButton>(s, "Play", 350f, 540f, 100f, 40f, t);
+			t.newToonButton = Btn<UButton>(s, "btnNewToon", 20f, 540f, 120f, 40f, t);
+			t.deleteButton = Btn<UButton>(s, "btnDelete", 160f, 540f, 120f, 40f, t);
+			t.btnLogin = Btn<UButton>(s, "btnLogin", 660f, 10f, 100f, 30f, t);
+			t.USER_NAME = Lbl(s, "USER_NAME", 660f, 45f, 120f, "");
+			Btn<UButton>(s, "helpBtn", 660f, 420f, 100f, 30f, t);
+			Btn<UButton>(s, "AboutBtn", 660f, 460f, 100f, 30f, t);
+			Btn<UButton>(s, "OptionsBtn", 660f, 500f, 100f, 30f, t);
+			UGUIObject deleteBox = W<UGUIObject>(s, "deleteCharacterContainer", 300f, 200f);
+			deleteBox.eventHandler = t;
+			Lbl(deleteBox, "deleteQuestion", 0f, -30f, 200f, "Delete this character?");
+			Btn<UButton>(deleteBox, "btnDeleteYes", 0f, 0f, 80f, 30f, t);
+			Btn<UButton>(deleteBox, "btnDeleteNo", 100f, 0f, 80f, 30f, t);
 			deleteBox.enabled = false;
 			t.deleteCharacterContainer = deleteBox;
 			t.charDesc = CharDesc(s, t);
-			t.fakeLoginBox = Widget<UBox>(s, "fakeLoginBox", 640f, 5f, null);
+			t.fakeLoginBox = W<UBox>(s, "fakeLoginBox", 640f, 5f);
 			t.fakeLoginBox.background = Tex("fakeLoginBox", 150f, 70f);
-			t.fakeLoginLabel = Label(s, "fakeLoginLabel", 660f, 75f, 120f, "");
+			t.fakeLoginLabel = Lbl(s, "fakeLoginLabel", 660f, 75f, 120f, "");
 
 			// The new character.
-			UGUIObject create = Container(a, "toonCreationUGUI", 0f, 0f, t);
+			UGUIObject create = W<UGUIObject>(a, "toonCreationUGUI", 0f, 0f);
+			create.eventHandler = t;
 			t.toonCreationUGUI = create;
-			GameObject c = create.gameObject;
-			t.newNameLabel = Label(c, "newNameLabel", 300f, 20f, 200f, "Name");
+			UGUIObject c = create;
+			t.newNameLabel = Lbl(c, "newNameLabel", 300f, 20f, 200f, "Name");
 			t.newNameLabel.editable = true;
 			t.newNameLabel.maxChars = 16;
 			string[] classes = { "btnKnight", "btnRogue", "btnMage", "btnBarbarian" };
 			t.classOptions = new UButtonOption[classes.Length];
-			for (int i = 0; i < classes.Length; i++) t.classOptions[i] = Button<UButtonOption>(c, classes[i], 100f + 90f * i, 100f, 80f, 30f, t);
+			for (int i = 0; i < classes.Length; i++) t.classOptions[i] = Btn<UButtonOption>(c, classes[i], 100f + 90f * i, 100f, 80f, 30f, t);
 			for (int i = 0; i < classes.Length; i++)
 				t.classOptions[i].siblingOptions = Array.FindAll(t.classOptions, o => o != t.classOptions[i]);
-			Button(c, "btnCreateLeft", 230f, 280f, 40f, 40f, t);
-			Button(c, "btnCreateRight", 530f, 280f, 40f, 40f, t);
-			Button(c, "boy", 100f, 150f, 60f, 30f, t);
-			Button(c, "girl", 170f, 150f, 60f, 30f, t);
-			Label(c, "heightText", 20f, 200f, 70f, "Height");
+			Btn<UButton>(c, "btnCreateLeft", 230f, 280f, 40f, 40f, t);
+			Btn<UButton>(c, "btnCreateRight", 530f, 280f, 40f, 40f, t);
+			Btn<UButton>(c, "boy", 100f, 150f, 60f, 30f, t);
+			Btn<UButton>(c, "girl", 170f, 150f, 60f, 30f, t);
+			Lbl(c, "heightText", 20f, 200f, 70f, "Height");
 			t.heightSlidder = Slider(c, "heightSlidder", 100f, 200f, 3, t);
-			Label(c, "hairText", 20f, 240f, 70f, "Hair");
+			Lbl(c, "hairText", 20f, 240f, 70f, "Hair");
 			t.hairSlidder = Slider(c, "hairStyleSlidder", 100f, 240f, 3, t);
-			Label(c, "skinText", 20f, 280f, 70f, "Skin");
+			Lbl(c, "skinText", 20f, 280f, 70f, "Skin");
 			t.skinSlidder = Slider(c, "skinToneSlidder", 100f, 280f, 3, t);
-			Button(c, "btnRandomize", 100f, 320f, 100f, 30f, t);
-			t.classInfo = Label(c, "classInfo", 600f, 100f, 180f, "");
+			Btn<UButton>(c, "btnRandomize", 100f, 320f, 100f, 30f, t);
+			t.classInfo = Lbl(c, "classInfo", 600f, 100f, 180f, "");
 			string[] stats = { "hpTxt", "mpTxt", "strTxt", "ranTxt", "magTxt", "defTxt" };
 			ULabel[] statLabels = new ULabel[stats.Length];
-			for (int i = 0; i < stats.Length; i++) statLabels[i] = Label(c, stats[i], 600f, 220f + 20f * i, 120f, "");
+			for (int i = 0; i < stats.Length; i++) statLabels[i] = Lbl(c, stats[i], 600f, 220f + 20f * i, 120f, "");
 			t.hpTxt = statLabels[0]; t.mpTxt = statLabels[1]; t.strTxt = statLabels[2];
 			t.ranTxt = statLabels[3]; t.magTxt = statLabels[4]; t.defTxt = statLabels[5];
-			t.createButton = Button(c, "btnCreate", 350f, 540f, 100f, 40f, t);
-			t.btnBack = Button(c, "btnBack", 20f, 540f, 100f, 40f, t);
-			USprite tip = Sprite(c, "selectANameTip", 300f, 50f, 200f, 60f, t);
-			Label(tip.gameObject, "selectANameText", 10f, 5f, 180f, "Choose a name for your character");
-			Button(tip.gameObject, "btnOkTip", 70f, 30f, 60f, 24f, t);
+			t.createButton = Btn<UButton>(c, "btnCreate", 350f, 540f, 100f, 40f, t);
+			t.btnBack = Btn<UButton>(c, "btnBack", 20f, 540f, 100f, 40f, t);
+			USprite tip = Spr<USprite>(c, "selectANameTip", 300f, 50f, 200f, 60f, t);
+			Lbl(tip, "selectANameText", 10f, 5f, 180f, "Choose a name for your character");
+			Btn<UButton>(tip, "btnOkTip", 70f, 30f, 60f, 24f, t);
 			tip.enabled = false;
 			t.selectANameTip = tip.gameObject;
 
 			// The credits.
-			UGUIObject credits = Container(a, "creditsScreenUGUI", 0f, 0f, t);
+			UGUIObject credits = W<UGUIObject>(a, "creditsScreenUGUI", 0f, 0f);
+			credits.eventHandler = t;
 			t.creditsScreenUGUI = credits;
-			GameObject k = credits.gameObject;
+			UGUIObject k = credits;
 			t.creditsLeftColumnShadow = Credits(k, "creditsLeftColumnShadow", 51f, 1f, CreditsPart.LeftColumn, t);
 			t.creditsLeftColumn = Credits(k, "creditsLeftColumn", 50f, 0f, CreditsPart.LeftColumn, t);
 			t.creditsRightColumnShadow = Credits(k, "creditsRightColumnShadow", 451f, 1f, CreditsPart.RightColumn, t);
 			t.creditsRightColumn = Credits(k, "creditsRightColumn", 450f, 0f, CreditsPart.RightColumn, t);
 			t.creditsBottomShadow = Credits(k, "creditsBottomShadow", 251f, 1f, CreditsPart.Bottom, t);
 			t.creditsBottom = Credits(k, "creditsBottom", 250f, 0f, CreditsPart.Bottom, t);
-			Button(k, "btnCreditsBack", 20f, 540f, 100f, 40f, t);
+			Btn<UButton>(k, "btnCreditsBack", 20f, 540f, 100f, 40f, t);
 
 			// Outside containerofall: the welcome popup, the help pages and the settings.
-			t.wellcomePopup = Sprite(root, "wellcomePopup", 250f, 380f, 300f, 100f, t);
-			Label(t.wellcomePopup.gameObject, "wellcomeText", 10f, 10f, 280f, "Welcome! Create your first character.");
-			Button(t.wellcomePopup.gameObject, "btnWellcomeOk", 110f, 60f, 80f, 30f, t);
+			t.wellcomePopup = Spr<USprite>(root, "wellcomePopup", 250f, 380f, 300f, 100f, t);
+			Lbl(t.wellcomePopup, "wellcomeText", 10f, 10f, 280f, "Welcome! Create your first character.");
+			Btn<UButton>(t.wellcomePopup, "btnWellcomeOk", 110f, 60f, 80f, 30f, t);
 			t.wellcomePopup.gameObject.active = false;
-			t.helpMenu = Sprite(root, "helpMenu", 100f, 50f, 600f, 500f, t);
-			Button(t.helpMenu.gameObject, "btnBackstory", 50f, 100f, 150f, 40f, t);
-			Button(t.helpMenu.gameObject, "btnControls", 50f, 160f, 150f, 40f, t);
-			Button(t.helpMenu.gameObject, "btnMovie", 50f, 220f, 150f, 40f, t);
-			Button(t.helpMenu.gameObject, "btnBackHelp", 50f, 440f, 100f, 40f, t);
+			t.helpMenu = Spr<USprite>(root, "helpMenu", 100f, 50f, 600f, 500f, t);
+			Btn<UButton>(t.helpMenu, "btnBackstory", 50f, 100f, 150f, 40f, t);
+			Btn<UButton>(t.helpMenu, "btnControls", 50f, 160f, 150f, 40f, t);
+			Btn<UButton>(t.helpMenu, "btnMovie", 50f, 220f, 150f, 40f, t);
+			Btn<UButton>(t.helpMenu, "btnBackHelp", 50f, 440f, 100f, 40f, t);
 			t.helpBackstory = HelpPage(root, "helpBackstory", "backstory", t);
 			t.helpControls = HelpPage(root, "helpControls", "controls", t);
 			t.helpMovie = HelpPage(root, "helpMovie", "movie", t);
-			t.helpAchievement = Sprite(root, "helpAchievement", 100f, 50f, 600f, 500f, t);
-			Sprite(t.helpAchievement.gameObject, "image", 200f, 100f, 200f, 200f, null);
-			Button(t.helpAchievement.gameObject, "btnBackAchieve", 50f, 440f, 100f, 40f, t);
+			t.helpAchievement = Spr<USprite>(root, "helpAchievement", 100f, 50f, 600f, 500f, t);
+			Spr<USprite>(t.helpAchievement, "image", 200f, 100f, 200f, 200f);
+			Btn<UButton>(t.helpAchievement, "btnBackAchieve", 50f, 440f, 100f, 40f, t);
 			t.guiSettings = Settings(root, t);
 		}
 
-		static USprite HelpPage(GameObject root, string name, string back, ToonGUI t)
+		static USprite HelpPage(Component root, string name, string back, ToonGUI t)
 		{
-			USprite page = Sprite(root, name, 100f, 50f, 600f, 500f, t);
-			Button(page.gameObject, back, 50f, 440f, 100f, 40f, t);
+			USprite page = Spr<USprite>(root, name, 100f, 50f, 600f, 500f, t);
+			Btn<UButton>(page, back, 50f, 440f, 100f, 40f, t);
 			return page;
 		}
 
-		static ULabelScrolling Credits(GameObject parent, string name, float x, float y, CreditsPart part, ToonGUI t)
+		static ULabelScrolling Credits(Component parent, string name, float x, float y, CreditsPart part, ToonGUI t)
 		{
-			ULabelScrolling l = Label<ULabelScrolling>(parent, name, x, y, 380f, "", t);
+			ULabelScrolling l = W<ULabelScrolling>(parent, name, x, y);
+			l.lineWidth = 380f;
+			l.text = "";
+			l.eventHandler = t;
 			l.creditsPart = part;
 			l.scrollDirection = ScrollDirection.UP;
 			l.scrollSpeed = 40f;
@@ -548,54 +489,54 @@ public static partial class Scenes
 
 		/// <summary>The character's card: twelve spell slots, the title, and a button per achievement named
 		/// Achievement_NAME in the order setAchievements reads them.</summary>
-		static UCharDesc CharDesc(GameObject parent, ToonGUI t)
+		static UCharDesc CharDesc(Component parent, ToonGUI t)
 		{
-			UCharDesc d = Sprite<UCharDesc>(parent, "charDesc", 20f, 80f, 200f, 420f, t);
-			GameObject g = d.gameObject;
+			UCharDesc d = Spr<UCharDesc>(parent, "charDesc", 20f, 80f, 200f, 420f, t);
+			UCharDesc g = d;
 			d.toonGUI = t;
-			d.title = Label(g, "charDescTitle", 10f, 5f, 180f, "Spells");
-			d.spellTop = Button<USpell>(g, "spellTop", 84f, 30f, 32f, 32f, t);
+			d.title = Lbl(g, "charDescTitle", 10f, 5f, 180f, "Spells");
+			d.spellTop = Btn<USpell>(g, "spellTop", 84f, 30f, 32f, 32f, t);
 			d.spellLSide = new USpell[5];
 			d.spellRSide = new USpell[5];
 			for (int i = 0; i < 5; i++)
 			{
-				d.spellLSide[i] = Button<USpell>(g, "spellL" + i, 20f, 70f + 40f * i, 32f, 32f, t);
-				d.spellRSide[i] = Button<USpell>(g, "spellR" + i, 148f, 70f + 40f * i, 32f, 32f, t);
+				d.spellLSide[i] = Btn<USpell>(g, "spellL" + i, 20f, 70f + 40f * i, 32f, 32f, t);
+				d.spellRSide[i] = Btn<USpell>(g, "spellR" + i, 148f, 70f + 40f * i, 32f, 32f, t);
 			}
-			d.spellBottom = Button<USpell>(g, "spellBottom", 84f, 270f, 32f, 32f, t);
+			d.spellBottom = Btn<USpell>(g, "spellBottom", 84f, 270f, 32f, 32f, t);
 			string[] names = { "ClassAct", "GenderNeutral", "GoldMiner", "GoblinVanquisher", "PWn3d", "CouchPotatoe", "SpeedyMcSpeeder",
 				"LevelUp", "PowerpuffGamer", "Generous", "AndThenThereWereNone", "Bossman", "TotallyWorthit" };
 			d.achievementButtons = new UButton[names.Length];
 			d.achievementImages = new Texture2D[names.Length];
 			for (int i = 0; i < names.Length; i++)
 			{
-				d.achievementButtons[i] = Button(g, "Achievement_" + names[i], 10f + 28f * (i % 6), 320f + 30f * (i / 6), 24f, 24f, t);
+				d.achievementButtons[i] = Btn<UButton>(g, "Achievement_" + names[i], 10f + 28f * (i % 6), 320f + 30f * (i / 6), 24f, 24f, t);
 				d.achievementImages[i] = Tex(names[i], 200f, 200f);
 			}
 			return d;
 		}
 
 		/// <summary>The settings panel (slides in from the side inside its container).</summary>
-		static SettingsManager Settings(GameObject root, ToonGUI t)
+		static SettingsManager Settings(Component root, ToonGUI t)
 		{
-			UGUIObject box = Container(root, "settingsContainer", 560f, 100f, null);
-			SettingsManager m = Sprite<SettingsManager>(box.gameObject, "settings", 0f, 0f, 220f, 320f, null);
-			GameObject g = m.gameObject;
+			UGUIObject box = W<UGUIObject>(root, "settingsContainer", 560f, 100f);
+			SettingsManager m = Spr<SettingsManager>(box, "settings", 0f, 0f, 220f, 320f);
+			SettingsManager g = m;
 			m.containerofall = t.containerofall;
 			m.qualityTexts = new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 			m.fullScreenTexts = new string[] { "Fullscreen", "Windowed" };
-			m.qualityLabel = Label(g, "qualityLabel", 10f, 10f, 200f, "");
-			m.qualityButton = Button(g, "QualityButton", 10f, 30f, 100f, 24f, m);
-			m.fullScreenLabel = Label(g, "fullScreenLabel", 10f, 60f, 200f, "");
-			m.fullScreenButton = Button(g, "FullScreenButton", 10f, 80f, 100f, 24f, m);
-			m.resolutionLabel = Label(g, "resolutionLabel", 10f, 110f, 200f, "");
-			m.resolutionButton = Button(g, "ResolutionButton", 10f, 130f, 100f, 24f, m);
-			Label(g, "musicText", 10f, 170f, 80f, "Music");
+			m.qualityLabel = Lbl(g, "qualityLabel", 10f, 10f, 200f, "");
+			m.qualityButton = Btn<UButton>(g, "QualityButton", 10f, 30f, 100f, 24f, m);
+			m.fullScreenLabel = Lbl(g, "fullScreenLabel", 10f, 60f, 200f, "");
+			m.fullScreenButton = Btn<UButton>(g, "FullScreenButton", 10f, 80f, 100f, 24f, m);
+			m.resolutionLabel = Lbl(g, "resolutionLabel", 10f, 110f, 200f, "");
+			m.resolutionButton = Btn<UButton>(g, "ResolutionButton", 10f, 130f, 100f, 24f, m);
+			Lbl(g, "musicText", 10f, 170f, 80f, "Music");
 			m.musicSlider = Slider(g, "musicSlider", 90f, 170f, 0, m);
-			Label(g, "soundText", 10f, 200f, 80f, "Sound");
+			Lbl(g, "soundText", 10f, 200f, 80f, "Sound");
 			m.soundSlider = Slider(g, "soundSlider", 90f, 200f, 0, m);
-			Button(g, "ApplyButton", 10f, 250f, 90f, 30f, m);
-			Button(g, "btnClose", 110f, 250f, 90f, 30f, m);
+			Btn<UButton>(g, "ApplyButton", 10f, 250f, 90f, 30f, m);
+			Btn<UButton>(g, "btnClose", 110f, 250f, 90f, 30f, m);
 			m.helpMenu = t.helpMenu;
 			m.helpBackstory = t.helpBackstory;
 			m.helpControls = t.helpControls;

@@ -414,9 +414,9 @@ public static partial class Scenes
 		settings.resolutionLabel = Lbl(all, "ResolutionLabel", 115, 120, 100, "");
 		settings.resolutionButton = Btn<UButton>(all, "ResolutionButton", 220, 116, 60, 24, settings, "");
 		Lbl(all, "MusicText", 20, 160, 90, "Music");
-		settings.musicSlider = Slider(all, "MusicSlider", 120, 160, settings);
+		settings.musicSlider = Slider(all, "MusicSlider", 120, 160, 0, settings);
 		Lbl(all, "SoundText", 20, 200, 90, "Sound");
-		settings.soundSlider = Slider(all, "SoundSlider", 120, 200, settings);
+		settings.soundSlider = Slider(all, "SoundSlider", 120, 200, 0, settings);
 		Btn<UButton>(all, "ApplyButton", 20, 250, 80, 30, settings, "");
 		Btn<UButton>(all, "helpButton", 110, 250, 80, 30, settings, "");
 		Btn<UButton>(all, "ExitButton", 200, 250, 80, 30, settings, "");
@@ -438,13 +438,13 @@ public static partial class Scenes
 		settings.helpMovie = pageSprites[2];
 	}
 
-	/// <summary>A volume slider: a 110-wide track with its handle, which moves 0..100 along it.</summary>
-	static USlidder Slider(UGUIObject parent, string name, float x, float y, MonoBehaviour handler)
+	/// <summary>A slider: a 110-wide track with its handle, which moves 0..100 along it (in steps, 0 for none).</summary>
+	static USlidder Slider(Component parent, string name, float x, float y, int steps, MonoBehaviour handler)
 	{
 		USprite track = Spr<USprite>(parent, name + "Track", x, y, 110, 20);
-		USlidder s = Btn<USlidder>(track, name, 0, 0, 10, 20, handler, "");
+		USlidder s = Btn<USlidder>(track, name, 0, 0, 10, 20, handler);
 		s.limit = new Vector2(100, 0);
-		s.steps = 0;
+		s.steps = steps;
 		return s;
 	}
 
@@ -478,10 +478,11 @@ public static partial class Scenes
 	}
 	static T W<T>(Component parent, string name, float x, float y) where T : Component { return W<T>(parent.gameObject, name, x, y); }
 
-	static T Spr<T>(Component parent, string name, float x, float y, int w, int h) where T : USprite
+	static T Spr<T>(Component parent, string name, float x, float y, float w, float h, MonoBehaviour handler = null) where T : USprite
 	{
 		T s = W<T>(parent, name, x, y);
 		s.sprite.texture = Tex(name, w, h);
+		s.eventHandler = handler;
 		return s;
 	}
 
@@ -494,7 +495,7 @@ public static partial class Scenes
 		return box;
 	}
 
-	static T Btn<T>(Component parent, string name, float x, float y, int w, int h, MonoBehaviour handler, string toolTip) where T : UButton
+	static T Btn<T>(Component parent, string name, float x, float y, float w, float h, MonoBehaviour handler, string toolTip = "") where T : UButton
 	{
 		T b = W<T>(parent, name, x, y);
 		Texture2D t = Tex(name, w, h);
@@ -538,10 +539,8 @@ public static partial class Scenes
 		w.anchor.anchorY = y;
 	}
 
-	static Texture2D Tex(string name, int w, int h)
+	static Texture2D Tex(string name, float w, float h)
 	{
-		Texture2D t = new Texture2D(w, h);
-		t.name = name;
-		return t;
+		return new Texture2D(Math.Max(1, (int)w), Math.Max(1, (int)h)) { name = name };
 	}
 }
