@@ -188,6 +188,32 @@ public static partial class Scenes
 		}
 	}
 
+	/// <summary>The parts every creature and container adds on EntityBase: its behaviour T, selection and mouse area,
+	/// its attack and wake-up ranges, its model (equipable: it shows what it wears), the drops and gold of dropGroup (0: none).</summary>
+	static T Entity<T>(GameObject go, string model, bool equipable, float attack, float trigger, int dropGroup) where T : Component
+	{
+		T behaviour = Add<T>(go);
+		Add<EntitySelection>(go);
+		Add<EntityMouseCollisionAreaCheck>(go);
+		Areas(go, attack, trigger);
+		((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab(model, equipable);
+		if (dropGroup > 0)
+		{
+			EntityMain main = (EntityMain)go.GetComponent(typeof(EntityMain));
+			main.dropGroups = Drops(dropGroup, 100);
+			main.goldGroups = Drops(dropGroup, 100);
+		}
+		return behaviour;
+	}
+
+	/// <summary>The class's main weapon: the rogue's pistol, the mage's staff, the barbarian's axe, else a sword.</summary>
+	static Weapon ClassWeapon(PlayerClasses cls, int target, int damage)
+	{
+		if (cls == PlayerClasses.ROGUE) return MakeWeapon("Pistol", WeaponType.RANGED, 1501, target, damage);
+		if (cls == PlayerClasses.MAGE) return MakeWeapon("Bone Staff", WeaponType.STAVE, 1801, target, damage);
+		return MakeWeapon(cls == PlayerClasses.BARBARIAN ? "Axe" : "Sword", WeaponType.MELEE, cls == PlayerClasses.BARBARIAN ? 1301 : 1201, target, damage + 1);
+	}
+
 	static SoundPlayer Sounds(params SoundLibrary[] sounds) { return new SoundPlayer { sounds = sounds }; }
 
 	static RangeFloat Range(float min, float max) { return new RangeFloat { min = min, max = max }; }
@@ -375,27 +401,24 @@ public static partial class Scenes
 			new MainWeaponAdditionalModifier { atLevel = 10, modifier = Mod(ModifierType.DAMAGE_BASE, 5) },
 		};
 		inv.punch = MakeWeapon("Punch", WeaponType.MELEE, 0, Effect.TARGET_SPECIFIC_TYPE_ENEMIES, 1);
-		Weapon main;
 		int target = Effect.TARGET_SPECIFIC_TYPE_ENEMIES;
 		// The class data: main attribute, starting stats and main weapon (slot 2), and its spells.
 		if (cls == PlayerClasses.ROGUE)
 		{
 			p.mainAttributesType = eStats.RANGED;
 			p.baseStatsAtStart = Stats(90, 30, 8, 14, 8, 10, 6f);
-			main = MakeWeapon("Pistol", WeaponType.RANGED, 1501, target, 5);
 		}
 		else if (cls == PlayerClasses.MAGE)
 		{
 			p.mainAttributesType = eStats.MAGIC;
 			p.baseStatsAtStart = Stats(80, 50, 8, 8, 14, 8, 6f);
-			main = MakeWeapon("Bone Staff", WeaponType.STAVE, 1801, target, 5);
 		}
 		else
 		{
 			p.mainAttributesType = eStats.STRENGTH;
 			p.baseStatsAtStart = Stats(120, 20, 14, 8, 8, 12, 6f);
-			main = MakeWeapon(cls == PlayerClasses.BARBARIAN ? "Axe" : "Sword", WeaponType.MELEE, cls == PlayerClasses.BARBARIAN ? 1301 : 1201, target, 6);
 		}
+		Weapon main = ClassWeapon(cls, target, 5);
 		main.locked = true;
 		inv.weapon = new Weapon[] { null, null, main };
 		inv.spellIDAtStart = 0;
@@ -438,16 +461,9 @@ public static partial class Scenes
 		return Cached("Enemy" + name, () =>
 		{
 			GameObject go = EntityBase(name, "Enemies", EntityTypes.TYPE_ENEMY, subType, subSubType, 0.5f, 2f);
-			EnemyBehaviour eb = Add<EnemyBehaviour>(go);
-			Add<EntitySelection>(go);
-			Add<EntityMouseCollisionAreaCheck>(go);
+			EnemyBehaviour eb = Entity<EnemyBehaviour>(go, name, false, ranged ? 8f : 1.5f, 8f, 1);
 			Add<EntityAurasSystem>(go);
 			Add<EntityPositionFix>(go);
-			Areas(go, ranged ? 8f : 1.5f, 8f);
-			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab(name, false);
-			EntityMain main = (EntityMain)go.GetComponent(typeof(EntityMain));
-			main.dropGroups = Drops(1, 100);
-			main.goldGroups = Drops(1, 100);
 			eb.title = name;
 			eb.deathAnims = new[] { "death" };
 			eb.attackAnims = new[] { "attack1", "attack2" };
@@ -470,15 +486,8 @@ public static partial class Scenes
 		return Cached("Boss" + name, () =>
 		{
 			GameObject go = EntityBase(name, "Enemies", EntityTypes.TYPE_ENEMY, subType, subSubType, 1f, 3f);
-			BossBehaviour bb = Add<BossBehaviour>(go);
-			Add<EntitySelection>(go);
-			Add<EntityMouseCollisionAreaCheck>(go);
+			BossBehaviour bb = Entity<BossBehaviour>(go, name, false, 2.5f, 10f, 4);
 			Add<EntityAurasSystem>(go);
-			Areas(go, 2.5f, 10f);
-			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab(name, false);
-			EntityMain main = (EntityMain)go.GetComponent(typeof(EntityMain));
-			main.dropGroups = Drops(4, 100);
-			main.goldGroups = Drops(4, 100);
 			bb.title = name;
 			bb.idleSounds = Sounds();
 			bb.deadSounds = Sounds();
@@ -545,14 +554,7 @@ public static partial class Scenes
 			GameObject go = EntityBase(chest ? "Chest" : "Barrel", "Default", EntityTypes.TYPE_CONTAINER,
 				chest ? EntityTypes.CONTAINER_SUBTYPE_CHEST : EntityTypes.CONTAINER_SUBTYPE_BARREL,
 				chest ? EntityTypes.CONTAINER_CHEST_SUBSUBTYPE_01 : EntityTypes.CONTAINER_BARREL_SUBSUBTYPE_BASIC_01, 0.6f, 1.2f);
-			ContainerBehaviour cb = Add<ContainerBehaviour>(go);
-			Add<EntitySelection>(go);
-			Add<EntityMouseCollisionAreaCheck>(go);
-			Areas(go, 1.5f, 0f);
-			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab(chest ? "Chest" : "Barrel", false);
-			EntityMain main = (EntityMain)go.GetComponent(typeof(EntityMain));
-			main.dropGroups = Drops(chest ? 2 : 3, 100);
-			main.goldGroups = Drops(chest ? 2 : 3, 100);
+			ContainerBehaviour cb = Entity<ContainerBehaviour>(go, chest ? "Chest" : "Barrel", false, 1.5f, 0f, chest ? 2 : 3);
 			Child(go, "OpenParticleSystems");
 			cb.openPSPrefabs = Particles("ContainerOpen");
 			cb.deathSounds = Sounds();
@@ -570,12 +572,8 @@ public static partial class Scenes
 		return Cached("NPC" + name, () =>
 		{
 			GameObject go = EntityBase(name, "Neutrals", EntityTypes.TYPE_NEUTRAL, EntityTypes.NEUTRAL_SUBTYPE_NPC, subSubType, 0.5f, 2f);
-			NPCBehaviour npc = Add<NPCBehaviour>(go);
-			Add<EntitySelection>(go);
-			Add<EntityMouseCollisionAreaCheck>(go);
+			NPCBehaviour npc = Entity<NPCBehaviour>(go, name, false, 2f, 0f, 0);
 			Add<EntityGoto>(go);
-			Areas(go, 2f, 0f);
-			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab(name, false);
 			EntityMain main = (EntityMain)go.GetComponent(typeof(EntityMain));
 			bool store = subSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_ARMOR_STORE_KEEPER || subSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_MAGIC_STORE_KEEPER;
 			main.canShop = store;
@@ -608,15 +606,11 @@ public static partial class Scenes
 			string className = s_ClassNames[(int)cls];
 			int subSub = cls == PlayerClasses.ROGUE ? EntityTypes.COMPANION_SUBSUBTYPE_ROGUE : cls == PlayerClasses.MAGE ? EntityTypes.COMPANION_SUBSUBTYPE_MAGUE : EntityTypes.COMPANION_SUBSUBTYPE_KNIGHT;
 			GameObject go = EntityBase("Companion" + className, "Companions", EntityTypes.TYPE_COMPANION, EntityTypes.COMPANION_SUBTYPE_MALE, subSub, 0.5f, 2f);
-			CompanionMain cm = Add<CompanionMain>(go);
-			Add<EntitySelection>(go);
-			Add<EntityMouseCollisionAreaCheck>(go);
+			// Equipable: Respawn sets the default look and LateUpdate shows the weapon through its CharacterEquiper.
+			CompanionMain cm = Entity<CompanionMain>(go, "Companion" + className, true, cls == PlayerClasses.KNIGHT ? 1.5f : 7f, 0f, 0);
 			Add<EntityAurasSystem>(go);
 			Add<EntityGoto>(go);
 			Add<EntityKnockback>(go);
-			Areas(go, cls == PlayerClasses.KNIGHT ? 1.5f : 7f, 0f);
-			// Equipable: Respawn sets the default look and LateUpdate shows the weapon through its CharacterEquiper.
-			((CharacterAnimator)go.GetComponent(typeof(CharacterAnimator))).prefab = ModelPrefab("Companion" + className, true);
 			SpecificParticleSystems(go);
 			GameObject respawn = Child(go, "RespawnParticlesPos");
 			cm.respawnParticlesPos = respawn;
@@ -655,11 +649,7 @@ public static partial class Scenes
 			Companion c = new Companion { level = 1 };
 			c.mainAttributesType = cls == PlayerClasses.ROGUE ? eStats.RANGED : cls == PlayerClasses.MAGE ? eStats.MAGIC : eStats.STRENGTH;
 			c.baseStatsAtStart = Stats(100, 30, 10, 10, 10, 10, 6f);
-			c.inventory = new CompanionInventory
-			{
-				weapon = cls == PlayerClasses.ROGUE ? MakeWeapon("Pistol", WeaponType.RANGED, 1501, target, 4)
-					: cls == PlayerClasses.MAGE ? MakeWeapon("Bone Staff", WeaponType.STAVE, 1801, target, 4) : MakeWeapon("Sword", WeaponType.MELEE, 1201, target, 5)
-			};
+			c.inventory = new CompanionInventory { weapon = ClassWeapon(cls, target, 4) };
 			cm.components = c;
 			return go;
 		});
