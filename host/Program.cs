@@ -25,9 +25,8 @@ public static class Program
 			else if (args[i] == "--lang") language = int.Parse(args[i + 1]);
 		}
 		string[] script = input != null ? File.ReadAllLines(input) : new string[0];
-		Start(Root(), saves, language);
+		Start(Root(), saves, language, guest);
 		GameController.Get().debugMode = debug;
-		((WebPage)GameObject.Find("WebPage").GetComponent(typeof(WebPage))).guest = guest;
 		Run(script);
 		for (int i = 0; i < frames; i++) Engine.Frame();
 		Engine.Quit();
@@ -45,14 +44,14 @@ public static class Program
 	}
 
 	/// <summary>Hands ExternalCall to the page stand-in, registers the scenes and builds the first one
-	/// (language: TextManager.selected_language, 0 English ... 3 Arabic).</summary>
-	public static void Start(string root, string saves, int language = 0)
+	/// (language: TextManager.selected_language, 0 English ... 3 Arabic; guest: nobody is signed in on the page).</summary>
+	public static void Start(string root, string saves, int language = 0, bool guest = false)
 	{
 		Engine.Reset();
 		// paths.txt names the assets folder relative to the project folder.
 		Directory.SetCurrentDirectory(root);
 		Screen.SetSize(1024, 768);
-		WebPage.Install(System.IO.Path.GetFullPath(saves));
+		WebPage.Install(System.IO.Path.GetFullPath(saves)).guest = guest;
 		Scenes.Register();
 		Scenes.FirstScene(root, language);
 	}

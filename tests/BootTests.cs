@@ -7,17 +7,10 @@ using Xunit;
 
 public class BootTests
 {
-	static string Saves()
-	{
-		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "boot-saves-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	[Fact]
 	public void BootLoadsCharacterSelectWithItsMusic()
 	{
-		Program.Start(TestSetup.Root(), Saves());
+		TestSetup.Start();
 		Program.Run(new[] { "wait 450" });
 		Assert.Equal("VillageToonSelect", Application.loadedLevelName);
 		Assert.NotNull(ToonGUI.getInstance());
@@ -28,7 +21,7 @@ public class BootTests
 	[Fact]
 	public void CreatingACharacterLoadsTheVillage()
 	{
-		Program.Start(TestSetup.Root(), Saves());
+		TestSetup.Start();
 		bool built = false;
 		Engine.LevelBuilders["Village"] = () => { built = true; Scenes.Village(false); };
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui girl",
@@ -43,11 +36,9 @@ public class BootTests
 	[Fact]
 	public void AGuestIsOfferedSignInOrGuestPlay()
 	{
-		Program.Start(TestSetup.Root(), Saves());
-		Program.Run(new[] { "wait 70" });
-		// The page answers that nobody is signed in.
-		LoginChecker.getInstance().LaunchReady("guest");
-		Program.Run(new[] { "wait 5" });
+		// The page says nobody is signed in: after the intro the landing page shows.
+		TestSetup.Start(null, true);
+		Program.Run(new[] { "wait 75" });
 		Assert.True(FirstLaunch.Get().GuestLandingPage.gameObject.active);
 		Program.Run(new[] { "clickgui btnGuest", "wait 150" });
 		Assert.Equal("VillageToonSelect", Application.loadedLevelName);

@@ -9,16 +9,6 @@ using Xunit;
 
 public class ItemTests
 {
-	/// <summary>Boots, creates a knight "Hero" and enters the village (an empty save).</summary>
-	static PlayerController EnterVillage()
-	{
-		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "item-saves-" + Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(saves);
-		Program.Start(TestSetup.Root(), saves);
-		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 250" });
-		return (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
-	}
-
 	static void Wait(int frames) { Program.Run(new[] { "wait " + frames }); }
 
 	/// <summary>An item of the database lying on the ground beside the player, as a drop leaves it.</summary>
@@ -62,7 +52,7 @@ public class ItemTests
 	[Fact]
 	public void TheDatabaseLoadsAndAnEnemyDropGroupYieldsBuiltItems()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		Assert.True(DropSystemScript.isDBLoaded());
 		DropGroupIdData[] enemy = { new DropGroupIdData(1, 100) };
 		GameObject[] drops = Enumerable.Range(0, 20).SelectMany(i => DropSystemScript.getDropSystem().getItems(enemy, enemy, 0, eStats.STRENGTH)).ToArray();
@@ -83,7 +73,7 @@ public class ItemTests
 	[Fact]
 	public void ChestsAndBarrelsDropItemsGoldIsWalkedOverAndItemsClicked()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		Vector3 at = PlayerController.getPlayer().transform.position;
 		UnityEngine.Object.Instantiate(Scenes.ContainerPrefab(true), at + new Vector3(4, 0, 0), Quaternion.identity);
 		UnityEngine.Object.Instantiate(Scenes.ContainerPrefab(false), at + new Vector3(0, 0, 4), Quaternion.identity);
@@ -109,7 +99,7 @@ public class ItemTests
 	[Fact]
 	public void AFullBagShowsItsNoticeAndTheItemStaysOnTheGround()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		PlayerInventory inv = pc.components.inventory;
 		for (int i = 0; i < 18; i++) inv.pickupItem(DropSystemScript.getDropSystem().getItem(3, 1, eStats.STRENGTH).GetComponent<ItemBehaviour>().item);
 		ItemBehaviour sword = Drop(3, 3, 2, 0);
@@ -125,7 +115,7 @@ public class ItemTests
 	[Fact]
 	public void EquipByDragAndRightClickSwapWeaponsUnequipAndDropOnTheGround()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		PlayerInventory inv = pc.components.inventory;
 		PickUp(Wearable(Drop(20, 1, 2, 0)));
 		Armor armour = inv.armor;
@@ -176,7 +166,7 @@ public class ItemTests
 	[Fact]
 	public void PotionsFromTheQuickbarRestoreAndTheirCountFalls()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		PlayerInventory inv = pc.components.inventory;
 		PickUp(Drop(30, 10, 2, 0));
 		PickUp(Drop(30, 10, -2, 0));
@@ -207,7 +197,7 @@ public class ItemTests
 	[Fact]
 	public void SpellsCostManaSpellPointsLearnThemAndAScrollCastsItsSpell()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		PlayerInventory inv = pc.components.inventory;
 		// The second mouse action holds power 1, Animal Style (an AuraType): cast on the ground, it raises the
 		// knight's defence by 5 for 10 s, its aura's particles on her meanwhile.
@@ -250,7 +240,7 @@ public class ItemTests
 	[Fact]
 	public void RequirementsStackingAndManaCostByLevel()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		PlayerInventory inv = pc.components.inventory;
 		UInventory ui = UInventory.getInstance();
 		// Requirements: level first, then the final attributes.

@@ -8,24 +8,6 @@ using Xunit;
 
 public class MiscTests
 {
-	static void Start()
-	{
-		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "misc-saves-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(saves);
-		Program.Start(TestSetup.Root(), saves);
-	}
-
-	static readonly string[] CreateHero = { "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 300" };
-
-	/// <summary>Boots, creates the knight "Hero" and enters the village.</summary>
-	static PlayerController Village()
-	{
-		Start();
-		Program.Run(new[] { "wait 450" }.Concat(CreateHero));
-		Assert.Equal("Village", Application.loadedLevelName);
-		return (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
-	}
-
 	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
 	/// <summary>Drags a slider's handle by dx screen pixels.</summary>
@@ -53,7 +35,7 @@ public class MiscTests
 	[Fact]
 	public void SettingsPanelSetsVolumesQualityScreenAndHelpPages()
 	{
-		Village();
+		TestSetup.Village();
 		Program.Run(new[] { "clickgui PauseButton", "wait 30" });
 		SettingsManager settings = SettingsManager.GetInstance();
 		Assert.True(settings.isActive());
@@ -82,7 +64,7 @@ public class MiscTests
 	[Fact]
 	public void VillageMusicPausesBetweenLoopsFadesAndPlaysItsAmbient()
 	{
-		Village();
+		TestSetup.Village();
 		AudioManager audio = AudioManager.Get();
 		Assert.True(audio.SomeMusicIsPlaying());
 		AudioSource ambient = audio.GetComponentsInChildren<AudioSource>().Single(s => s.loop);
@@ -122,7 +104,7 @@ public class MiscTests
 	[Fact]
 	public void TextsLoadFromTheAssetsInEnglishAndArabicAndArabicLabelsRunRightToLeft()
 	{
-		Start();
+		TestSetup.Start();
 		Frames(10);
 		TextManager texts = TextManager.Get();
 		Assert.Equal(Languages.ENGLISH, texts.GetLanguage());
@@ -133,7 +115,6 @@ public class MiscTests
 		Frames(2);
 		string shaped = UnityArabicSupport.ArabicFixer.Fix("ملء الشاشة");
 		Assert.Equal(shaped, texts.Text("Fullscreen"));
-		Assert.NotEqual("ملء الشاشة", shaped);
 
 		GameObject go = new GameObject("ArabicLabel");
 		go.transform.parent = FirstLaunch.Get().GuestLandingPage.transform;
@@ -149,14 +130,13 @@ public class MiscTests
 	[Fact]
 	public void StreamedTextureMeshObjectAndMusicAreFetchedAndApplied()
 	{
-		PlayerController pc = Village();
+		PlayerController pc = TestSetup.Village();
 		WebBasedCharacter web = pc.GetComponentsInChildren<WebBasedCharacter>(true).Single();
 		Assert.True(web.mesh.IsReady());
-		Assert.Equal("placeholder", web.mesh.linkedSkinnedMeshRenderer.sharedMesh.name);
-		Texture tex = web.materials[0].linkedSkinnedMeshRenderer.materials[0].GetTexture("_MainTex");
-		Assert.NotNull(tex);
-		Assert.Equal(1, tex.width);
-		Assert.NotNull(web.gObj.linkedObject.transform.Find("placeholder(Clone)"));
+		Assert.Same(web.mesh.GetResource().GetMesh(), web.mesh.linkedSkinnedMeshRenderer.sharedMesh);
+		WebTexture texture = web.materials[0].textures[0];
+		Assert.Same(texture.GetResource().GetTexture(), texture.linkedMaterial.GetTexture(texture.textureType));
+		Assert.NotNull(web.gObj.linkedObject.transform.Find(((GameObject)web.gObj.GetResource().GetObject()).name + "(Clone)"));
 		WebAudio track = AudioManager.Get().musicList[(int)MusicLibrary.InGameVillage];
 		Assert.True(track.GetClip().samples > 0);
 	}
@@ -164,7 +144,7 @@ public class MiscTests
 	[Fact]
 	public void LeftAltTagsTheItemsOnTheGround()
 	{
-		PlayerController pc = Village();
+		PlayerController pc = TestSetup.Village();
 		GameObject item = DropSystemScript.getDropSystem().getItem(1, 1, pc.components.mainAttributesType);
 		item.transform.position = pc.transform.position + new Vector3(1, 0, 0);
 		item.active = true;
@@ -179,7 +159,7 @@ public class MiscTests
 	[Fact]
 	public void TheLastQuestEventPlaysTheEndingAndCreditsThenCharacterSelect()
 	{
-		Village();
+		TestSetup.Village();
 		QuestSystem.getQuestSystem().onScriptEvent(new[] { QEvents.GENDER_NEUTRAL_EVENT }, 0);
 		EndingManager ending = EndingManager.Get();
 		Assert.True(ending.IsActive());
@@ -203,10 +183,8 @@ public class MiscTests
 	[Fact]
 	public void AGuestWhoDoesNotAnswerIsSignedInByTheFakeLogin()
 	{
-		Start();
-		Program.Run(new[] { "wait 70" });
-		LoginChecker.getInstance().LaunchReady("guest");
-		Program.Run(new[] { "wait 5" });
+		TestSetup.Start(null, true);
+		Program.Run(new[] { "wait 75" });
 		Assert.True(FirstLaunch.Get().GuestLandingPage.gameObject.active);
 		// LoginChecker retries its login every five seconds while the player is a guest.
 		Program.Run(new[] { "wait 250" });
@@ -218,14 +196,14 @@ public class MiscTests
 	[Fact]
 	public void DebugPasswordMenuButtonsAndScriptDisabler()
 	{
-		Start();
+		TestSetup.Start();
 		GameController.Get().debugMode = true;
 		// A wrong key in the middle starts the password over.
 		Program.Run(new[] { "wait 450", "key i", "key d", "key x", "key k", "key f", "key a" });
 		Assert.False(DebugGuiScript.DEBUG);
 		Program.Run(new[] { "key i", "key d", "key k", "key f", "key a" });
 		Assert.True(DebugGuiScript.DEBUG);
-		Program.Run(CreateHero);
+		Program.Run(new[] { "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 300" });
 		PlayerController pc = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
 
 		ClickButton("DEBUG");

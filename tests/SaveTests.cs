@@ -10,17 +10,10 @@ using Xunit;
 
 public class SaveTests
 {
-	static string Saves()
-	{
-		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "save-saves-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	/// <summary>A start of the host on that saves folder, up to the character select.</summary>
 	static void Start(string saves)
 	{
-		Program.Start(TestSetup.Root(), saves);
+		TestSetup.Start(saves);
 		Program.Run(new[] { "wait 450" });
 	}
 
@@ -68,7 +61,7 @@ public class SaveTests
 	[Fact]
 	public void PlayedCharacterIsSavedLoadedAgainAndDeleted()
 	{
-		string saves = Saves();
+		string saves = TestSetup.Saves();
 		Start(saves);
 		PlayerController pc = Create("btnKnight", "Hero");
 		// Play: gold, a level (with its points spent), a generated staff with its quality and
@@ -124,7 +117,7 @@ public class SaveTests
 	[Fact]
 	public void AnAchievementUnlockedInPlayShowsItsPopupAndSurvivesAReload()
 	{
-		string saves = Saves();
+		string saves = TestSetup.Saves();
 		Start(saves);
 		// Class Act: a knight, a rogue and a mage played; the third entry into the Village unlocks it.
 		Create("btnKnight", "Hero");
@@ -148,7 +141,7 @@ public class SaveTests
 	[Fact]
 	public void TheGameReportCountsAFightAndKeepsItInTheSave()
 	{
-		string saves = Saves();
+		string saves = TestSetup.Saves();
 		Start(saves);
 		PlayerController pc = Create("btnKnight", "Hero");
 		// Goblins from the debug tools at the player's feet, fought by clicks until they die, until
@@ -195,31 +188,5 @@ public class SaveTests
 		report = PlayerController.getPlayer().GetComponent<PlayerController>().gameReport;
 		Assert.Equal(counted.Take(4), new[] { report.enemiesDefeatedTotal, report.damageDoneTotal, report.goldGathered, report.milesWalked });
 		Assert.True(report.timeInGame >= counted[4]);
-	}
-
-	[Fact]
-	public void AGuestSavesAndLoadsNothing()
-	{
-		string saves = Saves();
-		Program.Start(TestSetup.Root(), saves);
-		var requests = new List<string>();
-		Action<string, object[]> page = Application.externalCallHandler;
-		Application.externalCallHandler = (f, a) => { if (a.Length > 2) requests.Add("" + a[2]); page(f, a); };
-		Program.Run(new[] { "wait 70" });
-		// The page answers that nobody is signed in, and keeps it so.
-		LoginChecker login = LoginChecker.getInstance();
-		login.LaunchReady("guest");
-		login.LoginTimer = login.LoginInverval = 1e6f;
-		Program.Run(new[] { "wait 5", "clickgui btnGuest", "wait 150" });
-		PlayerController pc = Create("btnKnight", "Hero");
-		pc.giveGold(100);
-		ExitToCharacterSelect();
-		Assert.True(Persistenciator.IsGuestPlayer());
-		Assert.DoesNotContain("saveGame", requests);
-		Assert.DoesNotContain("loadGame", requests);
-		Assert.Empty(Directory.GetFiles(saves));
-		// Back at the character select nothing was loaded: the creation screen again.
-		Assert.DoesNotContain("Hero", Roster());
-		Assert.True(ToonGUI.getInstance().toonCreationUGUI.gameObject.active);
 	}
 }

@@ -10,16 +10,6 @@ public class VillageTests
 {
 	static readonly Vector3 ArmorKeeper = new Vector3(112, 0, 126), MagicKeeper = new Vector3(128, 0, 126), Bard = new Vector3(120, 0, 132);
 
-	/// <summary>Boots, creates a knight "Hero" and enters the village (an empty save).</summary>
-	static PlayerController EnterVillage()
-	{
-		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "village-saves-" + Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(saves);
-		Program.Start(TestSetup.Root(), saves);
-		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 250" });
-		return (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
-	}
-
 	/// <summary>Walks to an NPC (clicked from afar it is only ground), then clicks it.</summary>
 	static void WalkAndClick(Vector3 npc)
 	{
@@ -44,7 +34,7 @@ public class VillageTests
 	[Fact]
 	public void TheArmourMerchantSellsAndBuysForGold()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		WalkAndClick(ArmorKeeper);
 		UShop shop = UShop.getInstance();
 		Assert.True(shop.isActive());
@@ -75,7 +65,7 @@ public class VillageTests
 	[Fact]
 	public void TheMagicMerchantSellsOneUnitWithShiftAndRestocksAtLevelUp()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		WalkAndClick(MagicKeeper);
 		Assert.True(UShop.getInstance().isActive());
 		// Potions lie one a slot; with shift, a click trades one unit: two bought make a stack of two,
@@ -115,7 +105,7 @@ public class VillageTests
 	[Fact]
 	public void CompanionsFollowFightDrinkAndComeBack()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		Program.Run(new[] { "wait 60" });
 		CompanionMain[] companions = CompanionManager.getCompanions().Cast<CompanionMain>().ToArray();
 		Assert.Equal(2, companions.Length);
@@ -161,11 +151,8 @@ public class VillageTests
 	[Fact]
 	public void CompanionsJoinAtThePlayersLevel()
 	{
-		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "village-saves-" + Guid.NewGuid().ToString("N"));
-		System.IO.Directory.CreateDirectory(saves);
-		Program.Start(TestSetup.Root(), saves);
-		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 250" });
-		PlayerController pc = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
+		string saves = TestSetup.Saves();
+		PlayerController pc = TestSetup.Village("btnKnight", saves);
 		// The companions level up one after the other, 1.5 s apart.
 		pc.forceLevelUp();
 		Program.Run(new[] { "wait 160" });
@@ -176,7 +163,7 @@ public class VillageTests
 		Func<int[]> lives = () => CompanionManager.getCompanions().Cast<CompanionMain>().Select(c => (int)c.components.GetFinalStats().main.healthMax).ToArray();
 		Assert.Equal(new[] { 400, 350 }, lives());
 		// The next run plays the saved character: the companions join at its level, with its life.
-		Program.Start(TestSetup.Root(), saves);
+		TestSetup.Start(saves);
 		Program.Run(new[] { "wait 450", "clickgui Play", "wait 300" });
 		Assert.Equal(3, ((PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController))).components.level);
 		Assert.All(CompanionManager.getCompanions().Cast<CompanionMain>(), c => Assert.Equal(3, c.components.level));
@@ -186,7 +173,7 @@ public class VillageTests
 	[Fact]
 	public void TownspeopleSpeakIdleLinesAndTalkWhenClicked()
 	{
-		EnterVillage();
+		TestSetup.Village();
 		string[] lines = { "La la la...", "Have you heard the one about the goblin king?" };
 		bool spoken = false;
 		for (int i = 0; i < 1200 && !spoken; i++)
@@ -203,7 +190,7 @@ public class VillageTests
 	[Fact]
 	public void QuestScript0RunsFromAnEmptySave()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		QuestSystem qs = QuestSystem.getQuestSystem();
 		QuestScript main = (QuestScript)qs.scripts[0];
 		Assert.Equal(0, main.scriptMe.getLevel());
@@ -244,7 +231,7 @@ public class VillageTests
 	[Fact]
 	public void PricesAndGold()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		UShop shop = UShop.getInstance();
 		pc.components.gold = 200;
 		// Buying takes value times quantity, selling gives it.
@@ -272,7 +259,7 @@ public class VillageTests
 	[Fact]
 	public void ScriptConditions()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		QuestSystem qs = QuestSystem.getQuestSystem();
 		QuestScript s = (QuestScript)qs.scripts[0];
 		// Operators: 0 <, 1 ==, 2 >, others !=.
@@ -308,7 +295,7 @@ public class VillageTests
 	[Fact]
 	public void ScriptEvents()
 	{
-		PlayerController pc = EnterVillage();
+		PlayerController pc = TestSetup.Village();
 		Program.Run(new[] { "wait 200" });
 		QuestSystem qs = QuestSystem.getQuestSystem();
 		// Dialogs queue and show one after another, then the box hides.
