@@ -86,11 +86,17 @@ namespace UnityEngine
 
 		internal bool SphereBox(Vector3 p, float radius)
 		{
+			return Distance(p) <= radius;
+		}
+
+		// The distance from p to the box (0 inside it).
+		internal float Distance(Vector3 p)
+		{
 			Vector3 c, h; Quaternion r;
 			WorldBox(out c, out r, out h);
 			Vector3 o = Quaternion.Inverse(r) * (p - c);
 			Vector3 q = new Vector3(Mathf.Clamp(o.x, -h.x, h.x), Mathf.Clamp(o.y, -h.y, h.y), Mathf.Clamp(o.z, -h.z, h.z));
-			return (o - q).sqrMagnitude <= radius * radius;
+			return (o - q).magnitude;
 		}
 	}
 
@@ -145,12 +151,26 @@ namespace UnityEngine
 
 		// Moves the transform; after the horizontal move it casts down from a step above the feet
 		// and sets the feet on the highest collider top found there (other controllers and this
-		// object's own hierarchy are not ground).
+		// object's own hierarchy are not ground). The horizontal move does not go into a collider
+		// that rises above the step: it slides along that box's side, or stops.
 		public void Move(Vector3 motion)
 		{
 			Transform t = transform;
 			Vector3 s = t.lossyScale;
 			float sy = Math.Abs(s.y);
+			Vector3 flat = new Vector3(motion.x, 0, motion.z), slide = Vector3.zero;
+			Collider wall = flat == Vector3.zero ? null : Wall(flat);
+			if (wall != null)
+			{
+				foreach (Vector3 axis in new[] { wall.transform.right, wall.transform.up, wall.transform.forward })
+				{
+					Vector3 side = new Vector3(axis.x, 0, axis.z);
+					if (side.sqrMagnitude < 0.01f) continue;
+					side = side.normalized * Vector3.Dot(flat, side.normalized);
+					if (side.sqrMagnitude > slide.sqrMagnitude && Wall(side) == null) slide = side;
+				}
+				motion += slide - flat;
+			}
 			Vector3 pos = t.position + motion;
 			float feetOffset = center.y * s.y - Math.Max(height * 0.5f, radius) * sy;
 			float oldFeet = t.position.y + feetOffset, newFeet = pos.y + feetOffset;
@@ -171,6 +191,34 @@ namespace UnityEngine
 			if (found) pos.y += best - newFeet;
 			isGrounded = found;
 			t.position = pos;
+		}
+
+		// The first collider the move by flat enters or goes deeper into: after the move, a sphere of the
+		// radius between a step above the feet and the top is nearer to it than the radius and than before.
+		Collider Wall(Vector3 flat)
+		{
+			Vector3 s = transform.lossyScale, p = transform.position;
+			float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+			Vector3 reach = new Vector3(1, 0, 1) * (flat.magnitude + r);
+			foreach (Collider c in LiveColliders(-1))
+			{
+				if (c is CharacterController || IsOwn(c)) continue;
+				Bounds b = c.bounds;
+				b.extents += reach + Vector3.up * height * Math.Abs(s.y);
+				if (b.Contains(p) && Nearest(c, p + flat, r) < Math.Min(r, Nearest(c, p, r) - 1e-4f)) return c;
+			}
+			return null;
+		}
+
+		float Nearest(Collider c, Vector3 p, float r)
+		{
+			Vector3 s = transform.lossyScale;
+			float sy = Math.Abs(s.y), nearest = float.PositiveInfinity;
+			float feet = p.y + center.y * s.y - Math.Max(height * 0.5f, radius) * sy, top = feet + height * sy - r;
+			float from = feet + stepOffset * sy + r, step = Math.Max(r, 0.1f);
+			for (int i = 0, n = Math.Max(0, (int)Math.Ceiling((top - from) / step)); i <= n; i++)
+				nearest = Math.Min(nearest, c.Distance(new Vector3(p.x, Math.Min(from + i * step, top), p.z)));
+			return nearest;
 		}
 
 		bool IsOwn(Collider c)
