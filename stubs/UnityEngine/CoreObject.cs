@@ -91,7 +91,7 @@ namespace UnityEngine
 			GameObject root = CopyObjects(src, null, map, pairs);
 			foreach (var p in pairs) CopyFields(p.Key, p.Value, p.Key is MonoBehaviour ? false : true, map, 0);
 			root.m_Name = src.m_Name + "(Clone)";
-			root.transform.m_LocalScale = src.transform.m_LocalScale;
+			root.transform.localScale = src.transform.m_LocalScale;
 			root.transform.position = position;
 			root.transform.rotation = rotation;
 			Engine.ActivateTree(root);

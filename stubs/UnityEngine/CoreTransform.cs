@@ -11,25 +11,29 @@ namespace UnityEngine
 		internal Vector3 m_LocalScale = Vector3.one;
 		internal Transform m_Parent;
 		internal List<Transform> m_Children = new List<Transform>();
+		// Set from one counter whenever the local pose or the parent changes: a collider keeps its world box
+		// while no transform above it has changed.
+		internal static int s_Changes;
+		internal int m_Changed;
 
 		static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 		static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
 
-		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; m_Changed = ++s_Changes; } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; m_Changed = ++s_Changes; } }
+		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; m_Changed = ++s_Changes; } }
+		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
 			get { return m_Parent != null ? m_Parent.TransformPoint(m_LocalPosition) : m_LocalPosition; }
-			set { m_LocalPosition = m_Parent != null ? m_Parent.InverseTransformPoint(value) : value; }
+			set { localPosition = m_Parent != null ? m_Parent.InverseTransformPoint(value) : value; }
 		}
 		public Quaternion rotation
 		{
 			get { return m_Parent != null ? m_Parent.rotation * m_LocalRotation : m_LocalRotation; }
-			set { m_LocalRotation = m_Parent != null ? Inverse(m_Parent.rotation) * value : value; }
+			set { localRotation = m_Parent != null ? Inverse(m_Parent.rotation) * value : value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		/// <summary>World scale as the product of the scales up the hierarchy.</summary>
@@ -38,6 +42,18 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		/// <summary>World position, rotation and scale in one walk up the hierarchy.</summary>
+		internal void WorldPose(out Vector3 pos, out Quaternion rot, out Vector3 scale)
+		{
+			pos = m_LocalPosition; rot = m_LocalRotation; scale = m_LocalScale;
+			for (Transform p = m_Parent; p != null; p = p.m_Parent)
+			{
+				pos = p.m_LocalPosition + p.m_LocalRotation * Mul(p.m_LocalScale, pos);
+				rot = p.m_LocalRotation * rot;
+				scale = Mul(p.m_LocalScale, scale);
+			}
+		}
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
@@ -52,7 +68,7 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformDirection(Vector3 direction) { return Inverse(rotation) * direction; }
 
-		public void Rotate(Vector3 eulerAngles) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles); }
+		public void Rotate(Vector3 eulerAngles) { localRotation = m_LocalRotation * Quaternion.Euler(eulerAngles); }
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -75,7 +91,7 @@ namespace UnityEngine
 				if (value != null) value.m_Children.Add(this);
 				rotation = rot;
 				position = pos;
-				m_LocalScale = value != null ? Div(scale, value.lossyScale) : scale;
+				localScale = value != null ? Div(scale, value.lossyScale) : scale;
 				Engine.ActivateTree(m_GameObject);
 			}
 		}

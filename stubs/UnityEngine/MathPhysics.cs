@@ -15,16 +15,31 @@ namespace UnityEngine
 		// The collider's box in its transform's local space (before scale).
 		internal virtual void LocalBox(out Vector3 center, out Vector3 half) { center = Vector3.zero; half = new Vector3(0.5f, 0.5f, 0.5f); }
 
+		// The world box, kept until the local box or a transform above it changes.
+		int m_Changed = -1;
+		Vector3 m_Local, m_LocalHalf, m_Center, m_Half;
+		Quaternion m_Rotation;
+
 		internal void WorldBox(out Vector3 center, out Quaternion rot, out Vector3 half)
 		{
 			Vector3 c, h;
 			LocalBox(out c, out h);
-			Transform t = transform;
-			Vector3 s = t.lossyScale;
-			rot = t.rotation;
-			center = t.position + rot * Vector3.Scale(c, s);
-			Vector3 hs = Vector3.Scale(h, s);
-			half = new Vector3(Math.Abs(hs.x), Math.Abs(hs.y), Math.Abs(hs.z));
+			int changed = 0;
+			for (Transform t = transform; t != null; t = t.m_Parent) changed = Math.Max(changed, t.m_Changed);
+			if (changed != m_Changed || c != m_Local || h != m_LocalHalf)
+			{
+				Vector3 p, s;
+				transform.WorldPose(out p, out m_Rotation, out s);
+				m_Center = p + m_Rotation * Vector3.Scale(c, s);
+				Vector3 hs = Vector3.Scale(h, s);
+				m_Half = new Vector3(Math.Abs(hs.x), Math.Abs(hs.y), Math.Abs(hs.z));
+				m_Changed = changed;
+				m_Local = c;
+				m_LocalHalf = h;
+			}
+			center = m_Center;
+			rot = m_Rotation;
+			half = m_Half;
 		}
 
 		public Bounds bounds
