@@ -186,32 +186,57 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>A floor part: a Terrain box w by d whose top is the part's origin, in the art's frame
-	/// (the Generator turns these parts 270 degrees about x, so local z is up).</summary>
-	static GameObject FloorPart(GameObject parent, string name, float w, float d)
+	/// <summary>A floor part: a Terrain box of w by d cells (10 units each) whose top is the part's origin,
+	/// in the art's frame (the Generator turns these parts 270 degrees about x, so local z is up and
+	/// local -y is the grid's +z), with its walls (wall_col: a box 2 high on each cell's edge that no
+	/// door opens).</summary>
+	static GameObject FloorPart(GameObject parent, string name, int w, int d, params DoorInfo[] doors)
 	{
 		GameObject floor = Child(parent, name);
 		floor.layer = Layer("Terrain");
 		BoxCollider box = Add<BoxCollider>(floor);
-		box.size = new Vector3(w, d, 1);
+		box.size = new Vector3(w * 10, d * 10, 1);
 		box.center = new Vector3(0, 0, -0.5f);
 		Add<MeshFilter>(floor).mesh = new Mesh();
 		Add<MeshRenderer>(floor);
 		GameObject wall = Child(floor, "wall_col");
 		Add<MeshRenderer>(wall).enabled = false;
+		foreach (eSide side in new[] { eSide.TOP, eSide.RIGHT, eSide.BOTTOM, eSide.LEFT })
+		{
+			bool across = side == eSide.TOP || side == eSide.BOTTOM;
+			int cells = across ? w : d;
+			for (int k = 0; k < cells; k++)
+				if (!Array.Exists(doors, door => door.side == side && (across ? door.x : door.z) == k))
+				{
+					box = Add<BoxCollider>(wall);
+					float along = k * 10 + 5 - cells * 5, edge = (side == eSide.TOP || side == eSide.LEFT ? -5 : 5) * (across ? d : w);
+					box.center = across ? new Vector3(along, edge, 1) : new Vector3(edge, -along, 1);
+					box.size = across ? new Vector3(10, 1, 2) : new Vector3(1, 10, 2);
+				}
+		}
 		return floor;
 	}
 
-	/// <summary>The pillar parts under a raised floor (elevation 1: bottom; 2: bottom and top).</summary>
-	static void ElevationParts(GameObject parent)
+	/// <summary>The pillar parts under a raised floor of w by d cells (elevation 1: bottom, from the
+	/// ground to 5; 2: bottom and top, from 5 to 10), solid boxes.</summary>
+	static void ElevationParts(GameObject parent, int w, int d)
 	{
-		Add<MeshRenderer>(Child(parent, "bottom"));
-		Add<MeshRenderer>(Child(parent, "top"));
+		foreach (string name in new[] { "bottom", "top" })
+		{
+			GameObject part = Child(parent, name);
+			Add<MeshRenderer>(part);
+			BoxCollider box = Add<BoxCollider>(part);
+			box.size = new Vector3(w * 10, d * 10, 5);
+			box.center = new Vector3(0, 0, name == "top" ? 7.5f : 2.5f);
+		}
 	}
 
 	/// <summary>
-	/// The corridor tiles by TileID: end, straight, cross, T, L (floor parts), then the two ramps
-	/// (whole tiles: from ground to elevation 1, and from 1 to 2), each 10 by 10.
+	/// The corridor tiles by TileID: end, straight, cross, T, L (floor parts; unturned, as the
+	/// Generator's table of turns has them, open at the bottom; top and bottom; all sides; right,
+	/// bottom and left; right and bottom), then the two ramps (whole tiles: from ground to elevation 1,
+	/// and from 1 to 2), each 10 by 10. A ramp lies as the straight tile and rises toward its +z: the
+	/// Generator turns it toward the higher neighbour.
 	/// </summary>
 	static TileSetPrefab TileSet(eMapType type)
 	{
@@ -219,7 +244,9 @@ public static partial class Scenes
 		{
 			GameObject go = Prefab("TileSet" + type);
 			TileSetPrefab set = Add<TileSetPrefab>(go);
-			string[] names = { "End", "Straight", "Cross", "T", "L", "RampTop", "RampBottom" };
+			string[] names = { "End", "Straight", "Cross", "T", "L", "Ramp01", "Ramp12" };
+			eSide[][] open = { new[] { eSide.BOTTOM }, new[] { eSide.TOP, eSide.BOTTOM }, new[] { eSide.TOP, eSide.RIGHT, eSide.BOTTOM, eSide.LEFT },
+				new[] { eSide.RIGHT, eSide.BOTTOM, eSide.LEFT }, new[] { eSide.RIGHT, eSide.BOTTOM } };
 			set.tiles = new CorridorPrefab[names.Length];
 			for (int i = 0; i < names.Length; i++)
 			{
@@ -227,18 +254,26 @@ public static partial class Scenes
 				set.tiles[i] = Add<CorridorPrefab>(tile);
 				if (i < 5)
 				{
-					ElevationParts(tile);
-					FloorPart(tile, "floor", 10, 10);
+					ElevationParts(tile, 1, 1);
+					FloorPart(tile, "floor", 1, 1, Array.ConvertAll(open[i], s => new DoorInfo { side = s }));
 					continue;
 				}
-				// A ramp rises 5 over its 10 along local x: from 0 to 5 (first) or from 5 to 10 (second).
-				GameObject ramp = Child(tile, "floor");
+				// A ramp rises 5 over its 10 along local z: from 0 to 5 (first) or from 5 to 10 (second),
+				// with a wall 2 high along each side.
+				GameObject ramp = Child(tile, "floor"), wall = Child(ramp, "wall_col");
 				ramp.layer = Layer("Terrain");
 				ramp.transform.localPosition = new Vector3(0, (i - 5) * 5 + 2.5f, 0);
-				ramp.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(5, 10) * Mathf.Rad2Deg);
+				ramp.transform.localEulerAngles = new Vector3(-Mathf.Atan2(5, 10) * Mathf.Rad2Deg, 0, 0);
 				BoxCollider box = Add<BoxCollider>(ramp);
-				box.size = new Vector3(Mathf.Sqrt(125), 1, 10);
+				box.size = new Vector3(10, 1, Mathf.Sqrt(125));
 				box.center = new Vector3(0, -0.5f, 0);
+				wall.layer = Layer("CameraCollider");
+				foreach (float x in new[] { -5f, 5f })
+				{
+					box = Add<BoxCollider>(wall);
+					box.center = new Vector3(x, 1, 0);
+					box.size = new Vector3(1, 2, Mathf.Sqrt(125));
+				}
 				Add<MeshRenderer>(Child(tile, "bottom"));
 			}
 			return go;
@@ -264,8 +299,8 @@ public static partial class Scenes
 				x = s == eSide.LEFT ? 0 : s == eSide.RIGHT ? w - 1 : w / 2,
 				z = s == eSide.BOTTOM ? 0 : s == eSide.TOP ? h - 1 : h / 2,
 			});
-			ElevationParts(go);
-			FloorPart(go, "floor", w * 10, h * 10);
+			ElevationParts(go, w, h);
+			FloorPart(go, "floor", w, h, room.doors);
 			float ax = w * 10 - 4, az = h * 10 - 4;
 			Area<AreaScript>(go, "EnemyArea1", new Vector3(-ax / 4, 10, 0), ax / 2 - 1, az);
 			Area<AreaScript>(go, "EnemyArea2", new Vector3(ax / 4, 10, 0), ax / 2 - 1, az);
