@@ -1,6 +1,7 @@
 // Jobs 6 to 9 (moving, attacking, enemies fighting back, level up and attributes) in the Crypt,
 // reached from the start as a player does: a new knight opens the quest log's portal and walks in.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -41,6 +42,50 @@ public class CombatTests
 		return enemy;
 	}
 
+	/// <summary>
+	/// Walks from the first room to the nearest room at another height, cell by cell (breadth first over the
+	/// level's rooms and corridors: a room's cells join, a door joins its cell to the one outside, a corridor
+	/// cell the cells its sides link), then clicks toward the farthest room across gaps and edges: the player
+	/// goes through the doors, corridors and ramps and stays on the floors.
+	/// </summary>
+	static void WalkTheLevel(PlayerController pc)
+	{
+		Generator gen = Generator.getGenerator();
+		Room[] parts = gen.PF_getRoomsInfo().Where(i => i != null).Select(i => i.room).ToArray();
+		Vector2[] step = { new Vector2(0, 1), new Vector2(1, 0), new Vector2(0, -1), new Vector2(-1, 0) };
+		Func<Vector2, IEnumerable<Room>> at = c => parts.Where(r => c.x >= r.x && c.x < r.x + r.width && c.y >= r.z && c.y < r.z + r.height);
+		Func<Vector2, int, bool> opens = (c, s) => at(c).Any(r => r.corridor ? (r.type & 1 << s) != 0
+			: at(c + step[s]).Contains(r) || r.doors.Cast<Door>().Any(d => d.side == 1 << s && new Vector2(r.x + d.x, r.z + d.z) == c));
+		Room first = gen.getFirstRoom();
+		Vector2 start = new Vector2(first.x, first.z), goal = start;
+		Dictionary<Vector2, Vector2> back = new Dictionary<Vector2, Vector2> { [start] = start };
+		Queue<Vector2> queue = new Queue<Vector2>(back.Keys);
+		while (at(goal).All(r => r.corridor || r.elevation == first.elevation))
+		{
+			goal = queue.Dequeue();
+			for (int s = 0; s < 4; s++)
+				if (at(goal + step[s]).Any() && !back.ContainsKey(goal + step[s]) && (opens(goal, s) || opens(goal + step[s], (s + 2) % 4)))
+				{
+					back[goal + step[s]] = goal;
+					queue.Enqueue(goal + step[s]);
+				}
+		}
+		List<Vector2> route = new List<Vector2> { goal };
+		while (route[0] != start) route.Insert(0, back[route[0]]);
+		int terrain = 1 << LayerMask.NameToLayer("Terrain");
+		foreach (Vector2 cell in route)
+		{
+			RaycastHit floor;
+			Assert.True(Physics.Raycast(new Ray(gen.transform.TransformPoint(new Vector3(cell.x * 10 + 5, 50, cell.y * 10 + 5)), Vector3.down), out floor, 100, terrain));
+			pc.Goto(floor.point.x, floor.point.z);
+			Program.Run(new[] { "wait 230" });
+			Assert.True(Vector3.Distance(pc.transform.position, floor.point) < 1.5f, "stopped at " + pc.transform.position + " on the way to " + floor.point);
+		}
+		Program.ClickWorld(gen.transform.Find("Rooms").Cast<Transform>().OrderBy(r => (r.position - pc.transform.position).sqrMagnitude).Last().Find("floor(Clone)").position);
+		Program.Run(new[] { "wait 300" });
+		Assert.True(Physics.Raycast(pc.transform.position + Vector3.up, Vector3.down, 1.5f, terrain), "no floor under " + pc.transform.position);
+	}
+
 	[Fact]
 	public void ClickingTheGroundWalksThereAndTheCameraFollowsAndZooms()
 	{
@@ -59,6 +104,7 @@ public class CombatTests
 		Assert.True(far > offset.y + 1f, "zoomed out to " + far);
 		Program.Run(new[] { "wheel 1", "wait 40" });
 		Assert.True(cam.position.y - end.y < far - 1f, "zoomed in to " + (cam.position.y - end.y));
+		WalkTheLevel(pc);
 	}
 
 	[Fact]
