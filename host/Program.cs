@@ -132,6 +132,8 @@ public static class Program
 		o.AppendLine("== dump frame " + Time.frameCount + " scene " + Application.loadedLevelName);
 		foreach (GUIRecord r in GUI.records)
 			if (!string.IsNullOrEmpty(r.text)) o.AppendLine("  " + r.kind + " \"" + r.text.Replace("\n", "\\n") + "\"");
+			// a boss's presentation card: a texture only
+			else if (r.image != null && r.image == BossPresentation.LastTexture) o.AppendLine("  " + r.kind + " boss card");
 		GameObject player = PlayerController.getPlayer();
 		if (player)
 		{

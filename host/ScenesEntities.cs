@@ -505,7 +505,7 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>The boss of each world's last level (level 10).</summary>
+	/// <summary>The boss of each world, on its level 9.</summary>
 	public static GameObject WorldBoss(eMapType world)
 	{
 		return BossPrefab(world + "Boss", 5, (int)world, 400, 20, 200);
