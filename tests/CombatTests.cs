@@ -43,12 +43,11 @@ public class CombatTests
 	}
 
 	/// <summary>
-	/// Walks from the first room to the nearest room at another height, cell by cell (breadth first over the
-	/// level's rooms and corridors: a room's cells join, a door joins its cell to the one outside, a corridor
-	/// cell the cells its sides link), then clicks toward the farthest room across gaps and edges: the player
-	/// goes through the doors, corridors and ramps and stays on the floors.
+	/// The floor points of the cells from the first room to the nearest cell of a room that fits (breadth first over the
+	/// level's rooms and corridors: a room's cells join, a door joins its cell to the one outside, a corridor cell the
+	/// cells its sides link).
 	/// </summary>
-	static void WalkTheLevel(PlayerController pc)
+	static List<Vector3> Route(Func<Room, bool> to)
 	{
 		Generator gen = Generator.getGenerator();
 		Room[] parts = gen.PF_getRoomsInfo().Where(i => i != null).Select(i => i.room).ToArray();
@@ -60,7 +59,7 @@ public class CombatTests
 		Vector2 start = new Vector2(first.x, first.z), goal = start;
 		Dictionary<Vector2, Vector2> back = new Dictionary<Vector2, Vector2> { [start] = start };
 		Queue<Vector2> queue = new Queue<Vector2>(back.Keys);
-		while (at(goal).All(r => r.corridor || r.elevation == first.elevation))
+		while (!at(goal).Any(r => !r.corridor && to(r)))
 		{
 			goal = queue.Dequeue();
 			for (int s = 0; s < 4; s++)
@@ -72,14 +71,27 @@ public class CombatTests
 		}
 		List<Vector2> route = new List<Vector2> { goal };
 		while (route[0] != start) route.Insert(0, back[route[0]]);
-		int terrain = 1 << LayerMask.NameToLayer("Terrain");
-		foreach (Vector2 cell in route)
+		return route.ConvertAll(cell =>
 		{
 			RaycastHit floor;
-			Assert.True(Physics.Raycast(new Ray(gen.transform.TransformPoint(new Vector3(cell.x * 10 + 5, 50, cell.y * 10 + 5)), Vector3.down), out floor, 100, terrain));
-			pc.Goto(floor.point.x, floor.point.z);
+			Assert.True(Physics.Raycast(new Ray(gen.transform.TransformPoint(new Vector3(cell.x * 10 + 5, 50, cell.y * 10 + 5)), Vector3.down), out floor, 100, 1 << LayerMask.NameToLayer("Terrain")));
+			return floor.point;
+		});
+	}
+
+	/// <summary>
+	/// Walks from the first room to the nearest room at another height, cell by cell, then clicks toward the farthest room
+	/// across gaps and edges: the player goes through the doors, corridors and ramps and stays on the floors.
+	/// </summary>
+	static void WalkTheLevel(PlayerController pc)
+	{
+		Generator gen = Generator.getGenerator();
+		int elevation = gen.getFirstRoom().elevation, terrain = 1 << LayerMask.NameToLayer("Terrain");
+		foreach (Vector3 floor in Route(r => r.elevation != elevation))
+		{
+			pc.Goto(floor.x, floor.z);
 			Program.Run(new[] { "wait 230" });
-			Assert.True(Vector3.Distance(pc.transform.position, floor.point) < 1.5f, "stopped at " + pc.transform.position + " on the way to " + floor.point);
+			Assert.True(Vector3.Distance(pc.transform.position, floor) < 1.5f, "stopped at " + pc.transform.position + " on the way to " + floor);
 		}
 		Program.ClickWorld(gen.transform.Find("Rooms").Cast<Transform>().OrderBy(r => (r.position - pc.transform.position).sqrMagnitude).Last().Find("floor(Clone)").position);
 		Program.Run(new[] { "wait 300" });
@@ -208,8 +220,10 @@ public class CombatTests
 		Assert.Equal(g.experienceGived, pc.components.GetExperience());
 	}
 
+	/// <summary>A creature nearby wakes and hurts the player; at no life the player is knocked out, and the notice's Ok brings
+	/// it back to the village with full life.</summary>
 	[Fact]
-	public void AnEnemyNearbyWakesAndHurtsThePlayer()
+	public void AnEnemyNearbyWakesHurtsAndKnocksOutThePlayer()
 	{
 		PlayerController pc = EnterCrypt();
 		EnemyInFront(pc, 4f);
@@ -222,26 +236,8 @@ public class CombatTests
 			lowest = Math.Min(lowest, pc.components.GetFinalLife());
 		}
 		Assert.True(lowest < life, "never hurt");
-	}
-
-	/// <summary>The last level's boss: its card on waking, a harder phase below half life, the player knocked out and back in the village.</summary>
-	[Fact]
-	public void TheLastLevelsBossShowsItsCardChangesPhaseAndKnocksThePlayerOut()
-	{
-		PlayerController pc = EnterCrypt();
-		EntityManager.getManager().GotoPlace(new GotoPlace { world = 1, level = 10, toRoomId = 0 });
-		Program.Run(new[] { "wait 700" });
-		BossBehaviour boss = UnityEngine.Object.FindObjectsOfType(typeof(BossBehaviour)).Cast<BossBehaviour>().Single();
-		boss.transform.position = pc.transform.position + new Vector3(0, 0, 6f);
-		Program.Run(new[] { "wait 40" });
-		Assert.NotNull(BossPresentation.LastTexture);
-		Assert.Equal(BossState.WORKING, boss.GetState());
-		var step = typeof(BossBehaviour).GetField("lifeStepCurrent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		Assert.Equal(0, (int)step.GetValue(boss));
-		boss.components.SetLife(boss.lifeSteps[0].minLife - 1);
-		for (int i = 0; i < 3000 && !pc.components.IsDead(); i++) Engine.Frame();
-		Assert.Equal(1, (int)step.GetValue(boss));
-		Assert.True(pc.components.IsDead());
+		// its last blow (set here: its swings barely pass the knight's defence, and the knight regenerates)
+		pc.components.SetLife(0);
 		Program.Run(new[] { "wait 200" });
 		Assert.Contains(GUI.records, r => r.text != null && r.text.Contains("knocked out"));
 		// the death notice's Ok (the tutorial tips' panel holds another btnOkTip, which clickgui would take)
@@ -250,6 +246,65 @@ public class CombatTests
 		Program.Run(new[] { "wait 500" });
 		Assert.Equal("Village", Application.loadedLevelName);
 		Assert.Equal(pc.components.GetFinalStats().main.healthMax, pc.components.GetFinalLife());
+	}
+
+	/// <summary>The world's boss, from the start: the debug menu (its password typed at character select) sends a new knight to
+	/// Crypt floor 9 and raises it to level 20; the knight walks to the boss by clicks, the boss's card shows as it wakes, it
+	/// fights back, hits harder below half life, and its death gives its experience and drops.</summary>
+	[Fact]
+	public void TheBossOfFloor9IsWalkedToShowsItsCardRagesAndDiesForExperienceAndDrops()
+	{
+		TestSetup.Start();
+		// the menu (screen 900x600): DEBUG at 35 585; Go To's level field 650 255, Go To 495 255; Level Up! 455 355; Close 435 215
+		var script = new List<string> { "wait 450", "key i", "key d", "key k", "key f", "key a", "clickgui btnWellcomeOk", "clickgui btnKnight",
+			"clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 300", "click 35 585", "click 650 255", "type \b9", "click 495 255", "wait 700" };
+		script.AddRange(Enumerable.Repeat("click 455 355", 19));
+		// Close; then a short wait (a click made while the companions still gather by the player can set off the hang of
+		// issue 19, CompanionMain.GotoPlace)
+		script.AddRange(new[] { "click 435 215", "wait 30" });
+		Program.Run(script);
+		Assert.Equal("DungeonCrypt", Application.loadedLevelName);
+		PlayerController pc = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
+		Assert.Equal(20, pc.components.level);
+		BossBehaviour boss = UnityEngine.Object.FindObjectsOfType(typeof(BossBehaviour)).Cast<BossBehaviour>().Single();
+		Texture card = boss.bossPresentation;
+		Func<Vector3, float> apart = p => new Vector2(pc.transform.position.x - p.x, pc.transform.position.z - p.z).magnitude;
+		Vector3 lair = Generator.getGenerator().transform.InverseTransformPoint(boss.transform.position) / 10;
+		List<Vector3> route = Route(r => lair.x >= r.x && lair.x < r.x + r.width && lair.z >= r.z && lair.z < r.z + r.height);
+		// clicks a third of a cell apart (the next cell's middle can lie under the HUD) into the boss's room; a click an
+		// entity took (a companion, a creature in the way) is made again
+		for (int c = 1; c < route.Count; c++)
+			for (int third = 1; third <= 3; third++)
+			{
+				Vector3 point = Vector3.Lerp(route[c - 1], route[c], third / 3f);
+				for (int tries = 0; tries < 5 && boss.GetState() == BossState.WAITING && apart(point) > 1.5f; tries++)
+				{
+					Vector3 was = pc.transform.position;
+					Program.ClickWorld(point);
+					for (int i = 0; i < 300 && apart(point) > 1.5f && (i < 20 || apart(was) > 0.2f); i++) Engine.Frame();
+					Assert.True(pc.transform.position.y > -1f, "fell on the way to " + point + ": " + pc.transform.position);
+				}
+			}
+
+		// clicks on the boss: the knight goes for it, it wakes (its card shows) and fights back
+		var step = typeof(BossBehaviour).GetField("lifeStepCurrent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		float life = pc.components.GetFinalLife(), lowest = life;
+		int xp = pc.components.GetExperience(), items = UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length, gold = pc.components.gold;
+		bool raged = false;
+		for (int i = 0; i < 3000 && !boss.components.IsDead(); i++)
+		{
+			if (i % 60 == 0) Program.ClickWorld(boss.transform.position + Vector3.up);
+			Engine.Frame();
+			lowest = Math.Min(lowest, pc.components.GetFinalLife());
+			raged |= !boss.components.IsDead() && (int)step.GetValue(boss) == 1;
+		}
+		Assert.Same(card, BossPresentation.LastTexture);
+		Assert.True(boss.components.IsDead(), "boss life " + boss.components.GetFinalLife());
+		Assert.True(lowest < life, "never hurt");
+		Assert.True(raged, "no second phase");
+		Program.Run(new[] { "wait 60" });
+		Assert.Equal(xp + boss.components.experienceGived, pc.components.GetExperience());
+		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length > items || pc.components.gold > gold, "no drop");
 	}
 
 	[Fact]
