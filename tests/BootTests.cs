@@ -1,6 +1,5 @@
 // Job 1 (boot) and job 2 (character creation) through the first scene and the character select.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;

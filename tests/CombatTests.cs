@@ -2,7 +2,6 @@
 // reached from the start as a player does: a new knight opens the quest log's portal and walks in.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,9 +11,7 @@ public class CombatTests
 	/// <summary>Boots, creates a knight, takes the quest portal and waits until the Crypt is built.</summary>
 	static PlayerController EnterCrypt(string classButton = "btnKnight")
 	{
-		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "combat-saves-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(saves);
-		Program.Start(TestSetup.Root(), saves);
+		TestSetup.Start();
 		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui " + classButton, "clickgui newNameLabel", "type \b\b\b\bHero",
 			"clickgui btnCreate", "wait 400", "clickgui btnQuestLog", "wait 3", "clickgui btnQuestPortal", "wait 10", "clickgui btnQuestLog", "wait 3" });
 		GameObject portal = UnityEngine.Object.FindObjectsOfType(typeof(NeutralPortalBehaviour)).Cast<NeutralPortalBehaviour>().First().gameObject;
@@ -314,46 +311,35 @@ public class CombatTests
 		Player p = pc.components;
 		float lifeMax = p.GetFinalStats().main.healthMax;
 		int strength = p.GetFinalStats().attributes.strength;
-		p.AddExperience(pc.xpNeededPerLevel[1]);
+		// one gain crosses two thresholds
+		p.AddExperience(pc.xpNeededPerLevel[2]);
 		Program.Run(new[] { "wait 5" });
-		Assert.Equal(2, p.level);
-		// a strength class gains 60 life and two points of its main attribute, and 3 points to spend
-		Assert.Equal(lifeMax + 60, p.GetFinalStats().main.healthMax);
-		Assert.Equal(strength + 2, p.GetFinalStats().attributes.strength);
-		Assert.Equal(3, p.attributesPointsToAssign);
+		Assert.Equal(3, p.level);
+		// a strength class gains 60 life and two points of its main attribute a level, and 3 points to spend; life is full
+		Assert.Equal(lifeMax + 120, p.GetFinalStats().main.healthMax);
+		Assert.Equal(p.GetFinalStats().main.healthMax, p.GetFinalLife());
+		Assert.Equal(strength + 4, p.GetFinalStats().attributes.strength);
+		Assert.Equal(6, p.attributesPointsToAssign);
 
 		int defense = p.GetFinalStats().attributes.defense;
 		// the sheet slides in: its buttons settle after about 20 frames
 		Program.Run(new[] { "clickgui btnCharacterSheet", "wait 30", "clickgui strPlus", "wait 2", "clickgui defPlus", "wait 2" });
-		Assert.Equal(strength + 3, p.GetFinalStats().attributes.strength);
+		Assert.Equal(strength + 5, p.GetFinalStats().attributes.strength);
 		Assert.Equal(defense + 1, p.GetFinalStats().attributes.defense);
-		Assert.Equal(1, p.attributesPointsToAssign);
+		Assert.Equal(4, p.attributesPointsToAssign);
 		Program.Run(new[] { "clickgui strMinus", "wait 2" });
-		Assert.Equal(strength + 2, p.GetFinalStats().attributes.strength);
-		Assert.Equal(2, p.attributesPointsToAssign);
+		Assert.Equal(strength + 4, p.GetFinalStats().attributes.strength);
+		Assert.Equal(5, p.attributesPointsToAssign);
 	}
 
 	[Fact]
 	public void DamageNeverGoesBelowZeroAndResistanceTakesItsShare()
 	{
+		Engine.Reset();
 		EntityManager m = Scenes.Add<EntityManager>(new GameObject("m"));
 		Assert.Equal(7, m.GetDamageResult(15, 8));
 		Assert.Equal(0, m.GetDamageResult(12, 15));
 		// both sides are rolled between half and all of their maximum
 		for (int i = 0; i < 50; i++) Assert.InRange(m.GetDamageResultFromMax(20, 4), 6, 18);
-	}
-
-	[Fact]
-	public void OneLargeGainCrossesSeveralThresholdsAndScalesTheGains()
-	{
-		PlayerController pc = EnterCrypt();
-		Player p = pc.components;
-		float lifeMax = p.GetFinalStats().main.healthMax;
-		p.AddExperience(pc.xpNeededPerLevel[2]);
-		Program.Run(new[] { "wait 5" });
-		Assert.Equal(3, p.level);
-		Assert.Equal(lifeMax + 120, p.GetFinalStats().main.healthMax);
-		Assert.Equal(6, p.attributesPointsToAssign);
-		Assert.Equal(p.GetFinalStats().main.healthMax, p.GetFinalLife());
 	}
 }

@@ -1,7 +1,6 @@
 // Jobs 20 to 27 (settings, sound, languages, streamed assets, HUD tags, ending, guest, debug tools)
 // through the host's start and the game's own classes.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;

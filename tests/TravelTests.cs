@@ -3,24 +3,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class TravelTests
 {
-	/// <summary>Boots, creates a knight and enters the Village.</summary>
-	static void StartInVillage()
-	{
-		string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "travel-saves-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(saves);
-		Program.Start(TestSetup.Root(), saves);
-		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui btnKnight", "clickgui newNameLabel",
-			"type \b\b\b\bHero", "clickgui btnCreate", "wait 300" });
-		Assert.Equal("Village", Application.loadedLevelName);
-	}
-
 	/// <summary>Walks into the portal the quest system opened beside the player (tag 9000) and waits for the next scene.</summary>
 	static void EnterPortal()
 	{
@@ -59,7 +47,8 @@ public class TravelTests
 	[Fact]
 	public void PortalsTakeThePlayerToTheCryptAndBackToTheTowns()
 	{
-		StartInVillage();
+		TestSetup.Village();
+		Assert.Equal("Village", Application.loadedLevelName);
 		// The quest log's portal to the quest's map (Crypt, level 1).
 		Program.Run(new[] { "clickgui btnQuestLog", "wait 2", "clickgui Quest1", "wait 2", "clickgui btnQuestPortal", "wait 2", "clickgui btnQuestLog" });
 		EnterPortal();
@@ -90,7 +79,8 @@ public class TravelTests
 	[Fact]
 	public void ADungeonLevelComesBackFromItsKeptSeed()
 	{
-		StartInVillage();
+		TestSetup.Village();
+		Assert.Equal("Village", Application.loadedLevelName);
 		GotoPlace crypt1 = new GotoPlace { world = 1, level = 1, toRoomId = (int)eRoomType.FIRST_ROOM };
 		EntityManager.getManager().GotoPlace(crypt1);
 		Program.Run(new[] { "wait 420" });

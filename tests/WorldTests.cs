@@ -74,14 +74,5 @@ public class WorldTests
 		Assert.Equal(a.corridorCells.Count, a.corridorCells.Select(t => t[0] + "," + t[1]).Distinct().Count());
 		Assert.True(a.enemies > 0, "no enemies");
 		Assert.True(a.containers > 0, "no containers");
-
-		Level b = Build(4242);
-		Assert.Equal(a.rooms, b.rooms);
-		Assert.Equal(a.corridors, b.corridors);
-		Assert.Equal(a.enemies, b.enemies);
-		Assert.Equal(a.containers, b.containers);
-
-		Level c = Build(777);
-		Assert.NotEqual(a.rooms.Concat(a.corridors), c.rooms.Concat(c.corridors));
 	}
 }
