@@ -363,15 +363,13 @@ public static partial class Scenes
 		/// <summary>Every widget ToonGUI reads, named as its OnClick compares them. Virtual screen: 600 high.</summary>
 		internal static void ToonWidgets(UGUI root, ToonGUI t)
 		{
-			UGUIObject all = W<UGUIObject>(root, "containerofall", 0f, 0f);
-			t.containerofall = all;
-			UGUIObject a = all;
+			UGUIObject a = W<UGUIObject>(root, "containerofall", 0f, 0f);
+			t.containerofall = a;
 
 			// The roster.
-			UGUIObject select = W<UGUIObject>(a, "toonSelectUGUI", 0f, 0f);
-			select.eventHandler = t;
-			t.toonSelectUGUI = select;
-			UGUIObject s = select;
+			UGUIObject s = W<UGUIObject>(a, "toonSelectUGUI", 0f, 0f);
+			s.eventHandler = t;
+			t.toonSelectUGUI = s;
 			t.nameLabel = Lbl(s, "nameLabel", 300f, 20f, 200f, "");
 			t.titleText = Lbl(s, "titleText", 300f, 45f, 200f, "");
 			t.charText = Lbl(s, "charText", 300f, 70f, 200f, "");
@@ -398,10 +396,9 @@ public static partial class Scenes
 			t.fakeLoginLabel = Lbl(s, "fakeLoginLabel", 660f, 75f, 120f, "");
 
 			// The new character.
-			UGUIObject create = W<UGUIObject>(a, "toonCreationUGUI", 0f, 0f);
-			create.eventHandler = t;
-			t.toonCreationUGUI = create;
-			UGUIObject c = create;
+			UGUIObject c = W<UGUIObject>(a, "toonCreationUGUI", 0f, 0f);
+			c.eventHandler = t;
+			t.toonCreationUGUI = c;
 			t.newNameLabel = Lbl(c, "newNameLabel", 300f, 20f, 200f, "Name");
 			t.newNameLabel.editable = true;
 			t.newNameLabel.maxChars = 16;
@@ -436,10 +433,9 @@ public static partial class Scenes
 			t.selectANameTip = tip.gameObject;
 
 			// The credits.
-			UGUIObject credits = W<UGUIObject>(a, "creditsScreenUGUI", 0f, 0f);
-			credits.eventHandler = t;
-			t.creditsScreenUGUI = credits;
-			UGUIObject k = credits;
+			UGUIObject k = W<UGUIObject>(a, "creditsScreenUGUI", 0f, 0f);
+			k.eventHandler = t;
+			t.creditsScreenUGUI = k;
 			t.creditsLeftColumnShadow = Credits(k, "creditsLeftColumnShadow", 51f, 1f, CreditsPart.LeftColumn, t);
 			t.creditsLeftColumn = Credits(k, "creditsLeftColumn", 50f, 0f, CreditsPart.LeftColumn, t);
 			t.creditsRightColumnShadow = Credits(k, "creditsRightColumnShadow", 451f, 1f, CreditsPart.RightColumn, t);
@@ -492,25 +488,24 @@ public static partial class Scenes
 		static UCharDesc CharDesc(Component parent, ToonGUI t)
 		{
 			UCharDesc d = Spr<UCharDesc>(parent, "charDesc", 20f, 80f, 200f, 420f, t);
-			UCharDesc g = d;
 			d.toonGUI = t;
-			d.title = Lbl(g, "charDescTitle", 10f, 5f, 180f, "Spells");
-			d.spellTop = Btn<USpell>(g, "spellTop", 84f, 30f, 32f, 32f, t);
+			d.title = Lbl(d, "charDescTitle", 10f, 5f, 180f, "Spells");
+			d.spellTop = Btn<USpell>(d, "spellTop", 84f, 30f, 32f, 32f, t);
 			d.spellLSide = new USpell[5];
 			d.spellRSide = new USpell[5];
 			for (int i = 0; i < 5; i++)
 			{
-				d.spellLSide[i] = Btn<USpell>(g, "spellL" + i, 20f, 70f + 40f * i, 32f, 32f, t);
-				d.spellRSide[i] = Btn<USpell>(g, "spellR" + i, 148f, 70f + 40f * i, 32f, 32f, t);
+				d.spellLSide[i] = Btn<USpell>(d, "spellL" + i, 20f, 70f + 40f * i, 32f, 32f, t);
+				d.spellRSide[i] = Btn<USpell>(d, "spellR" + i, 148f, 70f + 40f * i, 32f, 32f, t);
 			}
-			d.spellBottom = Btn<USpell>(g, "spellBottom", 84f, 270f, 32f, 32f, t);
+			d.spellBottom = Btn<USpell>(d, "spellBottom", 84f, 270f, 32f, 32f, t);
 			string[] names = { "ClassAct", "GenderNeutral", "GoldMiner", "GoblinVanquisher", "PWn3d", "CouchPotatoe", "SpeedyMcSpeeder",
 				"LevelUp", "PowerpuffGamer", "Generous", "AndThenThereWereNone", "Bossman", "TotallyWorthit" };
 			d.achievementButtons = new UButton[names.Length];
 			d.achievementImages = new Texture2D[names.Length];
 			for (int i = 0; i < names.Length; i++)
 			{
-				d.achievementButtons[i] = Btn<UButton>(g, "Achievement_" + names[i], 10f + 28f * (i % 6), 320f + 30f * (i / 6), 24f, 24f, t);
+				d.achievementButtons[i] = Btn<UButton>(d, "Achievement_" + names[i], 10f + 28f * (i % 6), 320f + 30f * (i / 6), 24f, 24f, t);
 				d.achievementImages[i] = Tex(names[i], 200f, 200f);
 			}
 			return d;
@@ -521,22 +516,21 @@ public static partial class Scenes
 		{
 			UGUIObject box = W<UGUIObject>(root, "settingsContainer", 560f, 100f);
 			SettingsManager m = Spr<SettingsManager>(box, "settings", 0f, 0f, 220f, 320f);
-			SettingsManager g = m;
 			m.containerofall = t.containerofall;
 			m.qualityTexts = new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 			m.fullScreenTexts = new string[] { "Fullscreen", "Windowed" };
-			m.qualityLabel = Lbl(g, "qualityLabel", 10f, 10f, 200f, "");
-			m.qualityButton = Btn<UButton>(g, "QualityButton", 10f, 30f, 100f, 24f, m);
-			m.fullScreenLabel = Lbl(g, "fullScreenLabel", 10f, 60f, 200f, "");
-			m.fullScreenButton = Btn<UButton>(g, "FullScreenButton", 10f, 80f, 100f, 24f, m);
-			m.resolutionLabel = Lbl(g, "resolutionLabel", 10f, 110f, 200f, "");
-			m.resolutionButton = Btn<UButton>(g, "ResolutionButton", 10f, 130f, 100f, 24f, m);
-			Lbl(g, "musicText", 10f, 170f, 80f, "Music");
-			m.musicSlider = Slider(g, "musicSlider", 90f, 170f, 0, m);
-			Lbl(g, "soundText", 10f, 200f, 80f, "Sound");
-			m.soundSlider = Slider(g, "soundSlider", 90f, 200f, 0, m);
-			Btn<UButton>(g, "ApplyButton", 10f, 250f, 90f, 30f, m);
-			Btn<UButton>(g, "btnClose", 110f, 250f, 90f, 30f, m);
+			m.qualityLabel = Lbl(m, "qualityLabel", 10f, 10f, 200f, "");
+			m.qualityButton = Btn<UButton>(m, "QualityButton", 10f, 30f, 100f, 24f, m);
+			m.fullScreenLabel = Lbl(m, "fullScreenLabel", 10f, 60f, 200f, "");
+			m.fullScreenButton = Btn<UButton>(m, "FullScreenButton", 10f, 80f, 100f, 24f, m);
+			m.resolutionLabel = Lbl(m, "resolutionLabel", 10f, 110f, 200f, "");
+			m.resolutionButton = Btn<UButton>(m, "ResolutionButton", 10f, 130f, 100f, 24f, m);
+			Lbl(m, "musicText", 10f, 170f, 80f, "Music");
+			m.musicSlider = Slider(m, "musicSlider", 90f, 170f, 0, m);
+			Lbl(m, "soundText", 10f, 200f, 80f, "Sound");
+			m.soundSlider = Slider(m, "soundSlider", 90f, 200f, 0, m);
+			Btn<UButton>(m, "ApplyButton", 10f, 250f, 90f, 30f, m);
+			Btn<UButton>(m, "btnClose", 110f, 250f, 90f, 30f, m);
 			m.helpMenu = t.helpMenu;
 			m.helpBackstory = t.helpBackstory;
 			m.helpControls = t.helpControls;
