@@ -11,9 +11,8 @@ public class CombatTests
 	/// <summary>Boots, creates a knight, takes the quest portal and waits until the Crypt is built.</summary>
 	static PlayerController EnterCrypt(string classButton = "btnKnight")
 	{
-		TestSetup.Start();
-		Program.Run(new[] { "wait 450", "clickgui btnWellcomeOk", "clickgui " + classButton, "clickgui newNameLabel", "type \b\b\b\bHero",
-			"clickgui btnCreate", "wait 400", "clickgui btnQuestLog", "wait 3", "clickgui btnQuestPortal", "wait 10", "clickgui btnQuestLog", "wait 3" });
+		TestSetup.Village(classButton);
+		Program.Run(new[] { "wait 100", "clickgui btnQuestLog", "wait 3", "clickgui btnQuestPortal", "wait 10", "clickgui btnQuestLog", "wait 3" });
 		GameObject portal = UnityEngine.Object.FindObjectsOfType(typeof(NeutralPortalBehaviour)).Cast<NeutralPortalBehaviour>().First().gameObject;
 		Program.ClickWorld(portal.transform.position + Vector3.up);
 		Program.Run(new[] { "wait 700" });

@@ -106,10 +106,7 @@ public class SaveTests
 		Program.Run(new[] { "clickgui btnDelete", "wait 2", "clickgui btnDeleteYes", "wait 30" });
 		Assert.DoesNotContain("Hero", Roster());
 		Assert.False(File.Exists(System.IO.Path.Combine(saves, "1.txt")));
-		TextWriter stdout = Console.Out, output = new StringWriter();
-		Console.SetOut(output);
-		try { Start(saves); } finally { Console.SetOut(stdout); }
-		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.DoesNotContain("Exception", TestSetup.Output(() => Start(saves)));
 		Assert.DoesNotContain("Hero", Roster());
 		Assert.True(ToonGUI.getInstance().toonCreationUGUI.gameObject.active);
 	}

@@ -33,6 +33,15 @@ static class TestSetup
 		return (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
 	}
 
+	/// <summary>What the program printed while run ran.</summary>
+	internal static string Output(System.Action run)
+	{
+		System.IO.TextWriter stdout = System.Console.Out, output = new System.IO.StringWriter();
+		System.Console.SetOut(output);
+		try { run(); } finally { System.Console.SetOut(stdout); }
+		return output.ToString();
+	}
+
 	/// <summary>Each start puts the game's statics back as they were before any test ran.</summary>
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void SnapshotStatics()

@@ -87,10 +87,7 @@ public class VillageTests
 		Program.Run(new[] { "keyup LeftShift" });
 		Assert.Equal(2, stack.quantity);
 		// The shop closed, the bag opens with the stack's count drawn from its first frame.
-		System.IO.TextWriter stdout = Console.Out, output = new System.IO.StringWriter();
-		Console.SetOut(output);
-		try { Program.Run(new[] { "clickgui btnClose", "wait 10", "clickgui btnInventory", "wait 30" }); } finally { Console.SetOut(stdout); }
-		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.DoesNotContain("Exception", TestSetup.Output(() => Program.Run(new[] { "clickgui btnClose", "wait 10", "clickgui btnInventory", "wait 30" })));
 		Assert.Contains(GUI.records, r => r.text == "x2");
 		// A new level stocks the tabs anew.
 		UUssable[] before = Items(Tab("TabScrolls"));
