@@ -610,6 +610,7 @@ public static partial class Scenes
 			CompanionMain cm = Entity<CompanionMain>(go, "Companion" + className, true, cls == PlayerClasses.KNIGHT ? 1.5f : 7f, 0f, 0);
 			Add<EntityAurasSystem>(go);
 			Add<EntityGoto>(go);
+			Add<EntityGotoAngle>(go);
 			Add<EntityKnockback>(go);
 			SpecificParticleSystems(go);
 			GameObject respawn = Child(go, "RespawnParticlesPos");

@@ -77,10 +77,12 @@ public class CombatTests
 
 	/// <summary>
 	/// Walks from the first room to the nearest room at another height, cell by cell, then clicks toward the farthest room
-	/// across gaps and edges: the player goes through the doors, corridors and ramps and stays on the floors.
+	/// across gaps and edges: the player goes through the doors, corridors and ramps and stays on the floors. The level's
+	/// creatures, asleep ones too, are put down first: they would stand in the way and fight.
 	/// </summary>
 	static void WalkTheLevel(PlayerController pc)
 	{
+		foreach (EnemyBehaviour e in EntityManager.getManager().GetComponentsInChildren<EnemyBehaviour>(true)) e.components.SetLife(0);
 		Generator gen = Generator.getGenerator();
 		int elevation = gen.getFirstRoom().elevation, terrain = 1 << LayerMask.NameToLayer("Terrain");
 		foreach (Vector3 floor in Route(r => r.elevation != elevation))
@@ -223,13 +225,16 @@ public class CombatTests
 	{
 		PlayerController pc = EnterCrypt();
 		EnemyInFront(pc, 4f);
-		float life = pc.components.GetFinalLife();
+		// it goes for the nearest of the party (the companions too)
+		CompanionMain[] companions = UnityEngine.Object.FindObjectsOfType(typeof(CompanionMain)).Cast<CompanionMain>().ToArray();
+		Func<float> lives = () => pc.components.GetFinalLife() + companions.Sum(c => c.components.GetFinalLife());
+		float life = lives();
 		float lowest = life;
 		// it may idle and wander a while before it swings; a swing gets past the defence about half the time
 		for (int i = 0; i < 3000 && lowest == life; i++)
 		{
 			Engine.Frame();
-			lowest = Math.Min(lowest, pc.components.GetFinalLife());
+			lowest = Math.Min(lowest, lives());
 		}
 		Assert.True(lowest < life, "never hurt");
 		// its last blow (set here: its swings barely pass the knight's defence, and the knight regenerates)
@@ -244,6 +249,29 @@ public class CombatTests
 		Assert.Equal(pc.components.GetFinalStats().main.healthMax, pc.components.GetFinalLife());
 	}
 
+	/// <summary>Companions that stand on the player's spot (as they gather by it) are pushed out of its circle and follow its
+	/// next clicks: the frames end (a companion inside that circle once spun for ever in CompanionMain.GotoPlace).</summary>
+	[Fact]
+	public void CompanionsOnThePlayersSpotFollowItsClicks()
+	{
+		PlayerController pc = EnterCrypt();
+		CompanionMain[] companions = UnityEngine.Object.FindObjectsOfType(typeof(CompanionMain)).Cast<CompanionMain>().ToArray();
+		Vector3 start = pc.transform.position;
+		foreach (CompanionMain companion in companions) companion.transform.position = start;
+		var clicks = System.Threading.Tasks.Task.Run(() =>
+		{
+			for (int k = 0; k < 4; k++)
+			{
+				Program.ClickWorld(pc.transform.position + new Vector3(k % 2 == 0 ? 3f : -3f, 0, 1f));
+				Program.Run(new[] { "wait 60" });
+			}
+		});
+		Assert.True(clicks.Wait(TimeSpan.FromMinutes(2)), "a frame never ended");
+		Assert.True((pc.transform.position - start).magnitude > 1f, "the player stayed at " + start);
+		foreach (CompanionMain companion in companions)
+			Assert.InRange(new Vector2(companion.transform.position.x - pc.transform.position.x, companion.transform.position.z - pc.transform.position.z).magnitude, 1f, 8f);
+	}
+
 	/// <summary>The world's boss, from the start: the debug menu (its password typed at character select) sends a new knight to
 	/// Crypt floor 9 and raises it to level 20; the knight walks to the boss by clicks, the boss's card shows as it wakes, it
 	/// fights back, hits harder below half life, and its death gives its experience and drops.</summary>
@@ -255,9 +283,7 @@ public class CombatTests
 		var script = new List<string> { "wait 450", "key i", "key d", "key k", "key f", "key a", "clickgui btnWellcomeOk", "clickgui btnKnight",
 			"clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 300", "click 35 585", "click 650 255", "type \b9", "click 495 255", "wait 700" };
 		script.AddRange(Enumerable.Repeat("click 455 355", 19));
-		// Close; then a short wait (a click made while the companions still gather by the player can set off the hang of
-		// issue 19, CompanionMain.GotoPlace)
-		script.AddRange(new[] { "click 435 215", "wait 30" });
+		script.Add("click 435 215");
 		Program.Run(script);
 		Assert.Equal("DungeonCrypt", Application.loadedLevelName);
 		PlayerController pc = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));

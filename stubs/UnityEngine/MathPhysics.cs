@@ -167,7 +167,8 @@ namespace UnityEngine
 		// Moves the transform; after the horizontal move it casts down from a step above the feet
 		// and sets the feet on the highest collider top found there (other controllers and this
 		// object's own hierarchy are not ground). The horizontal move does not go into a collider
-		// that rises above the step: it slides along that box's side, or stops.
+		// that rises above the step: it slides along that box's side, or stops; nor into another
+		// controller (see PastControllers).
 		public void Move(Vector3 motion)
 		{
 			Transform t = transform;
@@ -186,8 +187,8 @@ namespace UnityEngine
 				}
 				motion += slide - flat;
 			}
-			Vector3 pos = t.position + motion;
 			float feetOffset = center.y * s.y - Math.Max(height * 0.5f, radius) * sy;
+			Vector3 pos = PastControllers(t.position + motion, feetOffset);
 			float oldFeet = t.position.y + feetOffset, newFeet = pos.y + feetOffset;
 			float start = Math.Max(oldFeet, newFeet) + stepOffset * sy;
 			Vector3 from = new Vector3(pos.x, start, pos.z);
@@ -213,7 +214,7 @@ namespace UnityEngine
 		Collider Wall(Vector3 flat)
 		{
 			Vector3 s = transform.lossyScale, p = transform.position;
-			float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+			float r = Radius();
 			Vector3 reach = new Vector3(1, 0, 1) * (flat.magnitude + r);
 			foreach (Collider c in LiveColliders(-1))
 			{
@@ -235,6 +236,42 @@ namespace UnityEngine
 				nearest = Math.Min(nearest, c.Distance(new Vector3(p.x, Math.Min(from + i * step, top), p.z)));
 			return nearest;
 		}
+
+		// Two controllers do not overlap: a move that ends nearer to another one, at its height, than
+		// their two radii and a skin ends on that circle round it instead, which slides it round the
+		// other; when that still leaves it deeper in one of them than before, or takes it into a wall,
+		// it does not move across.
+		Vector3 PastControllers(Vector3 pos, float feetOffset)
+		{
+			Vector3 moved = pos;
+			float feet = pos.y + feetOffset, top = feet + height * Math.Abs(transform.lossyScale.y);
+			List<CharacterController> near = new List<CharacterController>();
+			foreach (Collider c in LiveColliders(-1))
+			{
+				CharacterController o = c as CharacterController;
+				if (o != null && o != this && o.detectCollisions && !IsOwn(c) && c.bounds.max.y > feet && c.bounds.min.y < top) near.Add(o);
+			}
+			Vector3 was = transform.position;
+			foreach (CharacterController o in near)
+			{
+				Vector3 d = Flat(pos - o.transform.position);
+				float min = Radius() + o.Radius() + 0.08f;
+				if (d.sqrMagnitude >= min * min) continue;
+				if (d.sqrMagnitude < 1e-8f) d = Flat(was - o.transform.position);
+				if (d.sqrMagnitude < 1e-8f) continue;
+				pos = o.transform.position + d.normalized * min + Vector3.up * (pos.y - o.transform.position.y);
+			}
+			foreach (CharacterController o in near)
+			{
+				float min = Radius() + o.Radius() + 0.08f, now = Flat(pos - o.transform.position).magnitude;
+				if (now < min - 1e-4f && now < Flat(was - o.transform.position).magnitude) return new Vector3(was.x, pos.y, was.z);
+			}
+			return pos == moved || Wall(Flat(pos - was)) == null ? pos : new Vector3(was.x, pos.y, was.z);
+		}
+
+		static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
+
+		float Radius() { return radius * Math.Max(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.z)); }
 
 		bool IsOwn(Collider c)
 		{
