@@ -258,15 +258,16 @@ public class CombatTests
 		CompanionMain[] companions = UnityEngine.Object.FindObjectsOfType(typeof(CompanionMain)).Cast<CompanionMain>().ToArray();
 		Vector3 start = pc.transform.position;
 		foreach (CompanionMain companion in companions) companion.transform.position = start;
-		var clicks = System.Threading.Tasks.Task.Run(() =>
+		var clicks = new System.Threading.Thread(() =>
 		{
 			for (int k = 0; k < 4; k++)
 			{
 				Program.ClickWorld(pc.transform.position + new Vector3(k % 2 == 0 ? 3f : -3f, 0, 1f));
 				Program.Run(new[] { "wait 60" });
 			}
-		});
-		Assert.True(clicks.Wait(TimeSpan.FromMinutes(2)), "a frame never ended");
+		}) { IsBackground = true };
+		clicks.Start();
+		Assert.True(clicks.Join(TimeSpan.FromMinutes(2)), "a frame never ended");
 		Assert.True((pc.transform.position - start).magnitude > 1f, "the player stayed at " + start);
 		foreach (CompanionMain companion in companions)
 			Assert.InRange(new Vector2(companion.transform.position.x - pc.transform.position.x, companion.transform.position.z - pc.transform.position.z).magnitude, 1f, 8f);
