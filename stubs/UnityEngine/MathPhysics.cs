@@ -174,27 +174,28 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 s = t.lossyScale;
 			float sy = Math.Abs(s.y);
-			Vector3 flat = new Vector3(motion.x, 0, motion.z), slide = Vector3.zero;
-			Collider wall = flat == Vector3.zero ? null : Wall(flat);
+			List<Collider> live = LiveColliders(-1);
+			Vector3 flat = Flat(motion), slide = Vector3.zero;
+			Collider wall = flat == Vector3.zero ? null : Wall(flat, live);
 			if (wall != null)
 			{
 				foreach (Vector3 axis in new[] { wall.transform.right, wall.transform.up, wall.transform.forward })
 				{
-					Vector3 side = new Vector3(axis.x, 0, axis.z);
+					Vector3 side = Flat(axis);
 					if (side.sqrMagnitude < 0.01f) continue;
 					side = side.normalized * Vector3.Dot(flat, side.normalized);
-					if (side.sqrMagnitude > slide.sqrMagnitude && Wall(side) == null) slide = side;
+					if (side.sqrMagnitude > slide.sqrMagnitude && Wall(side, live) == null) slide = side;
 				}
 				motion += slide - flat;
 			}
 			float feetOffset = center.y * s.y - Math.Max(height * 0.5f, radius) * sy;
-			Vector3 pos = PastControllers(t.position + motion, feetOffset);
+			Vector3 pos = PastControllers(t.position + motion, feetOffset, live);
 			float oldFeet = t.position.y + feetOffset, newFeet = pos.y + feetOffset;
 			float start = Math.Max(oldFeet, newFeet) + stepOffset * sy;
 			Vector3 from = new Vector3(pos.x, start, pos.z);
 			float best = float.NegativeInfinity;
 			bool found = false;
-			foreach (Collider c in LiveColliders(-1))
+			foreach (Collider c in live)
 			{
 				if (c is CharacterController || IsOwn(c)) continue;
 				RaycastHit hit;
@@ -211,12 +212,12 @@ namespace UnityEngine
 
 		// The first collider the move by flat enters or goes deeper into: after the move, a sphere of the
 		// radius between a step above the feet and the top is nearer to it than the radius and than before.
-		Collider Wall(Vector3 flat)
+		Collider Wall(Vector3 flat, List<Collider> live)
 		{
 			Vector3 s = transform.lossyScale, p = transform.position;
 			float r = Radius();
 			Vector3 reach = new Vector3(1, 0, 1) * (flat.magnitude + r);
-			foreach (Collider c in LiveColliders(-1))
+			foreach (Collider c in live)
 			{
 				if (c is CharacterController || IsOwn(c)) continue;
 				Bounds b = c.bounds;
@@ -241,12 +242,12 @@ namespace UnityEngine
 		// their two radii and a skin ends on that circle round it instead, which slides it round the
 		// other; when that still leaves it deeper in one of them than before, or takes it into a wall,
 		// it does not move across.
-		Vector3 PastControllers(Vector3 pos, float feetOffset)
+		Vector3 PastControllers(Vector3 pos, float feetOffset, List<Collider> live)
 		{
 			Vector3 moved = pos;
 			float feet = pos.y + feetOffset, top = feet + height * Math.Abs(transform.lossyScale.y);
 			List<CharacterController> near = new List<CharacterController>();
-			foreach (Collider c in LiveColliders(-1))
+			foreach (Collider c in live)
 			{
 				CharacterController o = c as CharacterController;
 				if (o != null && o != this && o.detectCollisions && !IsOwn(c) && c.bounds.max.y > feet && c.bounds.min.y < top) near.Add(o);
@@ -255,7 +256,7 @@ namespace UnityEngine
 			foreach (CharacterController o in near)
 			{
 				Vector3 d = Flat(pos - o.transform.position);
-				float min = Radius() + o.Radius() + 0.08f;
+				float min = Apart(o);
 				if (d.sqrMagnitude >= min * min) continue;
 				if (d.sqrMagnitude < 1e-8f) d = Flat(was - o.transform.position);
 				if (d.sqrMagnitude < 1e-8f) continue;
@@ -263,11 +264,14 @@ namespace UnityEngine
 			}
 			foreach (CharacterController o in near)
 			{
-				float min = Radius() + o.Radius() + 0.08f, now = Flat(pos - o.transform.position).magnitude;
+				float min = Apart(o), now = Flat(pos - o.transform.position).magnitude;
 				if (now < min - 1e-4f && now < Flat(was - o.transform.position).magnitude) return new Vector3(was.x, pos.y, was.z);
 			}
-			return pos == moved || Wall(Flat(pos - was)) == null ? pos : new Vector3(was.x, pos.y, was.z);
+			return pos == moved || Wall(Flat(pos - was), live) == null ? pos : new Vector3(was.x, pos.y, was.z);
 		}
+
+		// How near another controller's middle this one's may come: their two radii and a skin.
+		float Apart(CharacterController o) { return Radius() + o.Radius() + 0.08f; }
 
 		static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
