@@ -76,6 +76,26 @@ public class TravelTests
 		AssertOnFloor();
 	}
 
+	/// <summary>A level gained, a point spent and experience go along through the quest log's portal (a scene load once put
+	/// back the stats read at the character select).</summary>
+	[Fact]
+	public void ALevelGainAndASpentPointSurviveAPortal()
+	{
+		PlayerController pc = TestSetup.Village();
+		Player p = pc.components;
+		pc.forceLevelUp();
+		p.AddExperience(5);
+		Program.Run(new[] { "wait 5", "clickgui btnCharacterSheet", "wait 30", "clickgui strPlus", "wait 2", "clickgui btnCharacterSheet", "wait 30" });
+		Func<string> stats = () => "level " + p.level + " xp " + p.GetExperience() + " life " + p.GetFinalStats().main.healthMax + " mana " + p.GetFinalStats().main.manaMax
+			+ " strength " + p.GetFinalStats().attributes.strength + " points " + p.attributesPointsToAssign;
+		string gained = stats();
+		Assert.Equal("level 2 xp 105 life 180 mana 25 strength 17 points 2", gained);
+		Program.Run(new[] { "clickgui btnQuestLog", "wait 30", "clickgui Quest1", "wait 2", "clickgui btnQuestPortal", "wait 2", "clickgui btnQuestLog" });
+		EnterPortal();
+		Assert.Equal("DungeonCrypt", Application.loadedLevelName);
+		Assert.Equal(gained, stats());
+	}
+
 	[Fact]
 	public void ADungeonLevelComesBackFromItsKeptSeed()
 	{

@@ -109,8 +109,10 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			Time.levelLoadTime = Time.time;
 			builder();
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-				if (b.m_Awoken && !b.m_Destroyed) CallMessage(b, "OnLevelWasLoaded", index);
+			// The engine sends OnLevelWasLoaded after LoadLevel only, to active objects; an additive load sends none.
+			if (!s_PendingAdditive)
+				foreach (MonoBehaviour b in s_Behaviours.ToArray())
+					if (b.m_Awoken && !b.m_Destroyed && b.m_GameObject.activeInHierarchy) CallMessage(b, "OnLevelWasLoaded", index);
 		}
 
 		static void Cleanup()

@@ -47,8 +47,10 @@ namespace UnityEngine
 		// has been downloaded, and where the host has a builder for it.
 		public static bool CanStreamedLevelBeLoaded(string levelName) { return levelName != null && Engine.LevelBuilders.ContainsKey(levelName) && s_StreamedLevels.Contains(levelName); }
 		internal static System.Collections.Generic.HashSet<string> s_StreamedLevels = new System.Collections.Generic.HashSet<string>();
-		/// <summary>Loads at the end of the current frame: destroys the scene (except DontDestroyOnLoad), runs the builder.</summary>
+		/// <summary>Loads at the end of the current frame: destroys the scene (except DontDestroyOnLoad), runs the builder,
+		/// sends OnLevelWasLoaded to active objects.</summary>
 		public static void LoadLevel(string name) { Engine.RequestLevel(name, false); }
+		/// <summary>Loads at the end of the current frame: runs the builder; nothing is destroyed and no message is sent.</summary>
 		public static void LoadLevelAdditive(string name) { Engine.RequestLevel(name, true); }
 	}
 
