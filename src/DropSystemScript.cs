@@ -801,13 +801,8 @@ public class DropSystemScript : MonoBehaviour
         Scroll scroll = item as Scroll;
         if (scroll != null)
         {
+            // Persistenciator.load binds the scroll to its character and its spell.
             scroll.spellID = file.readInt();
-            // The spell is found through the registered player; a save read before any player
-            // exists keeps only the spell id.
-            if (PlayerController.getPlayer())
-            {
-                scroll.setReference(scroll.spellID);
-            }
         }
         else if (item is Consumable)
         {

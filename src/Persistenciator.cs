@@ -505,6 +505,14 @@ public class Persistenciator : MonoBehaviour
 			playerController.savedY = iOSARLANGA.readFloat();
 			playerController.savedZ = iOSARLANGA.readFloat();
 			playerController.components.loadPlayer(iOSARLANGA);
+			// A loaded scroll casts through the character read here, not the player registered now.
+			foreach (ItemSlot itemSlot in playerController.components.inventory.getItemSlots()) {
+				Scroll scroll = itemSlot.item as Scroll;
+				if (scroll != null) {
+					scroll.playerController = playerController;
+					scroll.setReference(scroll.spellID);
+				}
+			}
 			// The quickbar is reset after the components are loaded and before the saved links are
 			// applied, so leftover links do not survive.
 			playerController.components.inventory.initializeQuickbar();

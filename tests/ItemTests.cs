@@ -43,7 +43,7 @@ public class ItemTests
 	}
 
 	/// <summary>Clicks the middle of the item's widget (left or right button).</summary>
-	static void ClickItem(Item item, int button)
+	internal static void ClickItem(Item item, int button)
 	{
 		Rect r = ((UUssable)item.getUI()).rectum;
 		Program.Click(new Vector3(r.x + r.width / 2, Screen.height - (r.y + r.height / 2), 0), button);

@@ -186,4 +186,29 @@ public class SaveTests
 		Assert.Equal(counted.Take(4), new[] { report.enemiesDefeatedTotal, report.damageDoneTotal, report.goldGathered, report.milesWalked });
 		Assert.True(report.timeInGame >= counted[4]);
 	}
+
+	[Fact]
+	public void AScrollLoadedFromTheSaveCastsForTheCharacterPlayed()
+	{
+		string saves = TestSetup.Saves();
+		Start(saves);
+		PlayerController pc = Create("btnRogue", "Thug");
+		GameObject scroll = DropSystemScript.getDropSystem().getItem(55, 0, pc.components.mainAttributesType);
+		scroll.active = true;
+		Program.Run(new[] { "wait 5" });
+		pc.GetComponent<EntityMain>().PickupItem(scroll);
+		ExitToCharacterSelect();
+
+		// Read from the bag in a second start, the Scroll of MBF raises the player's defence by 5 and is used up.
+		Start(saves);
+		Program.Run(new[] { "clickgui Play", "wait 300", "clickgui btnInventory", "wait 20" });
+		pc = PlayerController.getPlayer().GetComponent<PlayerController>();
+		int defence = pc.components.GetFinalStats().resistances.@base;
+		Scroll read = (Scroll)pc.components.inventory.bagSlots.First(i => i is Scroll);
+		ItemTests.ClickItem(read, 1);
+		Program.Run(new[] { "wait 60" });
+		Assert.Equal(defence + 5, pc.components.GetFinalStats().resistances.@base);
+		Assert.Equal(0, read.quantity);
+		Assert.DoesNotContain(read, pc.components.inventory.bagSlots);
+	}
 }
