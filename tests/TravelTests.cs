@@ -10,7 +10,7 @@ using Xunit;
 public class TravelTests
 {
 	/// <summary>Walks into the portal the quest system opened beside the player (tag 9000) and waits for the next scene.</summary>
-	static void EnterPortal()
+	internal static void EnterPortal()
 	{
 		Program.Run(new[] { "wait 60" });
 		EntityMain portal = QuestSystem.getQuestSystem().getEntityByTag(9000);

@@ -203,20 +203,25 @@ public class VillageTests
 		Assert.Equal(1, log.portal.level);
 		Program.Run(new[] { "clickgui btnQuestLog", "wait 30" });
 		Assert.Equal("Clear the Crypt (0/5)", ((ULabel)UnityEngine.Object.FindObjectsOfType(typeof(ULabel)).First(l => l.name == "Quest1Text")).text.Trim());
-		// Five kills, counted by the EntityManager: the reward, the next dialog and step 1, whose portal
-		// leads home (the village is map 0/0, so step 2 follows).
-		for (int i = 0; i < 5; i++)
+		// Through the log's portal to the Crypt; five kills there, counted by the EntityManager: the reward, the next
+		// dialog and step 1, whose log portal leads home to the well, the companions beside (map 0/0: step 2 follows).
+		Program.Run(new[] { "clickgui Quest1", "wait 2", "clickgui btnQuestPortal", "wait 2", "clickgui btnQuestLog" });
+		TravelTests.EnterPortal();
+		Assert.Equal("DungeonCrypt", Application.loadedLevelName);
+		foreach (EnemyBehaviour monster in EntityManager.getManager().GetComponentsInChildren<EnemyBehaviour>(true).Take(5))
 		{
 			Assert.Equal(0, main.scriptMe.getLevel());
-			GameObject goblin = (GameObject)UnityEngine.Object.Instantiate(Scenes.EnemyPrefab("Goblin", 1, 0, 30, 3, 10, false), pc.transform.position + new Vector3(30, 0, 0), Quaternion.identity);
-			goblin.transform.parent = EntityManager.getManager().transform;
-			Program.Run(new[] { "wait 2" });
-			EntityManager.getManager().KillEnemyResult(pc.gameObject, goblin, ((EnemyBehaviour)goblin.GetComponent(typeof(EnemyBehaviour))).components);
-			Assert.Equal(i + 1, log.killsCount);
+			EntityManager.getManager().KillEnemyResult(pc.gameObject, monster.gameObject, monster.components);
 			Program.Run(new[] { "wait 2" });
 		}
+		Assert.Equal(5, log.killsCount);
 		Assert.Equal(50, pc.components.gold);
 		Assert.Equal("Well done! Take this gold as your reward.", qs.questDialog.label.text);
+		Program.Run(new[] { "wait 30", "clickgui btnQuestLog", "wait 2", "clickgui Quest1", "wait 2", "clickgui btnQuestPortal", "wait 2", "clickgui btnQuestLog" });
+		Assert.Equal(1, main.scriptMe.getLevel());
+		TravelTests.EnterPortal();
+		Assert.True(Vector3.Distance(pc.transform.position, new Vector3(118.5f, 0, 128.7f)) < 3, "at " + pc.transform.position);
+		Assert.All(CompanionManager.getCompanions().Cast<CompanionMain>(), c => Assert.InRange(Vector3.Distance(c.transform.position, pc.transform.position), 0f, 8f));
 		Program.Run(new[] { "wait 30" });
 		Assert.Equal(2, main.scriptMe.getLevel());
 		// Step 2, the last, ends the game: the ending plays.
