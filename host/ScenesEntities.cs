@@ -495,7 +495,7 @@ public static partial class Scenes
 			bb.timeToDropIdleSoundMax = 10f;
 			bb.bossPresentation = new Texture2D(512, 256);
 			Enemy e = new Enemy { level = 5, experienceGived = xp, mainAttributesType = eStats.STRENGTH };
-			e.baseStatsAtStart = Stats(life, 0, 15, 10, 10, 15, 4f);
+			e.baseStatsAtStart = Stats(life, 0, 15, 10, 10, 5, 4f);
 			e.inventory = new EnemyInventory { weapon = MakeWeapon(name, WeaponType.MELEE, 0, Effect.TARGET_SPECIFIC_TYPE_PLAYER_AND_COMPANIONS, damage) };
 			bb.components = e;
 			// Two phases: above half life it waits, chases and swings; below half it rages (short waits,
@@ -505,10 +505,11 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>The boss of each world, on its level 9.</summary>
+	/// <summary>The boss of each world, on its level 1, titled by its world ("Crypt Boss").</summary>
 	public static GameObject WorldBoss(eMapType world)
 	{
-		return BossPrefab(world + "Boss", 5, (int)world, 400, 20, 200);
+		string map = world.ToString().Substring("MAP_".Length);
+		return BossPrefab(map.Substring(0, 1) + map.Substring(1).ToLower() + " Boss", 5, (int)world, 200, 7, 200);
 	}
 
 	static BossLifeStep BossStep(int minLife, int damage, float arc, float waitMax)

@@ -170,10 +170,10 @@ public static partial class Scenes
 				new DifficultySet { mapPercentage = 40, enemiesCount = 6 + level, enemies = new[] { enemies[0], enemies[1] } },
 				new DifficultySet { mapPercentage = 30, enemiesCount = 6 + level, enemies = new[] { enemies[1], enemies[2] } },
 			};
-			// Level 9, the deepest that the debug menu's Go To reaches (its level field takes one digit), holds the
-			// world's boss: a fourth band the end of the main path (and the leaves of the third band) are raised
-			// to, with one creature.
-			if (level == 9)
+			// Level 1, the floor that the quest log's portal and the world map open, holds the world's boss: a
+			// fourth band the end of the main path (and the leaves of the third band) are raised to, with one
+			// creature.
+			if (level == 1)
 				set.difficultySets = new[] { set.difficultySets[0], set.difficultySets[1], set.difficultySets[2], new DifficultySet { mapPercentage = 0, enemiesCount = 1, enemies = new[] { WorldBoss(type) } } };
 			GameObject chest = ContainerPrefab(true), barrel = ContainerPrefab(false);
 			set.containerSets = new[]

@@ -273,22 +273,13 @@ public class CombatTests
 			Assert.InRange(new Vector2(companion.transform.position.x - pc.transform.position.x, companion.transform.position.z - pc.transform.position.z).magnitude, 1f, 8f);
 	}
 
-	/// <summary>The world's boss, from the start: the debug menu (its password typed at character select) sends a new knight to
-	/// Crypt floor 9 and raises it to level 20; the knight walks to the boss by clicks, the boss's card shows as it wakes, it
-	/// fights back, hits harder below half life, and its death gives its experience and drops.</summary>
+	/// <summary>The world's boss, from the start: a new knight (level 1, no debug menu) takes the quest log's portal to the
+	/// Crypt's floor 1 and walks to the boss by clicks; the boss's card shows as it wakes, it fights back, hits harder below
+	/// half life, and its death gives its experience and drops.</summary>
 	[Fact]
-	public void TheBossOfFloor9IsWalkedToShowsItsCardRagesAndDiesForExperienceAndDrops()
+	public void TheBossOfTheQuestsFloorIsWalkedToShowsItsCardRagesAndDiesForExperienceAndDrops()
 	{
-		TestSetup.Start();
-		// the menu (screen 900x600): DEBUG at 35 585; Go To's level field 650 255, Go To 495 255; Level Up! 455 355; Close 435 215
-		var script = new List<string> { "wait 450", "key i", "key d", "key k", "key f", "key a", "clickgui btnWellcomeOk", "clickgui btnKnight",
-			"clickgui newNameLabel", "type \b\b\b\bHero", "clickgui btnCreate", "wait 300", "click 35 585", "click 650 255", "type \b9", "click 495 255", "wait 700" };
-		script.AddRange(Enumerable.Repeat("click 455 355", 19));
-		script.Add("click 435 215");
-		Program.Run(script);
-		Assert.Equal("DungeonCrypt", Application.loadedLevelName);
-		PlayerController pc = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
-		Assert.Equal(20, pc.components.level);
+		PlayerController pc = EnterCrypt();
 		BossBehaviour boss = UnityEngine.Object.FindObjectsOfType(typeof(BossBehaviour)).Cast<BossBehaviour>().Single();
 		Texture card = boss.bossPresentation;
 		Func<Vector3, float> apart = p => new Vector2(pc.transform.position.x - p.x, pc.transform.position.z - p.z).magnitude;
@@ -313,18 +304,21 @@ public class CombatTests
 		var step = typeof(BossBehaviour).GetField("lifeStepCurrent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		float life = pc.components.GetFinalLife(), lowest = life;
 		int xp = pc.components.GetExperience(), items = UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length, gold = pc.components.gold;
-		bool raged = false;
+		bool raged = false, named = false;
 		for (int i = 0; i < 3000 && !boss.components.IsDead(); i++)
 		{
 			if (i % 60 == 0) Program.ClickWorld(boss.transform.position + Vector3.up);
 			Engine.Frame();
 			lowest = Math.Min(lowest, pc.components.GetFinalLife());
 			raged |= !boss.components.IsDead() && (int)step.GetValue(boss) == 1;
+			// its bar names it
+			named |= GUI.records.Any(r => r.text != null && r.text.StartsWith("Crypt Boss"));
 		}
 		Assert.Same(card, BossPresentation.LastTexture);
 		Assert.True(boss.components.IsDead(), "boss life " + boss.components.GetFinalLife());
 		Assert.True(lowest < life, "never hurt");
 		Assert.True(raged, "no second phase");
+		Assert.True(named, "no name on its bar");
 		Program.Run(new[] { "wait 60" });
 		Assert.Equal(xp + boss.components.experienceGived, pc.components.GetExperience());
 		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(ItemBehaviour)).Length > items || pc.components.gold > gold, "no drop");
