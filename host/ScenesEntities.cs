@@ -508,8 +508,8 @@ public static partial class Scenes
 	/// <summary>The boss of each world, on its level 1, titled by its world ("Crypt Boss").</summary>
 	public static GameObject WorldBoss(eMapType world)
 	{
-		string map = world.ToString().Substring("MAP_".Length);
-		return BossPrefab(map.Substring(0, 1) + map.Substring(1).ToLower() + " Boss", 5, (int)world, 200, 7, 200);
+		string map = System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(world.ToString().Substring("MAP_".Length).ToLower());
+		return BossPrefab(map + " Boss", 5, (int)world, 200, 7, 200);
 	}
 
 	static BossLifeStep BossStep(int minLife, int damage, float arc, float waitMax)
