@@ -167,20 +167,16 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Reuses the first AudioSource on this object when there is one; any one-shot source still
-    /// attached can be picked up as the music source.
+    /// Reuses the music AudioSource created by an earlier call; one-shot sources are never picked
+    /// up as the music source.
     /// </summary>
     public virtual void PlayMusic(MusicLibrary newMusicStartIndex, MusicLibrary newMusicLoopIndex, float loopDelay)
     {
         if (this.musicList.Length != 0)
         {
-            if (!(bool)(UnityEngine.Object)(AudioSource)this.GetComponent(typeof(AudioSource)))
+            if ((UnityEngine.Object)this.musicSource == (UnityEngine.Object)null)
             {
                 this.musicSource = (AudioSource)this.gameObject.AddComponent(typeof(AudioSource));
-            }
-            else
-            {
-                this.musicSource = (AudioSource)this.gameObject.GetComponent(typeof(AudioSource));
             }
             this.musicStartIndex = newMusicStartIndex;
             this.musicLoopIndex = newMusicLoopIndex;
@@ -456,8 +452,9 @@ public class AudioManager : MonoBehaviour
             }
             if ((UnityEngine.Object)this.musicSource != (UnityEngine.Object)null && (this.musicState == MusicState.ON_START || this.musicState == MusicState.ON_LOOP))
             {
-                // End of clip is detected by sample position because the source does not loop.
-                if (this.musicSource.timeSamples >= this.musicSource.clip.samples)
+                // End of clip is detected by the source stopping or by sample position because the
+                // source does not loop.
+                if (!this.musicSource.isPlaying || this.musicSource.timeSamples >= this.musicSource.clip.samples)
                 {
                     this.SetState(MusicState.OFF_INTERVAL);
                 }
