@@ -152,7 +152,7 @@ public class CameraController : MonoBehaviour {
     		         		      
     		     float per = percentage + perDiff * smoothness;
     		    //find to cameras involved in this transition
-    		    int cam =(int)Mathf.Round( per * (cameras.Length-2) );
+    		    int cam = Mathf.Clamp(Mathf.FloorToInt( per * (cameras.Length-1) ), 0, cameras.Length-2);
 		        near = cameras[cam];
                 far = cameras[cam+1];
                 //control for posible percentgage outside camera range
