@@ -70,6 +70,8 @@ public     virtual void Awake(){
  
  
 	public     virtual void Update () {
+		if(animator == null)
+			return;
 		if(!initialized){
 			CreateAnimations();
 			if(animations)
@@ -236,9 +238,9 @@ public	virtual void LateUpdate(){
 				useMoveSpeed = false;
 			else if(prevShock == ShockOn.KNOCKDOWN){
 				// Shock progress moves the knockdown clip's time; the clamp keeps the value at
-				// zero or below.
+				// zero or above.
 				float knockdownTime = GetAnimations()[tempAnim].length * (character.GetCurrentShockTimeTotal() - character.GetCurrentShockTime()) / character.GetCurrentShockTimeTotal();
-				if(knockdownTime > 0)
+				if(knockdownTime < 0)
 					knockdownTime = 0;
 				GetAnimations()[tempAnim].time = knockdownTime;
 				animControlled = true;
