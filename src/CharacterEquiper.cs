@@ -86,9 +86,10 @@ public class CharacterEquiper : MonoBehaviour {
 	
 			foreach (Transform item in transform) {
 				
-				// Only the last character is read, so a name ending in "12" gets ID 2, and a name
-				// not ending in a digit makes int.Parse throw.
-				id = int.Parse(item.gameObject.name.Substring(item.gameObject.name.Length-1, 1), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+				// Only the last character is read, so a name ending in "12" gets ID 2, and a child
+				// whose name does not end in a digit is skipped and left as it is.
+				if (!int.TryParse(item.gameObject.name.Substring(item.gameObject.name.Length-1, 1), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out id))
+					continue;
 				
 				if (item.name.Contains(faceKey)) {
 					// Hashtable.Add throws on a duplicate ID, so two faces ending in the same
@@ -102,8 +103,8 @@ public class CharacterEquiper : MonoBehaviour {
 							legs.Add(id, item.gameObject);
 						}
 				
-				// Every child is disabled, including ones that match no key, so only the defaults
-				// below show.
+				// Every child with a digit ID is disabled, including ones that match no key, so only
+				// the defaults below show.
 				item.gameObject.active = false;
 			}
 	
