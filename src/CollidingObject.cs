@@ -260,13 +260,8 @@ public class CollidingObject : MonoBehaviour
 			}
 			if (deadAnimator != null)
 			{
-				// With a dead animator but no clip name, this always returns, so the object is
-				// never destroyed.
-				if (deadAnim == string.Empty)
-				{
-					return;
-				}
-				if (deadAnimator.animation.IsPlaying(deadAnim))
+				// With a dead animator but no clip name, there is no clip to wait for.
+				if (deadAnim != string.Empty && deadAnimator.animation.IsPlaying(deadAnim))
 				{
 					return;
 				}
