@@ -314,8 +314,7 @@ public class Effect
 	/// <summary>
 	/// Builds a new Effect with freshly built Modifier objects, so changing the copy's modifiers
 	/// leaves this one unchanged. Only modifierType, points, chances, duration and auraType go
-	/// across to each modifier. collidedStartLocation and direction are not copied; the copy keeps
-	/// its field defaults for them.
+	/// across to each modifier.
 	/// </summary>
 	public virtual Effect CreateCopy()
 	{
@@ -330,6 +329,7 @@ public class Effect
 		effect.collidedType = collidedType;
 		effect.collidedSpeed = collidedSpeed;
 		effect.collidedDuration = collidedDuration;
+		effect.collidedStartLocation = collidedStartLocation;
 		effect.localicedType = localicedType;
 		effect.localicedDuration = localicedDuration;
 		effect.areaRange = areaRange;
@@ -349,6 +349,7 @@ public class Effect
 		}
 		effect.SetCurrentPos(currentPosition);
 		effect.SetCurrentRotation(currentRotation);
+		effect.SetCurrentDirection(direction);
 		effect.SetCurrentAngle(currentAngle);
 		effect.SetTargetPlayer(targetPlayer);
 		effect.SetTargetCompanions(targetCompanions);
