@@ -2506,8 +2506,11 @@ public class EntityManager : MonoBehaviour
         else
         {
             Debug.Log("Cargando el nivel directamente");
-	        // Fallback when no WebAssetsManager exists. The scene is loaded additively and the
-	        // minimap is flagged as not ready.
+	        // Fallback when no WebAssetsManager exists. As the WebAssetsManager does, the current
+	        // scene's LocalAssets goes before the scene is loaded additively, and the minimap is
+	        // flagged as not ready.
+	        GameObject localAssets = GameObject.Find("LocalAssets");
+	        if (localAssets) UnityEngine.Object.Destroy(localAssets);
 	        Application.LoadLevelAdditive(QuestSystem.getSceneName(place.world, place.level));
 	        MiniMap.ReadyForThis = false;
         }
