@@ -130,9 +130,13 @@ public class FirstLaunch : MonoBehaviour
         line = line.Replace("\n", String.Empty).Replace("\r", String.Empty);
         if (line.Length >= 1)
         {
-            // Each line must hold an '='; the value is taken up to the next '=', and unknown keys
+            // Lines without an '=' are skipped; the value is taken up to the next '=', and unknown keys
             // are skipped.
             string[] array = line.Split("="[0]);
+            if (array.Length < 2)
+            {
+                return;
+            }
             string value = array[1];
             if (array[0] == "PersistencePath")
             {
