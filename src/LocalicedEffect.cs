@@ -67,7 +67,7 @@ public class LocalicedEffect : MonoBehaviour
 			
 			// Fires only on the frame time crosses the threshold, so the effect is applied at most
 			// once.
-			if( (timePrev < timeToApplyEffect) && (time >= timeToApplyEffect) )
+			if( (timePrev < timeToApplyEffect || (timePrev == 0 && time > 0)) && (time >= timeToApplyEffect) )
 			{		
 				manager.ReceiveEffect(effect);
 			}
