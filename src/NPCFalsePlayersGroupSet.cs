@@ -215,6 +215,11 @@ public class NPCFalsePlayersGroupSet : MonoBehaviour
         for (int i = 0; i < this.falsePlayersPath.Length; i++)
         {
             this.falsePlayersPath[i] = new FalsePlayersPathFinal();
+            // A path without a start point has nowhere to spawn; this is reached only from IDLE_FOREVER.
+            if (this.currentGroup.playersPath[i].startPosition == null)
+            {
+                continue;
+            }
             this.falsePlayersPath[i].character = (GameObject)Instantiate(this.currentGroup.playersPath[i].characterPrefab, this.currentGroup.playersPath[i].startPosition.transform.position, this.currentGroup.playersPath[i].startPosition.transform.rotation);
             this.falsePlayersPath[i].character.transform.parent = base.transform;
             this.falsePlayersPath[i].startPosition = this.currentGroup.playersPath[i].startPosition.transform.position;
