@@ -236,7 +236,7 @@ public class Persistenciator : MonoBehaviour
 			WWWForm form = new WWWForm();
 			form.AddField("id", string.Empty + characterID);
 			form.AddField("userId", string.Empty + USER_NAME);
-			form.AddField("data_count", string.Empty + (data.Length / 999 + 1));
+			form.AddField("data_count", string.Empty + (data.Length / CHUNK_LIMIT + 1));
 			form.AddField("data" + suffix, chunk);
 			Debug.Log("Sending chunk: data" + suffix + " = " + chunk);
 			Debug.Log(string.Empty + ((object)form.data as string));
