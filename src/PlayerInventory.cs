@@ -374,6 +374,7 @@ public class PlayerInventory : System.Object
 		if(hasWeapon() && GetCurrentWeapon().itemID == itemID)	return weapon[currentWeaponID];
 		if(hasArmor() && armor.itemID == itemID)				return armor;
 		if(hasHelmet() && helmet.itemID == itemID)				return helmet;
+		if(hasBoots() && boots.itemID == itemID)				return boots;
 		if(hasRing1() && ring1.itemID == itemID)				return ring1;
 		if(hasRing2() && ring2.itemID == itemID)				return ring2;
 		if(hasAmulet() && amulet.itemID == itemID)				return amulet;
