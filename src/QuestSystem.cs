@@ -629,7 +629,7 @@ public class QuestSystem : IScriptable
 				// so nothing is spawned or moved.
 				var position = new Vector3(@params[2]/10f , @params[3]/10f , @params[4]/10f);
 				// On map type 6, and for entity 79, the height is forced to -1.
-				if (mapType == 6 || t == 79)
+				if ((mapType == 6 || t == 79) && position != Vector3.zero)
 					position.y = -1;
 				
 				var fix1 = e.GetComponent(typeof(EntityPositionFix)) as EntityPositionFix;
@@ -1549,11 +1549,11 @@ public class QuestSystem : IScriptable
 				var tagEntity = getEntityByTag(playerToTag);
 				// Puts the player one unit from the target entity, at its yaw minus 30 degrees
 				// (0.5236 rad), on the far side of the cos/sin offset.
-				var angle = tagEntity.transform.eulerAngles.y * 3.1415927f / 180f - 0.5235988f;
-				var pos = tagEntity.transform.position;
-				pos.x -= Mathf.Cos(angle);
-				pos.z -= Mathf.Sin(angle);
 				if (tagEntity){
+					var angle = tagEntity.transform.eulerAngles.y * 3.1415927f / 180f - 0.5235988f;
+					var pos = tagEntity.transform.position;
+					pos.x -= Mathf.Cos(angle);
+					pos.z -= Mathf.Sin(angle);
 					var vector = AreaScript.getLocation(pos, playerMain.GetCollisionAreaRadius(), playerMain.GetCollisionAreaHeight(), playerMain.GetCollisionAreaStepOffset(), playerMain.GetCollisionAreaCenter());
 					if (vector != Vector3.zero){
 						player.transform.localPosition = new Vector3(vector.x, vector.y + EntityManager.posYHardcodedOffWhenAppear, vector.z);
