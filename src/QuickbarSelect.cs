@@ -221,6 +221,8 @@ public class QuickbarSelect : U9Grid
             option.offset.x = 0.0f;
             option.offset.y = this.iconHeight;
         }
+        if (this.currentOptions.length == 0)
+            return;
         object firstObject = this.currentOptions[0];
         if (!(firstObject is UButton))
             firstObject = RuntimeServices.Coerce(firstObject, typeof (UButton));
