@@ -331,9 +331,10 @@ public class Room
                 object obj2 = this.enemiesPrefabs.Shift();
                 PrefabGO prefabGO = (obj2 is PrefabGO) ? ((PrefabGO)obj2)
                                   : (PrefabGO)Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(PrefabGO));
-                characterController = (CharacterController)prefabGO.go.GetComponent(typeof(CharacterController));
-                if (characterController)
+                CharacterController prefabController = (CharacterController)prefabGO.go.GetComponent(typeof(CharacterController));
+                if (prefabController)
                 {
+                    characterController = prefabController;
                     posibleAreaSpawn.left = posibleAreaSpawn.left - Mathf.Pow(Room.SPAWN_COL_FACTOR * characterController.radius * prefabGO.go.transform.lossyScale.x,
                                                 2);
                     posibleAreaSpawn.array.Push(prefabGO);
