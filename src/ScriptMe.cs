@@ -524,7 +524,7 @@ public class ScriptMe
 					}
 					else if (_tipo == IScriptCondition.TIMER_TRIGGERED)
 					{
-						if (script_timer[tri[1]] > playing_time)
+						if (script_timer[tri[1]] == 0 || script_timer[tri[1]] > playing_time)
 						{
 							condition_true = false;
 						}
