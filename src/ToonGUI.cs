@@ -357,12 +357,13 @@ public class ToonGUI : UEventHandler
         // currentSelected; that preview is destroyed and the view switches to selection.
         newCharacter.transform.parent = PlayerSpawnPos.getInstance().transform;
         newCharacter.transform.localPosition = Vector3.zero;
+        GameObject preview = toonSelectUGUI.gameObject.active ? null : (GameObject)characters[currentSelected];
         characters.Push(newCharacter);
         selectCharacter(0);
         btnBack.setState(UState.IDLE);
         if (!toonSelectUGUI.gameObject.active)
         {
-            destroyCharacter((GameObject)characters[currentSelected]);
+            destroyCharacter(preview);
             setActiveScreen(ToonGuiID.TOONSELECTION);
             if (wellcomePopup.gameObject.active)
             {
