@@ -56,14 +56,14 @@ public class U9Grid : UGUIObject {
 	public override float getWidth () {
 		float width; //drawing width.
 		//taking into consideration corners.
-		if(gridWidth > cornerWidth){
+		if(gridWidth > cornerWidth*2){
 			flagDrawCenterHorizontal = true;	
 			width = gridWidth;
 		}
 		else{
 			//draw from corners only
 			flagDrawCenterHorizontal = false;
-			// With gridWidth at or below one corner width, only the corners are drawn. For
+			// With gridWidth at or below two corner widths, only the corners are drawn. For
 			// example, corners 16 wide and gridWidth 20 give 32.
 			width = cornerWidth*2;
 		}
@@ -75,7 +75,7 @@ public class U9Grid : UGUIObject {
 	/// </summary>
 	public override float getHeight () {
 		float height;
-		if(gridHeight > cornerHeight){
+		if(gridHeight > cornerHeight*2){
 			flagDrawCenterVertical = true;	
 			height = gridHeight;
 		}
