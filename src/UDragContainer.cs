@@ -186,6 +186,8 @@ public class UDragContainer : UKeyListener {
 				state = UState.IDLE;	
 				if(eventHandler)eventHandler.SendMessage("OnRightClick", this, SendMessageOptions.DontRequireReceiver);
 			}
+		}else{
+			state = UState.IDLE;
 		}
 	}
 	
