@@ -213,7 +213,7 @@ public class UDraggableButton : UButton
 				
 						// A rejected player item is given a free inventory slot; with none, it
 						// counts as dropped on the void.
-						if (getReference().ownerType == OwnerType.PLAYER)
+						if (getReference() != null && getReference().ownerType == OwnerType.PLAYER)
 						{
 							UDragContainer.unRejectDrop();
 							c = PlayerInventory.getInventory().findSuitableSlotForItem(getReference());
@@ -282,7 +282,7 @@ public class UDraggableButton : UButton
 	
 	public virtual void restoreToOriginalContainer()
 	{
-		container.adquire(this);
+		if (container) container.adquire(this);
 	}
 	
 	public override void render (Color parentColor)
