@@ -143,7 +143,7 @@ public class UGUIObject : MonoBehaviour {
 	{
 		if(eventHandler)
 			eventHandler.SendMessage(method, obj, SendMessageOptions.DontRequireReceiver);
-		else if(parent.dispatchChildEvents)
+		else if(parent!=null && parent.dispatchChildEvents)
 			parent.dispatch(method, obj);
 	}
 	
