@@ -351,7 +351,7 @@ public class ULabel : UGUIObject {
 			{
 				
 				// Plain text stops one character short of the next tag.
-				int start2 =  s.IndexOf(('<'), previousEnd);
+				int start2 =  s.IndexOf(('<'), previousEnd + 1);
 				
 				if( start2 >= 0 )
 				{
