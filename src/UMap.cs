@@ -19,9 +19,13 @@ public class UMap : USprite {
 	
 	public override void update (Vector3 tPosition, Vector3 tScale)
 	{
-		// Throws if no player exists yet, because getPlayer's result is used without a check.
+		// No player may exist yet, so getPlayer's result is checked before use.
 		if(this.playerController == null)
-			this.playerController = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
+		{
+			var player = PlayerController.getPlayer();
+			if(player != null)
+				this.playerController = (PlayerController)player.GetComponent(typeof(PlayerController));
+		}
 		
 		if(this.playerController)
 		{// CALCULAR ACA ESTADOS
