@@ -35,6 +35,9 @@ public class UMultiLabel : UGUIObject {
 	
 	public virtual void clear()
 	{
+		for(var i = 0; i < this.labels.length; ++i){
+			((ULabel)this.labels[i]).destroy();
+		}
 		this.labels.clear();
 		this.scrollPos = 0;			
 	}
