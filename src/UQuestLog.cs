@@ -91,7 +91,7 @@ public class UQuestLog : USprite {
 				for(int i=0;i<questLabels.Length;i++) {
 					// The selected label must have real quest data (id not 0) before its portal is
 					// checked.
-					if(questLabels[i].textLabel.color == selectedTitleColor && questData != null && questData.Length>i && questData[i].id!=0) {
+					if(questLabels[i].textLabel.color == selectedTitleColor && questData != null && questData.Length>i && questData[i] != null && questData[i].id!=0) {
 						selectedQuestId=i;
 						// In town the quest portal is offered only when the quest names a world
 						// and a level above 0.
@@ -113,7 +113,7 @@ public class UQuestLog : USprite {
 			if(btnTownPortal != null && btnTownPortal.getState() == UState.DISABLED) btnTownPortal.setState(UState.IDLE);
 			if(btnQuestPortal != null){
 				for(int i=0;i<questLabels.Length;i++) {
-					if(questLabels[i].textLabel.color == selectedTitleColor && questData != null && questData.Length>i && questData[i].id!=0) {
+					if(questLabels[i].textLabel.color == selectedTitleColor && questData != null && questData.Length>i && questData[i] != null && questData[i].id!=0) {
 						selectedQuestId=i;
 						// Outside town the quest portal is live when the target is set (both at
 						// least 0) and differs from the current map; the state changes only when
@@ -236,7 +236,7 @@ public class UQuestLog : USprite {
 			
 			if(uobj.name == "btnQuestPortal") {
 				for(int i=0;i<questLabels.Length;i++) {
-					if(questLabels[i].textLabel.color == selectedTitleColor && questData != null && questData.Length>i && questData[i].id!=0) {
+					if(questLabels[i].textLabel.color == selectedTitleColor && questData != null && questData.Length>i && questData[i] != null && questData[i].id!=0) {
 						QuestSystem.spawnPortal(questData[i].id);
 					}
 				}
