@@ -164,7 +164,10 @@ public class UShop : USprite {
 			return false;
 
 		if(slotSrc.ownerType == OwnerType.SHOP && slotDest.ownerType == OwnerType.PLAYER) {
-			if(PlayerInventory.getInventory().availableGold() < uSrc.itemReference.value) {
+			int buyCount = 1;
+			if(uSrc.itemReference.stackable)
+				buyCount = (slotDest.getContent() == null || uSrc.itemReference.title == slotDest.getContent().title) ? Math.Min(quant, uSrc.itemReference.quantity) : uSrc.itemReference.quantity;
+			if(PlayerInventory.getInventory().availableGold() < uSrc.itemReference.value * buyCount) {
 				UDragContainer.unRejectDrag();
 				return false;
 			}
@@ -228,8 +231,8 @@ public class UShop : USprite {
 					
 					//When buying from shops that has the last quantity of items because of its infinite refresh, we want to delete the uitem
 					uSrc.itemReference.quantity -= quant;
-					// Shop stacks remove their entry once fewer than one more lot is left.
-					if(uSrc.itemReference.quantity<quant) {
+					// Source stacks remove their entry once no items are left.
+					if(uSrc.itemReference.quantity<=0) {
 						slotSrc.destroyContent();
 					}
 				}
@@ -245,8 +248,8 @@ public class UShop : USprite {
 			AchievementController.GetInstance().TriggerDoWant();
 		}
 
-		// Non-stackable moves always trade exactly one item.
-		makeGoldTransaction(uSrc.itemReference.value, 1, uSrc.itemReference.ownerType);
+		// Non-stackable moves trade exactly one item; a stackable item moved here trades its whole stack.
+		makeGoldTransaction(uSrc.itemReference.value, uSrc.itemReference.stackable ? uSrc.itemReference.quantity : 1, uSrc.itemReference.ownerType);
 
 		uSrc.itemReference.justBuyed=true;
 		// Dropping onto the shop clears that slot and places the item in the first free slot of
@@ -256,6 +259,8 @@ public class UShop : USprite {
 		
 			//An item dropped on the shop goes to the first free slot of the active tab:
 			UUssableContainer freeSlot = findSuitableSlotForItem(uSrc.itemReference);
+			if(freeSlot == null)
+				freeSlot = slotDest;
 		
 			slotSrc.OnSteal(uSrc);
 			freeSlot.adquire(uSrc);

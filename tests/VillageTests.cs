@@ -248,6 +248,12 @@ public class VillageTests
 		Assert.False(shop.tryToCommerce(dear, from, PlayerInventory.getInventory().findSuitableSlotForItem(dear.itemReference), 1));
 		Assert.Same(dear, ((Ussable)from.getContent()).getUI());
 		Assert.Equal(dear.itemReference.value - 1, pc.components.gold);
+		// A stack is priced whole: three potions with gold for two are refused.
+		UUssable potion = Items(Tab("TabMisc")).First(u => u.itemReference.stackable);
+		potion.itemReference.quantity = 3;
+		pc.components.gold = potion.itemReference.value * 2;
+		Assert.False(shop.tryToCommerce(potion, (UUssableContainer)potion.container, PlayerInventory.getInventory().findSuitableSlotForItem(potion.itemReference), 3));
+		Assert.Equal(potion.itemReference.value * 2, pc.components.gold);
 		// Bought, it is worth a third once the player leaves the map, and only once.
 		pc.components.gold = dear.itemReference.value;
 		int value = dear.itemReference.value;
