@@ -120,8 +120,10 @@ using UnityEngine;
 					 	
 					if (!IsPlayerRestrictionOK(ussableUI.itemReference)) { UUssableContainer.rejectDrop(false); return; }
 					
-					// The type check runs only when the first accepted type is not ANY.
-					if (acceptedTypes[0] != UssableTypes.ANY) {  if (!acceptType(ussableUI.getType()))	{	UUssableContainer.rejectDrop(true);	return;	}}  
+					// With no accepted types only the rejected types are checked; otherwise the type check
+					// runs only when the first accepted type is not ANY.
+					if (acceptedTypes.Length == 0) { if (Array.IndexOf(rejectedTypes, ussableUI.getType()) >= 0) { UUssableContainer.rejectDrop(true); return; } }
+					else if (acceptedTypes[0] != UssableTypes.ANY) {  if (!acceptType(ussableUI.getType()))	{	UUssableContainer.rejectDrop(true);	return;	}}  
 					
 
 		

@@ -196,7 +196,8 @@ public class UUssableLink : UUssableContainer {
 		UUssable ussableUI = uobj as UUssable; // referencia de la ui del objeto
 		UUssableContainer fromContainer = ussableUI.container as UUssableContainer;
 		
-		if (acceptedTypes[0] != UssableTypes.ANY) {
+		if (acceptedTypes.Length == 0) acceptedType = System.Array.IndexOf(rejectedTypes, ussableUI.getType()) < 0;
+		else if (acceptedTypes[0] != UssableTypes.ANY) {
 			int i = 0;
 			 for (i = 0; i < acceptedTypes.Length; i++) if(ussableUI.getType() == acceptedTypes[i]) { acceptedType = true; break; } 
 		    for (i = 0; i < rejectedTypes.Length; i++) if(ussableUI.getType() == rejectedTypes[i]) { acceptedType = false; break; } 
