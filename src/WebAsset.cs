@@ -95,7 +95,7 @@ public class WebAsset : WebBased
 			// copy. A main object without a MeshFilter makes filter null.
 			GameObject go = (GameObject)UnityEngine.Object.Instantiate(GetResource().assetBundle.mainAsset, Vector3.zero, Quaternion.identity);
 			MeshFilter filter = go.GetComponent(typeof(MeshFilter)) as MeshFilter;
-			mesh = filter.mesh;
+			mesh = (filter != null) ? filter.mesh : null;
 			UnityEngine.Object.Destroy(go);
 		}
 		if (type == AssetType.ASSETTYPE_TEXTURE)
