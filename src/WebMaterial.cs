@@ -37,13 +37,15 @@ public class WebMaterial
 			}
 		if ( (bool)linkedMeshRenderer )
 			{
-			originalMaterial = linkedMeshRenderer.sharedMaterials[ index ];
-			linkedMeshRenderer.sharedMaterials[ index ] = new Material( originalMaterial.shader );
-			linkedMeshRenderer.sharedMaterials[ index ].CopyPropertiesFromMaterial( originalMaterial );
-			linkedMeshRenderer.materials[ index ].name = RuntimeServices.op_Addition( "m_",  originalMaterial.name );
+			Material[] meshMaterials = linkedMeshRenderer.sharedMaterials;
+			originalMaterial = meshMaterials[ index ];
+			meshMaterials[ index ] = new Material( originalMaterial.shader );
+			meshMaterials[ index ].CopyPropertiesFromMaterial( originalMaterial );
+			meshMaterials[ index ].name = RuntimeServices.op_Addition( "m_",  originalMaterial.name );
+			linkedMeshRenderer.sharedMaterials = meshMaterials;
 			foreach ( WebTexture texture in textures )
 				{
-				texture.linkedMaterial = linkedMeshRenderer.sharedMaterials[ index ];
+				texture.linkedMaterial = meshMaterials[ index ];
 				}
 			}
 		// Textures start downloading only after linkedMaterial is set, because OnLoaded writes
