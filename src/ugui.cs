@@ -201,7 +201,7 @@ public class UGUI : UGUIObject
 			
 			
 			
-			finalPos.y = calculatedY / drawScale.y - height/ 2;
+			finalPos.y = calculatedY - height/ 2;
 		}
 		else if (toolTipAlign == ToolTipAlign.DownLeft)
 		{
