@@ -1,4 +1,4 @@
-// Job 1 (boot) and job 2 (character creation) through the first scene and the character select.
+// The boot and the character creation through the first scene and the character select.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 6 to 9 (moving, attacking, enemies fighting back, level up and attributes) in the Crypt,
+// Moving, attacking, enemies fighting back, level up and attributes in the Crypt,
 // reached from the start as a player does: a new knight opens the quest log's portal and walks in.
 using System;
 using System.Collections.Generic;

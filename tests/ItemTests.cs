@@ -1,4 +1,4 @@
-// Jobs 10-13 (spells and scrolls, item generation and drops, pickup and inventory, potions) through the
+// Spells and scrolls, item generation and drops, pickup and inventory, and potions through the
 // game's own code as the host joins it: a knight enters the village, chests and barrels are opened
 // beside her, items are picked up, equipped, dropped and used; then the rules they rest on:
 // requirements, stacking, mana cost by level.

@@ -1,4 +1,4 @@
-// Jobs 20 to 27 (settings, sound, languages, streamed assets, HUD tags, ending, guest, debug tools)
+// Settings, sound, languages, streamed assets, HUD tags, the ending, the guest page and the debug tools
 // through the host's start and the game's own classes.
 using System;
 using System.Linq;

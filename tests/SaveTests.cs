@@ -1,4 +1,4 @@
-// Jobs 3, 18 and 19 through the game's own save path: Persistenciator writes the character with
+// Saves, achievements and the game report through the game's own save path: Persistenciator writes the character with
 // Player.savePlayer, DropSystemScript.writeItems and IOSARLANGA, the page stand-in keeps it in the
 // saves folder, and a second start of the host reads it back for the roster and Play.
 using System;

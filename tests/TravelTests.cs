@@ -1,4 +1,4 @@
-// Job 4 (travel: portals, GotoPlace, scene loads with music) and job 5 (a dungeon level comes back
+// Travel (portals, GotoPlace, scene loads with music) and dungeon levels (a level comes back
 // from its kept seed) through the game's own code as the start joins it.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Jobs 14-17 (shop, companions, NPCs and dialogs, quests) through the game's own code as the host joins
+// The shop, companions, NPCs and dialogs, and quests through the game's own code as the host joins
 // it: a knight is created and enters the village (its merchants, townspeople and companions), then the
 // rules they rest on: prices and gold, script conditions and events.
 using System;
