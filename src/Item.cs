@@ -78,61 +78,61 @@ public class Item : Ussable
 	/// </summary>
 	public virtual bool initialize(ItemGenerationData gd, int qualityLevel, string qualityName, eStats mainAttribute, int playerLevel, float max)
 	{
-		Array array = new Array();
-		int num = 0;
-		object obj = gd.qualityData[qualityLevel];
-		if (!(obj is ItemQualityData))
+		Array pickedModifiers = new Array();
+		int i = 0;
+		object qualityDataValue = gd.qualityData[qualityLevel];
+		if (!(qualityDataValue is ItemQualityData))
 		{
-			obj = Runtime.RuntimeServices.Coerce(obj, typeof(ItemQualityData));
+			qualityDataValue = Runtime.RuntimeServices.Coerce(qualityDataValue, typeof(ItemQualityData));
 		}
-		ItemQualityData itemQualityData = (ItemQualityData)obj;
+		ItemQualityData itemQualityData = (ItemQualityData)qualityDataValue;
 		// Item types 4 and 5 take a fixed count of distinct modifiers by shuffle; the others roll
 		// each modifier's chance in order.
 		if (gd.itemType == 4 || gd.itemType == 5)
 		{
 			// Integer division happens before Floor. Quality 9 gives (4/2)+1 = 3; quality 5 or 6
-			// gives 1. If the count exceeds the available modifiers, array2 indexing fails.
-			int num2 = (int)(UnityEngine.Mathf.Floor((float)((qualityLevel - 5) / 2)) + 1);
-			Array array2 = new Array();
-			num = 0;
-			while (num < itemQualityData.modifiers.Length)
+			// gives 1. If the count exceeds the available modifiers, modifierOrder indexing fails.
+			int pickCount = (int)(UnityEngine.Mathf.Floor((float)((qualityLevel - 5) / 2)) + 1);
+			Array modifierOrder = new Array();
+			i = 0;
+			while (i < itemQualityData.modifiers.Length)
 			{
-				array2.push(num);
-				num++;
+				modifierOrder.push(i);
+				i++;
 			}
-			num = 0;
-			while (num < array2.length)
+			i = 0;
+			while (i < modifierOrder.length)
 			{
 				// Fisher-Yates shuffle: the int Range excludes its upper bound, so it picks from
 				// the positions not yet fixed.
-				int num3 = UnityEngine.Random.Range(num, array2.length);
-				object obj2 = array2[num];
-				array2[num] = array2[num3];
-				array2[num3] = obj2;
-				num++;
+				int swapIndex = UnityEngine.Random.Range(i, modifierOrder.length);
+				object swapped = modifierOrder[i];
+				modifierOrder[i] = modifierOrder[swapIndex];
+				modifierOrder[swapIndex] = swapped;
+				i++;
 			}
-			for (num = 0; num < num2; num++)
+			for (i = 0; i < pickCount; i++)
 			{
-				array.push(itemQualityData.modifiers[Runtime.RuntimeServices.UnboxInt32(array2[num])]);
+				pickedModifiers.push(itemQualityData.modifiers[Runtime.RuntimeServices.UnboxInt32(modifierOrder[i])]);
 			}
 		}
 		else
 		{
-			while (array.length < itemQualityData.max && num < itemQualityData.modifiers.Length)
+			while (pickedModifiers.length < itemQualityData.max && i < itemQualityData.modifiers.Length)
 			{
-				float num4 = Utils.random(1E-06f, (float)100);
+				float roll = Utils.random(1E-06f, 100f);
 				// Taken when the roll in (0,100] is at most chance, so a chance of 100 always
 				// passes. The loop stops at itemQualityData.max picks.
-				if (!(num4 > itemQualityData.modifiers[num].chance))
+				if (!(roll > itemQualityData.modifiers[i].chance))
 				{
-					array.push(itemQualityData.modifiers[num]);
+					pickedModifiers.push(itemQualityData.modifiers[i]);
 				}
-				num++;
+				i++;
 			}
 		}
-		Array array3 = new Array();
-		Array array4 = new Array();
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(array);
+		Array statModifiers = new Array();
+		Array effectModifiers = new Array();
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(pickedModifiers);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
@@ -153,25 +153,25 @@ public class Item : Ussable
 			// Stops adding modifiers once the cost would pass max. Base damage and defense are
 			// never cut. Others are cut only if they are weapon effects or at least two stat
 			// modifiers are already kept.
-			if (max > 0 && !(value + modifier.getCost() <= max) && modifier.modifierType != ModifierType.DAMAGE_BASE && modifier.modifierType != ModifierType.DEFENSE_BASE && (IsWeaponEffectModifier(itemModifierData.type) || array3.length > 1))
+			if (max > 0 && !(value + modifier.getCost() <= max) && modifier.modifierType != ModifierType.DAMAGE_BASE && modifier.modifierType != ModifierType.DEFENSE_BASE && (IsWeaponEffectModifier(itemModifierData.type) || statModifiers.length > 1))
 			{
 				break;
 			}
 			value = (int)((float)value + modifier.getCost());
 			if (IsWeaponEffectModifier(itemModifierData.type) || IsConsumableEffectModifier(itemModifierData.type))
 			{
-				array4.Push(modifier);
+				effectModifiers.Push(modifier);
 			}
 			else
 			{
-				array3.Push(modifier);
+				statModifiers.Push(modifier);
 			}
 		}
 		// Order matters: stat modifiers, then the effect is built, then effect modifiers are
 		// attached to it. Requirements come last because the level formula reads the summed value.
-		applyModifiers(array3);
+		applyModifiers(statModifiers);
 		initializeEffect(gd.effectData);
-		applyEffectModifiers(array4);
+		applyEffectModifiers(effectModifiers);
 		initializeRequirements(mainAttribute);
 		// Type 7 leaves out gd.name from the title.
 		typeTitle = TextManager.Get().ReArrangeItemTitle(qualityName, ((gd.itemType != 7) ? gd.name : string.Empty), Ussable.GetUssableTypeName((UssableTypes)gd.itemType));
@@ -207,36 +207,35 @@ public class Item : Ussable
 	/// </summary>
 	private static string CompoundFullTitle(string qualityName, Array modNames, string itemName)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string suffix = string.Empty;
 		if (modNames.length > 1)
 		{
-			for (int num = modNames.length - 1; num >= 0; num += -1)
+			for (int i = modNames.length - 1; i >= 0; i += -1)
 			{
-				if (Runtime.RuntimeServices.ToBool(Runtime.RuntimeServices.Invoke(modNames[num], "Contains", new object[1] { "ing" })))
+				if (Runtime.RuntimeServices.ToBool(Runtime.RuntimeServices.Invoke(modNames[i], "Contains", new object[1] { "ing" })))
 				{
-					object obj = Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", (object)" of ", modNames[num]);
-					if (!(obj is string))
+					object suffixValue = Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", " of ", modNames[i]);
+					if (!(suffixValue is string))
 					{
-						obj = Runtime.RuntimeServices.Coerce(obj, typeof(string));
+						suffixValue = Runtime.RuntimeServices.Coerce(suffixValue, typeof(string));
 					}
-					text2 = (string)obj;
-					modNames.RemoveAt(num);
+					suffix = (string)suffixValue;
+					modNames.RemoveAt(i);
 					break;
 				}
 			}
 		}
-		string text3 = string.Empty;
-		for (int num2 = 0; num2 < modNames.length; num2++)
+		string joinedNames = string.Empty;
+		for (int i = 0; i < modNames.length; i++)
 		{
-			object obj2 = Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", (object)text3, Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", modNames[num2], (object)" "));
-			if (!(obj2 is string))
+			object joinedValue = Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", joinedNames, Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", modNames[i], " "));
+			if (!(joinedValue is string))
 			{
-				obj2 = Runtime.RuntimeServices.Coerce(obj2, typeof(string));
+				joinedValue = Runtime.RuntimeServices.Coerce(joinedValue, typeof(string));
 			}
-			text3 = (string)obj2;
+			joinedNames = (string)joinedValue;
 		}
-		return Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(qualityName, " "), text3), itemName), text2);
+		return Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(qualityName, " "), joinedNames), itemName), suffix);
 	}
 
 	public static bool IsEffectTargetSelf(int type)
@@ -327,20 +326,20 @@ public class Item : Ussable
 	/// </summary>
 	public override string getToolTipText()
 	{
-		string text = null;
+		string tooltip = null;
 		Item item = this;
 		PlayerController playerController = (PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController));
 		if (Runtime.RuntimeServices.EqualityOperator(playerController.components.inventory.GetMainWeapon() as Item, this))
 		{
-			text = PlayerInventory.weaponTooltip;
+			tooltip = PlayerInventory.weaponTooltip;
 		}
 		UssableTypes itemType = getType();
-		text = Runtime.RuntimeServices.op_Addition(text, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("<C=1.0,1.0,1.0 A=20>", typeTitle), "\n<C=0.12,0.7,1.0 A=00>"), title.ToUpper()));
+		tooltip = Runtime.RuntimeServices.op_Addition(tooltip, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("<C=1.0,1.0,1.0 A=20>", typeTitle), "\n<C=0.12,0.7,1.0 A=00>"), title.ToUpper()));
 		if (equipped)
 		{
-			text = Runtime.RuntimeServices.op_Addition(text, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(" ", TextManager.Get().Text("(Equipped)")), "\n"));
+			tooltip = Runtime.RuntimeServices.op_Addition(tooltip, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(" ", TextManager.Get().Text("(Equipped)")), "\n"));
 		}
-		string text2 = null;
+		string modifierLines = null;
 		Equipment equipment = item as Equipment;
 		switch (itemType)
 		{
@@ -352,10 +351,9 @@ public class Item : Ussable
 		{
 			// For these types, item is assumed to be Equipment; otherwise equipment is null here
 			// and this dereference throws.
-			Modifier[] array2 = equipment.modifiers;
-			foreach (Modifier val in array2)
+			foreach (Modifier modifier in equipment.modifiers)
 			{
-				text2 = Runtime.RuntimeServices.op_Addition(text2, Runtime.RuntimeServices.op_Addition("\n<A=00>", val.GetToolTipString()));
+				modifierLines = Runtime.RuntimeServices.op_Addition(modifierLines, Runtime.RuntimeServices.op_Addition("\n<A=00>", modifier.GetToolTipString()));
 			}
 			break;
 		}
@@ -381,7 +379,7 @@ public class Item : Ussable
 						current = Runtime.RuntimeServices.Coerce(current, typeof(Modifier));
 					}
 					Modifier modifier = (Modifier)current;
-					text2 = Runtime.RuntimeServices.op_Addition(text2, Runtime.RuntimeServices.op_Addition("\n<A=00>", modifier.GetToolTipString()));
+					modifierLines = Runtime.RuntimeServices.op_Addition(modifierLines, Runtime.RuntimeServices.op_Addition("\n<A=00>", modifier.GetToolTipString()));
 					UnityRuntimeServices.Update(enumerator, modifier);
 				}
 			}
@@ -390,17 +388,16 @@ public class Item : Ussable
 				Consumable consumable = item as Consumable;
 				effect = consumable.effect;
 			}
-			Modifier[] array4 = effect.modifiers;
-			foreach (Modifier val2 in array4)
+			foreach (Modifier effectModifier in effect.modifiers)
 			{
-				text2 = Runtime.RuntimeServices.op_Addition(text2, Runtime.RuntimeServices.op_Addition("\n<A=00>", val2.GetToolTipString()));
+				modifierLines = Runtime.RuntimeServices.op_Addition(modifierLines, Runtime.RuntimeServices.op_Addition("\n<A=00>", effectModifier.GetToolTipString()));
 			}
 			break;
 		}
 		}
-		if (!string.IsNullOrEmpty(text2) && text2 != string.Empty)
+		if (!string.IsNullOrEmpty(modifierLines) && modifierLines != string.Empty)
 		{
-			text = Runtime.RuntimeServices.op_Addition(text, text2);
+			tooltip = Runtime.RuntimeServices.op_Addition(tooltip, modifierLines);
 		}
 		// Only the first failing requirement is shown: level is checked first, then strength,
 		// ranged, magic, defense.
@@ -408,27 +405,27 @@ public class Item : Ussable
 		{
 			if (equipment.requirementLevel > playerController.components.level)
 			{
-				text = Runtime.RuntimeServices.op_Addition(text, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Level ")), equipment.requirementLevel));
+				tooltip = Runtime.RuntimeServices.op_Addition(tooltip, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Level ")), equipment.requirementLevel));
 			}
 			else if (equipment.requirements.strength > playerController.components.GetFinalStats().attributes.strength)
 			{
-				text = Runtime.RuntimeServices.op_Addition(text, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Strength")), " "), equipment.requirements.strength));
+				tooltip = Runtime.RuntimeServices.op_Addition(tooltip, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Strength")), " "), equipment.requirements.strength));
 			}
 			else if (equipment.requirements.ranged > playerController.components.GetFinalStats().attributes.ranged)
 			{
-				text = Runtime.RuntimeServices.op_Addition(text, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Ranged")), " "), equipment.requirements.ranged));
+				tooltip = Runtime.RuntimeServices.op_Addition(tooltip, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Ranged")), " "), equipment.requirements.ranged));
 			}
 			else if (equipment.requirements.magic > playerController.components.GetFinalStats().attributes.magic)
 			{
-				text = Runtime.RuntimeServices.op_Addition(text, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Magic")), " "), equipment.requirements.magic));
+				tooltip = Runtime.RuntimeServices.op_Addition(tooltip, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Magic")), " "), equipment.requirements.magic));
 			}
 			else if (equipment.requirements.defense > playerController.components.GetFinalStats().attributes.defense)
 			{
-				text = Runtime.RuntimeServices.op_Addition(text, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Defense")), " "), equipment.requirements.defense));
+				tooltip = Runtime.RuntimeServices.op_Addition(tooltip, Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition(Runtime.RuntimeServices.op_Addition("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction Defense")), " "), equipment.requirements.defense));
 			}
 		}
-		text = Runtime.RuntimeServices.op_Addition(text, getToolTipPrice());
-		return text;
+		tooltip = Runtime.RuntimeServices.op_Addition(tooltip, getToolTipPrice());
+		return tooltip;
 	}
 
 	/// <summary>
