@@ -52,28 +52,28 @@ public class SymeriaUtils
 	/// </summary>
 	public static bool CheckDistance2(float x1, float y1, float x2, float y2, float distance)
 	{
-		float val1 = x1 - x2;
-		float val2 = y1 - y2;
+		float dx = x1 - x2;
+		float dy = y1 - y2;
 
-		return (val1 * val1) + (val2 * val2) < distance;
+		return (dx * dx) + (dy * dy) < distance;
 	}
 
 	public static bool CheckDistance3(float x1, float y1, float z1, float x2, float y2, float z2, float distance)
 	{
-		float val1 = x1 - x2;
-		float val2 = y1 - y2;
-		float val3 = z1 - z2;
+		float dx = x1 - x2;
+		float dy = y1 - y2;
+		float dz = z1 - z2;
 
-		return (val1 * val1) + (val2 * val2) + (val3 * val3) < distance;
+		return (dx * dx) + (dy * dy) + (dz * dz) < distance;
 	}
 	
 	public static bool CheckDistanceV3(Vector3 pos1, Vector3 pos2, float distance)
 	{
-		float val1 = pos1.x - pos2.x;
-		float val2 = pos1.y - pos2.y;
-		float val3 = pos1.z - pos2.z;
+		float dx = pos1.x - pos2.x;
+		float dy = pos1.y - pos2.y;
+		float dz = pos1.z - pos2.z;
 
-		return (val1 * val1) + (val2 * val2) + (val3 * val3) < distance;
+		return (dx * dx) + (dy * dy) + (dz * dz) < distance;
 	}
 	
 
