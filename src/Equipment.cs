@@ -40,7 +40,7 @@ public class Equipment : Item
 	/// </summary>
 	protected override void applyModifiers(Array modsArray)
 	{
-		int num = 0;
+		int index = 0;
 		modifiers = new Modifier[modsArray.length];
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(modsArray);
 		while (enumerator.MoveNext())
@@ -51,7 +51,7 @@ public class Equipment : Item
 				current = Runtime.RuntimeServices.Coerce(current, typeof(Modifier));
 			}
 			Modifier modifier = (Modifier)current;
-			modifiers[num++] = modifier;
+			modifiers[index++] = modifier;
 			UnityRuntimeServices.Update(enumerator, modifier);
 		}
 	}
@@ -71,39 +71,39 @@ public class Equipment : Item
 	{
 		int level = Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(PlayerController.getPlayer().GetComponent("PlayerController"), "components"), "level"));
 		requirements = new CharStatsAttributes();
-		float num = UnityEngine.Random.Range((float)1, (float)99);
-		float num3 = 0f;
-		if (num >= 20)
+		float roll = UnityEngine.Random.Range(1f, 99f);
+		float valueFactor = 0f;
+		if (roll >= 20)
 		{
-			if (!(num >= 40))
+			if (!(roll >= 40))
 			{
-				// num3 is still 0 on this branch, so value contributes nothing here.
-				int num2 = (int)((float)value * num3 + UnityEngine.Mathf.Sqrt((float)level) * lowTendencyFactor + (float)level * highTendencyFactor + fineTweakingValue + UnityEngine.Random.Range(-1, 1));
+				// valueFactor is still 0 on this branch, so value contributes nothing here.
+				int statRequirement = (int)((float)value * valueFactor + UnityEngine.Mathf.Sqrt((float)level) * lowTendencyFactor + (float)level * highTendencyFactor + fineTweakingValue + UnityEngine.Random.Range(-1, 1));
 				eStats eStats = mainAttribute;
 				if (eStats == eStats.STRENGTH)
 				{
-					requirements.strength = num2;
+					requirements.strength = statRequirement;
 				}
 				else if (eStats == eStats.RANGED)
 				{
-					requirements.ranged = num2;
+					requirements.ranged = statRequirement;
 				}
 				else if (eStats == eStats.MAGIC)
 				{
-					requirements.magic = num2;
+					requirements.magic = statRequirement;
 				}
 				else if (eStats == eStats.DEFENSE)
 				{
-					requirements.defense = num2;
+					requirements.defense = statRequirement;
 				}
 			}
 		}
 		else
 		{
-			num3 = ((getType() != UssableTypes.WEAPON) ? ((getType() != UssableTypes.ARMOR) ? 0.2f : 0.012f) : 0.006f);
+			valueFactor = ((getType() != UssableTypes.WEAPON) ? ((getType() != UssableTypes.ARMOR) ? 0.2f : 0.012f) : 0.006f);
 			// Example weapon, level 25, value 5000: 25 + 5000*0.006/5 = 31. Capped at 100 below.
 			// Level 0 would divide by zero.
-			requirementLevel = (int)((float)level + (float)value * num3 / UnityEngine.Mathf.Sqrt((float)level));
+			requirementLevel = (int)((float)level + (float)value * valueFactor / UnityEngine.Mathf.Sqrt((float)level));
 			if (requirementLevel > 100)
 			{
 				requirementLevel = 100;
