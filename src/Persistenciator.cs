@@ -70,7 +70,7 @@ public class Persistenciator : MonoBehaviour
 	{
 		// Only the first instance survives. A later copy is disabled and destroyed before its
 		// Start runs.
-		if (self != (UnityEngine.Object)null) {
+		if (self != null) {
 			enabled = false;
 			UnityEngine.Object.Destroy(gameObject);
 		}
@@ -107,7 +107,7 @@ public class Persistenciator : MonoBehaviour
 	public virtual void Update()
 	{
 		// If self is cleared, the surviving instance claims it again.
-		if (isUnique && self == (UnityEngine.Object)null) {
+		if (isUnique && self == null) {
 			self = this;
 		}
 		// The load requested by hardLoad runs on the next Update, not straight away.
@@ -144,23 +144,23 @@ public class Persistenciator : MonoBehaviour
 		if (!IsGuestPlayer()) {
 			string s = r;
 			Debug.Log("[" + s.Length + "]: " + s);
-			string[] array = s.Length == 0 ? new string[0] : s.Split(new char[] {
+			string[] fields = s.Length == 0 ? new string[0] : s.Split(new char[] {
 				IOSARLANGA.SEPARATOR_DATA
 			});
 			// The page must return exactly four fields: tips, achievements, tutorial bitmask, then
 			// the characters joined by SEPARATOR_CHAR. Any other count, including an empty reply,
 			// just clears the tips.
-			if (array.Length == 4) {
-				loadTips(array[0]);
-				readAchievements(array[1]);
-				loadTutorials(array[2]);
-				string[] array2 = array[3].Split(new char[] {
+			if (fields.Length == 4) {
+				loadTips(fields[0]);
+				readAchievements(fields[1]);
+				loadTutorials(fields[2]);
+				string[] characterRecords = fields[3].Split(new char[] {
 					IOSARLANGA.SEPARATOR_CHAR
 				});
-				for (int i = 0; i < array2.Length; i++) {
-					GameObject gameObject = load(array2[i]);
-					if ((bool)gameObject) {
-						ToonGUI.getInstance().addCharacter(gameObject);
+				for (int i = 0; i < characterRecords.Length; i++) {
+					GameObject character = load(characterRecords[i]);
+					if ((bool)character) {
+						ToonGUI.getInstance().addCharacter(character);
 					} else {
 						PlayerController.tips = new bool[0];
 						AchievementController.GetInstance().SetRecord(new AchievementsRecord());
@@ -182,8 +182,8 @@ public class Persistenciator : MonoBehaviour
 		IOSARLANGA iOSARLANGA = new IOSARLANGA(data);
 		// The tips record is a count byte followed by one boolean per tip, so at most 255 tips
 		// survive. savePlayer_postaehposta writes the count as a byte cast to match.
-		int v = iOSARLANGA.readByte();
-		PlayerController.tips = new bool[v];
+		int tipCount = iOSARLANGA.readByte();
+		PlayerController.tips = new bool[tipCount];
 		for (int j = 0; j < PlayerController.tips.Length; j++) {
 			PlayerController.tips[j] = iOSARLANGA.readBoolean();
 		}
@@ -363,12 +363,12 @@ public class Persistenciator : MonoBehaviour
 	private IOSARLANGA save(int characterID)
 	{
 		IOSARLANGA iOSARLANGA = new IOSARLANGA();
-		GameObject gameObject = PlayerController.getPlayer();
-		PlayerController playerController = (PlayerController)gameObject.GetComponent(typeof(PlayerController));
+		GameObject player = PlayerController.getPlayer();
+		PlayerController playerController = (PlayerController)player.GetComponent(typeof(PlayerController));
 		// save() and load() must write and read fields in the same order. Bump
 		// CURRENT_CHARACTER_VERSION when adding fields, and gate their reads in load() by version.
 		iOSARLANGA.writeInt(CURRENT_CHARACTER_VERSION);
-		EntityMain entityMain = (EntityMain)gameObject.GetComponent(typeof(EntityMain));
+		EntityMain entityMain = (EntityMain)player.GetComponent(typeof(EntityMain));
 		iOSARLANGA.writeByte((byte)entityMain.entityType);
 		iOSARLANGA.writeByte((byte)entityMain.entitySubType);
 		iOSARLANGA.writeByte((byte)entityMain.entitySubSubType);
@@ -446,22 +446,22 @@ public class Persistenciator : MonoBehaviour
 		// A loaded record starts with the character ID and then the version, but save() writes the
 		// version first. The ID must therefore be put in front of the record before it comes back,
 		// and the two readInt calls must stay in this order.
-		int num = iOSARLANGA.readInt();
-		int num2 = iOSARLANGA.readInt();
+		int characterID = iOSARLANGA.readInt();
+		int version = iOSARLANGA.readInt();
 		// A record from a newer format than this build writes is rejected with null. LoadCallback
 		// takes that as a failed load and resets tips, achievements and tutorials.
-		if (num2 <= CURRENT_CHARACTER_VERSION) {
-			int num3 = iOSARLANGA.readByte();
-			int num4 = iOSARLANGA.readByte();
-			int num5 = iOSARLANGA.readByte();
+		if (version <= CURRENT_CHARACTER_VERSION) {
+			int entityType = iOSARLANGA.readByte();
+			int entitySubType = iOSARLANGA.readByte();
+			int entitySubSubType = iOSARLANGA.readByte();
 			// The prefab is picked by the saved subtype and sub-subtype bytes, which index players
 			// and its prefab array; the entity type byte is read but plays no part in the choice.
 			// The character is created at the origin and left inactive, because the saved position
 			// is kept in savedX/Y/Z rather than applied here.
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(players[num4].prefab[num5], Vector3.zero, Quaternion.identity);
-			gameObject.active = false;
-			PlayerController playerController = (PlayerController)gameObject.GetComponent(typeof(PlayerController));
-			playerController.characterID = num;
+			GameObject character = (GameObject)UnityEngine.Object.Instantiate(players[entitySubType].prefab[entitySubSubType], Vector3.zero, Quaternion.identity);
+			character.active = false;
+			PlayerController playerController = (PlayerController)character.GetComponent(typeof(PlayerController));
+			playerController.characterID = characterID;
 			playerController.characterName = iOSARLANGA.readString();
 			playerController.selectedHeight = iOSARLANGA.readInt();
 			playerController.selectedHair = iOSARLANGA.readInt();
@@ -473,32 +473,32 @@ public class Persistenciator : MonoBehaviour
 			// Newport is read only from version 25 up, and on older records it keeps whatever the
 			// prefab holds. These reads must follow the order in save() exactly, or every later
 			// field shifts.
-			if (num2 >= VERSION_EXPANSION_1) {
+			if (version >= VERSION_EXPANSION_1) {
 				playerController.portalSwamp = iOSARLANGA.readBoolean();
 				playerController.portalScoville = iOSARLANGA.readBoolean();
-				if (num2 >= VERSION_ULTIMATE) {
+				if (version >= VERSION_ULTIMATE) {
 					playerController.portalNewport = iOSARLANGA.readBoolean();
 				}
 			} else {
 				playerController.portalSwamp = false;
 				playerController.portalScoville = false;
 			}
-			SaveQuestData[] array = new SaveQuestData[iOSARLANGA.readInt()];
+			SaveQuestData[] questData = new SaveQuestData[iOSARLANGA.readInt()];
 			int i;
-			for (i = 0; i < array.Length; i++) {
-				array[i] = new SaveQuestData();
-				array[i].scriptId = iOSARLANGA.readInt();
-				array[i].lastQuestId = iOSARLANGA.readInt();
-				array[i].lastQuestData = new int[iOSARLANGA.readInt()];
-				for (int j = 0; j < array[i].lastQuestData.Length; j++) {
-					array[i].lastQuestData[j] = iOSARLANGA.readInt();
+			for (i = 0; i < questData.Length; i++) {
+				questData[i] = new SaveQuestData();
+				questData[i].scriptId = iOSARLANGA.readInt();
+				questData[i].lastQuestId = iOSARLANGA.readInt();
+				questData[i].lastQuestData = new int[iOSARLANGA.readInt()];
+				for (int j = 0; j < questData[i].lastQuestData.Length; j++) {
+					questData[i].lastQuestData[j] = iOSARLANGA.readInt();
 				}
-				array[i].lastQuestKillData = new int[iOSARLANGA.readInt()];
-				for (int k = 0; k < array[i].lastQuestKillData.Length; k++) {
-					array[i].lastQuestKillData[k] = iOSARLANGA.readInt();
+				questData[i].lastQuestKillData = new int[iOSARLANGA.readInt()];
+				for (int k = 0; k < questData[i].lastQuestKillData.Length; k++) {
+					questData[i].lastQuestKillData[k] = iOSARLANGA.readInt();
 				}
 			}
-			playerController.questDatas = array;
+			playerController.questDatas = questData;
 			playerController.savedMap = iOSARLANGA.readInt();
 			playerController.savedLevel = iOSARLANGA.readInt();
 			playerController.savedX = iOSARLANGA.readFloat();
@@ -520,22 +520,22 @@ public class Persistenciator : MonoBehaviour
 			// spell plus spell index, 2 item plus title and icon ID. For -1 the command is stored
 			// but no reference is set. The slot index is not range-checked against
 			// getQuickbarSlots().
-			int num6 = iOSARLANGA.readInt();
-			for (i = 0; i < num6; i++) {
+			int linkCount = iOSARLANGA.readInt();
+			for (i = 0; i < linkCount; i++) {
 				int index = iOSARLANGA.readInt();
 				UssableLink ussableLink = playerController.components.inventory.getQuickbarSlots()[index];
-				int num7 = iOSARLANGA.readInt();
-				ussableLink.cmd = num7;
-				if (num7 == 0) {
+				int cmd = iOSARLANGA.readInt();
+				ussableLink.cmd = cmd;
+				if (cmd == 0) {
 					continue;
 				}
-				if (num7 == 1) {
+				if (cmd == 1) {
 					ussableLink.ussableReference = playerController.components.inventory.spells[iOSARLANGA.readInt()];
 					continue;
 				}
 				// The item is rebuilt only from its title and icon, with the icon texture looked
 				// up again. No other item state is restored for a quickbar link.
-				if (num7 == 2) {
+				if (cmd == 2) {
 					Item item = new Item();
 					item.title = iOSARLANGA.readString();
 					item.iconID = iOSARLANGA.readInt();
@@ -544,7 +544,7 @@ public class Persistenciator : MonoBehaviour
 				}
 			}
 			loadGameReport(playerController, iOSARLANGA);
-			return gameObject;
+			return character;
 		}
 		return null;
 	}
@@ -552,7 +552,6 @@ public class Persistenciator : MonoBehaviour
 	public virtual void writeAchievements(IOSARLANGA file)
 	{
 		AchievementsRecord record = AchievementController.GetInstance().GetRecord();
-		int num = default(int);
 		file.writeInt(CURRENT_ACHIEVEMENT_VERSION);
 		file.writeBoolean(record.classActUnlocked);
 		file.writeBoolean(record.classActKnightPlayed);
@@ -570,8 +569,7 @@ public class Persistenciator : MonoBehaviour
 		// Play time is truncated to whole units and then stored multiplied by 1000. For example,
 		// 125.7 becomes 125000 and reads back as 125.0. The product overflows int once the
 		// truncated value passes about 2147483.
-		num = (int)record.couchPotatoeTimePlayingCurrent;
-		file.writeInt(num * 1000);
+		file.writeInt((int)record.couchPotatoeTimePlayingCurrent * 1000);
 		file.writeBoolean(record.speedyMcSpeederUnlocked);
 		file.writeBoolean(record.levelUpUnlocked);
 		file.writeBoolean(record.powerpuffGamerUnlocked);
@@ -607,11 +605,10 @@ public class Persistenciator : MonoBehaviour
 	public virtual void readAchievements(string data)
 	{
 		AchievementsRecord achievementsRecord = new AchievementsRecord();
-		float b_ = default(float);
 		// Empty or null data still installs a fresh, all-default record.
 		if (!string.IsNullOrEmpty(data)) {
 			IOSARLANGA iOSARLANGA = new IOSARLANGA(data);
-			int num = iOSARLANGA.readInt();
+			int version = iOSARLANGA.readInt();
 			achievementsRecord.classActUnlocked = iOSARLANGA.readBoolean();
 			achievementsRecord.classActKnightPlayed = iOSARLANGA.readBoolean();
 			achievementsRecord.classActThugPlayed = iOSARLANGA.readBoolean();
@@ -625,8 +622,7 @@ public class Persistenciator : MonoBehaviour
 			achievementsRecord.pWn3dUnlocked = iOSARLANGA.readBoolean();
 			achievementsRecord.pWn3dDiedTimesCurrent = iOSARLANGA.readInt();
 			achievementsRecord.couchPotatoeUnlocked = iOSARLANGA.readBoolean();
-			b_ = (float)iOSARLANGA.readInt();
-			achievementsRecord.couchPotatoeTimePlayingCurrent = b_ / 1000f;
+			achievementsRecord.couchPotatoeTimePlayingCurrent = (float)iOSARLANGA.readInt() / 1000f;
 			achievementsRecord.speedyMcSpeederUnlocked = iOSARLANGA.readBoolean();
 			achievementsRecord.levelUpUnlocked = iOSARLANGA.readBoolean();
 			achievementsRecord.powerpuffGamerUnlocked = iOSARLANGA.readBoolean();
@@ -639,7 +635,7 @@ public class Persistenciator : MonoBehaviour
 			achievementsRecord.totallyWorthitCurrent = iOSARLANGA.readInt();
 			// Fields from theBiggerTheyAre onward exist only in records of version 30 and up.
 			// Older records leave them at the defaults of a new AchievementsRecord.
-			if (num >= VERSION_CONTENT_1) {
+			if (version >= VERSION_CONTENT_1) {
 				achievementsRecord.theBiggerTheyAreUnlocked = iOSARLANGA.readBoolean();
 				achievementsRecord.theBiggerTheyAreCurrent = iOSARLANGA.readInt();
 				achievementsRecord.doWantUnlocked = iOSARLANGA.readBoolean();
@@ -782,7 +778,7 @@ public class Persistenciator : MonoBehaviour
 	{
 		GameReport gameReport = pc.gameReport;
 		// The report version is read only to move past it. No field is gated by it.
-		int num = file.readInt();
+		int version = file.readInt();
 		gameReport.enemiesDefeatedGoblinArchers = file.readInt();
 		gameReport.enemiesDefeatedGoblins = file.readInt();
 		gameReport.enemiesDefeatedGooblins = file.readInt();
@@ -890,35 +886,35 @@ public class Persistenciator : MonoBehaviour
 	{
 		// Each tutorial flag has its own bit. For example, active, welcome and level-up give 1 + 2
 		// + 256 = 259. setTutorials must use the same bit values.
-		int num = 0;
+		int flags = 0;
 		if (QuestSystem.tutorialActive) {
-			num |= 1;
+			flags |= 1;
 		}
 		if (QuestSystem.tutorialTipWelcome) {
-			num |= 2;
+			flags |= 2;
 		}
 		if (QuestSystem.tutorialTipTalk) {
-			num |= 4;
+			flags |= 4;
 		}
 		if (QuestSystem.tutorialTipQuestlog) {
-			num |= 8;
+			flags |= 8;
 		}
 		if (QuestSystem.tutorialTipCombat) {
-			num |= 0x10;
+			flags |= 0x10;
 		}
 		if (QuestSystem.tutorialTipHit) {
-			num |= 0x20;
+			flags |= 0x20;
 		}
 		if (QuestSystem.tutorialTipItem) {
-			num |= 0x40;
+			flags |= 0x40;
 		}
 		if (QuestSystem.tutorialTipQuickbar) {
-			num |= 0x80;
+			flags |= 0x80;
 		}
 		if (QuestSystem.tutorialTipLevelup) {
-			num |= 0x100;
+			flags |= 0x100;
 		}
-		return num;
+		return flags;
 	}
 
 	public virtual void setTutorials(int value)
