@@ -121,14 +121,14 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public virtual AudioSource playSoundAtObjectPosition(GameObject obj, SoundLibrary soundIndex, float volume)
     {
-        GameObject gameObject = new GameObject();
-        gameObject.transform.position = obj.transform.position;
-        gameObject.transform.parent = this.gameObject.transform;
-        AudioSource audioSource = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
+        GameObject soundHolder = new GameObject();
+        soundHolder.transform.position = obj.transform.position;
+        soundHolder.transform.parent = this.gameObject.transform;
+        AudioSource audioSource = (AudioSource)soundHolder.AddComponent(typeof(AudioSource));
         audioSource.clip = this.soundList[(int)soundIndex];
         audioSource.volume = volume * this.globalSoundVolume;
         audioSource.Play();
-        UnityEngine.Object.Destroy(gameObject, audioSource.clip.length);
+        UnityEngine.Object.Destroy(soundHolder, audioSource.clip.length);
         return audioSource;
     }
 
@@ -174,7 +174,7 @@ public class AudioManager : MonoBehaviour
     {
         if (this.musicList.Length != 0)
         {
-            if ((UnityEngine.Object)this.musicSource == (UnityEngine.Object)null)
+            if (this.musicSource == null)
             {
                 this.musicSource = (AudioSource)this.gameObject.AddComponent(typeof(AudioSource));
             }
@@ -197,36 +197,36 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     private void SetState(MusicState newMusicState)
     {
-        MusicLibrary musicLibrary = this.musicCurrentIndex;
-        MusicLibrary musicLibrary1 = default(MusicLibrary);
+        MusicLibrary previousIndex = this.musicCurrentIndex;
+        MusicLibrary newIndex = default(MusicLibrary);
         switch (newMusicState)
         {
             case MusicState.OFF:
-                if ((UnityEngine.Object)this.musicSource != (UnityEngine.Object)null && this.musicSource.isPlaying)
+                if (this.musicSource != null && this.musicSource.isPlaying)
                 {
                     this.musicSource.Stop();
                 }
-                musicLibrary1 = MusicLibrary.None;
+                newIndex = MusicLibrary.None;
                 break;
             case MusicState.ON_START:
-                musicLibrary1 = this.musicStartIndex;
+                newIndex = this.musicStartIndex;
                 break;
             case MusicState.OFF_INTERVAL:
-                musicLibrary1 = MusicLibrary.None;
+                newIndex = MusicLibrary.None;
                 // Restarts the silence countdown on each entry.
                 this.musicOffIntervalCurrent = this.musicOffIntervalTotal;
                 break;
             case MusicState.ON_LOOP:
-                musicLibrary1 = this.musicLoopIndex;
+                newIndex = this.musicLoopIndex;
                 break;
         }
-        if (musicLibrary != musicLibrary1)
+        if (previousIndex != newIndex)
         {
-            if ((UnityEngine.Object)this.musicSource != (UnityEngine.Object)null && this.musicSource.isPlaying)
+            if (this.musicSource != null && this.musicSource.isPlaying)
             {
                 this.musicSource.Stop();
             }
-            this.musicCurrentIndex = musicLibrary1;
+            this.musicCurrentIndex = newIndex;
             if (this.musicCurrentIndex != MusicLibrary.None)
             {
                 this.musicSource.clip = this.musicList[(int)this.musicCurrentIndex].GetClip();
@@ -325,20 +325,20 @@ public class AudioManager : MonoBehaviour
         {
             if (newAmbientIndex == MusicLibrary.None)
             {
-                if ((UnityEngine.Object)this.ambientSource != (UnityEngine.Object)null && this.ambientSource.isPlaying)
+                if (this.ambientSource != null && this.ambientSource.isPlaying)
                 {
                     this.ambientSource.Stop();
                 }
             }
             else
             {
-                if ((UnityEngine.Object)this.ambientHolder == (UnityEngine.Object)null)
+                if (this.ambientHolder == null)
                 {
                     this.ambientHolder = new GameObject();
                     this.ambientHolder.transform.position = this.gameObject.transform.position;
                     this.ambientHolder.transform.parent = this.gameObject.transform;
                 }
-                if ((UnityEngine.Object)(AudioSource)this.ambientHolder.GetComponent(typeof(AudioSource)) == (UnityEngine.Object)null)
+                if ((AudioSource)this.ambientHolder.GetComponent(typeof(AudioSource)) == null)
                 {
                     this.ambientSource = (AudioSource)this.ambientHolder.AddComponent(typeof(AudioSource));
                 }
@@ -346,10 +346,10 @@ public class AudioManager : MonoBehaviour
                 {
                     this.ambientSource = (AudioSource)this.ambientHolder.GetComponent(typeof(AudioSource));
                 }
-                MusicLibrary musicLibrary = newAmbientIndex;
+                MusicLibrary ambientIndex = newAmbientIndex;
                 this.ambientSource.loop = true;
                 this.ambientSource.volume = this.globalSoundVolume;
-                this.ambientSource.clip = this.musicList[(int)musicLibrary].GetClip();
+                this.ambientSource.clip = this.musicList[(int)ambientIndex].GetClip();
                 this.ambientSource.Play();
             }
         }
@@ -360,11 +360,11 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public virtual void StopAmbient()
     {
-        if ((UnityEngine.Object)this.ambientSource != (UnityEngine.Object)null && this.ambientSource.isPlaying)
+        if (this.ambientSource != null && this.ambientSource.isPlaying)
         {
             this.ambientSource.Stop();
         }
-        if ((UnityEngine.Object)this.ambientHolder != (UnityEngine.Object)null)
+        if (this.ambientHolder != null)
         {
             UnityEngine.Object.Destroy(this.ambientHolder);
         }
@@ -372,12 +372,12 @@ public class AudioManager : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((UnityEngine.Object)this.ambientSource != (UnityEngine.Object)null)
+        if (this.ambientSource != null)
         {
             // Ambient follows the sound volume, not the music volume, every frame.
             this.ambientSource.volume = this.globalSoundVolume;
         }
-        if (this.musicState != MusicState.OFF && !((UnityEngine.Object)this.musicSource == (UnityEngine.Object)null))
+        if (this.musicState != MusicState.OFF && !(this.musicSource == null))
         {
             if (this.musicFadeState == MusicFadeState.NONE)
             {
@@ -439,18 +439,18 @@ public class AudioManager : MonoBehaviour
                 {
                     // Floor of the fade, e.g. volume 0.8 at 0.25 gives 0.2; the fade runs between
                     // this and full volume.
-                    float num = this.globalMusicVolume * this.musicFadeMinProportion;
+                    float floorVolume = this.globalMusicVolume * this.musicFadeMinProportion;
                     if (!(this.musicFadeTimeCurrent > 0f))
                     {
-                        this.musicSource.volume = num;
+                        this.musicSource.volume = floorVolume;
                     }
                     else
                     {
-                        this.musicSource.volume = num + (this.globalMusicVolume - num) * this.musicFadeTimeCurrent / this.musicFadeTimeEnd;
+                        this.musicSource.volume = floorVolume + (this.globalMusicVolume - floorVolume) * this.musicFadeTimeCurrent / this.musicFadeTimeEnd;
                     }
                 }
             }
-            if ((UnityEngine.Object)this.musicSource != (UnityEngine.Object)null && (this.musicState == MusicState.ON_START || this.musicState == MusicState.ON_LOOP))
+            if (this.musicSource != null && (this.musicState == MusicState.ON_START || this.musicState == MusicState.ON_LOOP))
             {
                 // End of clip is detected by the source stopping or by sample position because the
                 // source does not loop.
