@@ -26,7 +26,7 @@ public class FadeScreen : MonoBehaviour
     /// </summary>
     public static void Out(Color _clr, float time)
     {
-        if ((bool)(UnityEngine.Object)FadeScreen.singleInstance)
+        if ((bool)FadeScreen.singleInstance)
         {
             FadeScreen.singleInstance.clr = _clr;
             FadeScreen.singleInstance.fadeTime = time;
@@ -37,7 +37,7 @@ public class FadeScreen : MonoBehaviour
 
     public static void In(Color _clr, float time)
     {
-        if ((bool)(UnityEngine.Object)FadeScreen.singleInstance)
+        if ((bool)FadeScreen.singleInstance)
         {
             FadeScreen.singleInstance.clr = _clr;
             FadeScreen.singleInstance.fadeTime = time;
@@ -48,7 +48,7 @@ public class FadeScreen : MonoBehaviour
 
     public static void DefaultFadeOut()
     {
-        if ((bool)(UnityEngine.Object)FadeScreen.singleInstance)
+        if ((bool)FadeScreen.singleInstance)
         {
             FadeScreen.singleInstance.clr = Color.black;
             FadeScreen.singleInstance.fadeTime = 1.25f;
@@ -59,7 +59,7 @@ public class FadeScreen : MonoBehaviour
 
     public static void DefaultFadeIn()
     {
-        if ((bool)(UnityEngine.Object)FadeScreen.singleInstance)
+        if ((bool)FadeScreen.singleInstance)
         {
             FadeScreen.singleInstance.clr = Color.black;
             FadeScreen.singleInstance.fadeTime = 1.25f;
@@ -70,7 +70,7 @@ public class FadeScreen : MonoBehaviour
 
     public static bool isEnded()
     {
-        if ((bool)(UnityEngine.Object)FadeScreen.singleInstance)
+        if ((bool)FadeScreen.singleInstance)
         {
             // FILL counts as ended, so the screen stays covered until In is called.
             return FadeScreen.singleInstance.state == FadeState.NONE || FadeScreen.singleInstance.state == FadeState.FILL;
@@ -93,7 +93,7 @@ public class FadeScreen : MonoBehaviour
         {
             FadeScreen.singleInstance = this;
         }
-        if ((UnityEngine.Object)FadeScreen.singleInstance != (UnityEngine.Object)null)
+        if (FadeScreen.singleInstance != null)
         {
             if (this.state == FadeState.FADE_IN)
             {
@@ -123,13 +123,13 @@ public class FadeScreen : MonoBehaviour
 
     public virtual void OnGUI()
     {
-        if ((bool)(UnityEngine.Object)FadeScreen.singleInstance && (bool)(UnityEngine.Object)this.blackTexture && this.state != FadeState.NONE)
+        if ((bool)FadeScreen.singleInstance && (bool)this.blackTexture && this.state != FadeState.NONE)
         {
             // The colour passed to In or Out is not used here; the overlay is always tinted black.
             GUI.color = new Color(0f, 0f, 0f, this.alphaFadeValue);
             // A low depth draws the overlay over other GUI.
             GUI.depth = -500;
-            GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.blackTexture);
+            GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.blackTexture);
         }
     }
 }
