@@ -32,7 +32,7 @@ public class GameController : MonoBehaviour
 
     public virtual void Update()
     {
-        if (!(bool)(UnityEngine.Object)GameController.singleInstance && this.isUnique)
+        if (!(bool)GameController.singleInstance && this.isUnique)
         {
             GameController.singleInstance = this;
         }
