@@ -116,7 +116,7 @@ public class BossPresentation : MonoBehaviour {
     /// restarts the animation from STATE_IN and locks player and companion control.
     /// </summary>
     public static void showit(Texture what) {
-        if ((UnityEngine.Object)LastTexture == (UnityEngine.Object)what)
+        if (LastTexture == what)
             return;
         LastTexture = what;
         BossPresentation presentation = BossPresentation.instance;
