@@ -66,20 +66,20 @@ public class ContainerBehaviour : MonoBehaviour
 	public new virtual void Start()
 	{
 		entityMain = (EntityMain)gameObject.GetComponent(typeof(EntityMain));
-		UnityEngine.Transform transform = this.transform.Find("OpenParticleSystems");
+		UnityEngine.Transform openPSParent = this.transform.Find("OpenParticleSystems");
 		openPS = new UnityEngine.Transform[openPSPrefabs.Length];
 		openPSUsable = new bool[openPSPrefabs.Length];
 		for (int i = 0; i < openPS.Length; i++)
 		{
-			UnityEngine.GameObject gameObject = (UnityEngine.GameObject)Instantiate(openPSPrefabs[i], this.transform.position, this.transform.rotation);
-			openPS[i] = gameObject.transform;
-			openPS[i].parent = transform;
-			openPS[i].position = transform.position;
-			bool[] array = openPSUsable;
-			int num = i;
+			UnityEngine.GameObject psObject = (UnityEngine.GameObject)Instantiate(openPSPrefabs[i], this.transform.position, this.transform.rotation);
+			openPS[i] = psObject.transform;
+			openPS[i].parent = openPSParent;
+			openPS[i].position = openPSParent.position;
+			bool[] usable = openPSUsable;
+			int slot = i;
 			// Must be read before emit is cleared below, otherwise every system would be recorded
 			// as unusable.
-			array[num] = ((ParticleEmitter)openPS[i].GetComponent(typeof(ParticleEmitter))).emit;
+			usable[slot] = ((ParticleEmitter)openPS[i].GetComponent(typeof(ParticleEmitter))).emit;
 			((ParticleEmitter)openPS[i].GetComponent(typeof(ParticleEmitter))).emit = false;
 		}
 		deathSounds.Initialize();
@@ -196,7 +196,7 @@ public class ContainerBehaviour : MonoBehaviour
 					}
 					// A chest bursts particles only when it actually dropped something; any other
 					// subtype always bursts.
-					if (entityMain.entitySubType != EntityTypes.CONTAINER_SUBTYPE_CHEST || (!RuntimeServices.op_Equality(itemsToDrop, (System.Array)null) && itemsToDrop.Length > 0))
+					if (entityMain.entitySubType != EntityTypes.CONTAINER_SUBTYPE_CHEST || (!RuntimeServices.op_Equality(itemsToDrop, null) && itemsToDrop.Length > 0))
 					{
 						for (int i = 0; i < openPS.Length; i++)
 						{
@@ -226,7 +226,7 @@ public class ContainerBehaviour : MonoBehaviour
 		else if (state == CONTAINER_OPEN)
 		{
 			// Replays "open" whenever it stops, keeping the open pose.
-			if ((UnityEngine.Object)entityMain != (UnityEngine.Object)null && !entityMain.CurrentAnimIsPlaying())
+			if (entityMain != null && !entityMain.CurrentAnimIsPlaying())
 			{
 				CheckAndPlayAnim("open");
 			}
@@ -250,8 +250,8 @@ public class ContainerBehaviour : MonoBehaviour
 
 	public new virtual void CheckAndPlayAnim(string anim)
 	{
-		bool flag = false;
-		entityMain.PlayAnim(anim, flag);
+		bool basicStyle = false;
+		entityMain.PlayAnim(anim, basicStyle);
 	}
 
 	public new virtual void Main()
