@@ -185,7 +185,7 @@ public class Path {
 			if(cell.parent<0)
 				cell = null;
 			else {
-				(cell as CellInfo).parentCI = (cellList[cell.parent] as CellInfo);
+				cell.parentCI = (cellList[cell.parent] as CellInfo);
 				cell=cell.parentCI;
 			}//end if
 		}//endfor
