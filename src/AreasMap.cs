@@ -81,8 +81,8 @@ public class AreasMap : object
 		// in the area before can still reach into the rectangle.
 		minX = tileToAreaX(x) - 1;
 		minZ = tileToAreaZ(z) - 1;
-		maxX = (int)((float)minX + Mathf.Ceil(1f * (float)w / (float)areaWidth) + 1f);
-		maxZ = (int)((float)minZ + Mathf.Ceil(1f * (float)h / (float)areaHeight) + 1f);
+		maxX = (int)(minX + Mathf.Ceil(1f * w / areaWidth) + 1f);
+		maxZ = (int)(minZ + Mathf.Ceil(1f * h / areaHeight) + 1f);
 		UnityScript.Lang.Array result = new UnityScript.Lang.Array();
 		for (int i = minX; i <= maxX; i++)
 		{
