@@ -51,7 +51,7 @@ public class BossBehaviour : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        entityMain = ((EntityMain)(object)this.GetComponent(typeof(EntityMain)));
+        entityMain = ((EntityMain)this.GetComponent(typeof(EntityMain)));
         Transform _commonAtts = this.transform.Find("EntityCommonAtts");
         this.character = _commonAtts.transform.Find("Character");
         this.ResetCurrentOponent();
@@ -70,7 +70,7 @@ public class BossBehaviour : MonoBehaviour
     
     public virtual void AddToManager()
     {
-        ((EntityManager)(object)EntityManager.getManager().GetComponent(typeof(EntityManager))).AddEnemy(this.gameObject);
+        ((EntityManager)EntityManager.getManager().GetComponent(typeof(EntityManager))).AddEnemy(this.gameObject);
     }
     
     /// <summary>
@@ -88,7 +88,7 @@ public class BossBehaviour : MonoBehaviour
         {
             // Each life step receives this same boss as owner, which its behaviours use for
             // movement and casting.
-            self_.lifeSteps[i].Start((BossBehaviour)(object)self_.gameObject.GetComponent(typeof(BossBehaviour)));
+            self_.lifeSteps[i].Start((BossBehaviour)self_.gameObject.GetComponent(typeof(BossBehaviour)));
         }
         self_.SetState(BossState.WAITING);
     }
@@ -161,9 +161,9 @@ public class BossBehaviour : MonoBehaviour
     public virtual int GetNewLifeStepFromCurrentLife()
     {
         int i;
-        int len_ = ((int)this.lifeSteps.Length) - 1;
+        int lastStep = this.lifeSteps.Length - 1;
         float life = this.components.GetFinalLife();
-        for (i = 0; (i < len_); i++)
+        for (i = 0; (i < lastStep); i++)
             if (life >= this.lifeSteps[i].minLife)
                 break;
         
@@ -283,7 +283,7 @@ public class BossBehaviour : MonoBehaviour
     
     public virtual bool CurrentOponentIsCheckable ()
     {
-        return this.currentOponent!=null ? ((EntityMain)(object)this.currentOponent.GetComponent(typeof(EntityMain))).IsAGoodGuyCheckable() : false;
+        return this.currentOponent!=null ? ((EntityMain)this.currentOponent.GetComponent(typeof(EntityMain))).IsAGoodGuyCheckable() : false;
     }
     
     public virtual void SetAngleLooking(float angle)
@@ -441,7 +441,7 @@ public class BossBehaviour : MonoBehaviour
         effect.SetCurrentRotation(this.character.rotation);
         effect.SetCurrentAngle(this.angleLookingWT);
         effect.SetTargetsOnlyFromCharacter(this.components);
-        effect.SetCurrentDirection(this.entityMain.GetCharacterReference(effect.collidedStartLocation).position, ((EntityMain)(object)this.currentOponent.GetComponent(typeof(EntityMain))).GetCharacterReference(CharacterRefference.STATIC_CENTER).position);
+        effect.SetCurrentDirection(this.entityMain.GetCharacterReference(effect.collidedStartLocation).position, ((EntityMain)this.currentOponent.GetComponent(typeof(EntityMain))).GetCharacterReference(CharacterRefference.STATIC_CENTER).position);
         effect.SetAdditionalBaseDamage((int)this.components.GetMainAttributeDamageFromWeapon(this.components.inventory.weapon));
         effect.SetOwner(this.gameObject);
         this.entityMain.SendEffect(effect);
