@@ -13,7 +13,7 @@ public class BossChangeBehaviourProbabilitiesSet
         
         
         int iRand;
-        int bhlen = ((int)this.behaviours.Length)-1;
+        int bhlen = this.behaviours.Length-1;
 		// Entries are tried in order and each one is rolled on its own; the last is the fallback
 		// and its percentChances is never rolled. Example: 50 then 100 gives the first entry about
 		// half the time.
