@@ -188,7 +188,7 @@ public class CameraController : MonoBehaviour {
         if(NOCAMERACOLLISION) return false;
              Vector3 outCameraCenter = cameraPos;
 
-            Vector3 rayDir = ((Component) transform.parent).transform.position - outCameraCenter + new Vector3(0,1.2f,0);
+            Vector3 rayDir = transform.parent.transform.position - outCameraCenter + new Vector3(0,1.2f,0);
             var mag = Mathf.Sqrt( rayDir.x * rayDir.x + rayDir.y * rayDir.y + rayDir.z * rayDir.z ); // Mathf.Sqrt OR rayDir.magnitude
               rayDir = new Vector3(rayDir.x/mag, rayDir.y/mag, rayDir.z/mag);
 
@@ -197,7 +197,7 @@ public class CameraController : MonoBehaviour {
               Vector3 nvector = new Vector3(nearClip*rayDir.x, nearClip*rayDir.y, nearClip*rayDir.z); 
     		outCameraCenter += nvector;
 
-              rayDir = ((Component) transform.parent).transform.position - outCameraCenter - rayDir;
+              rayDir = transform.parent.transform.position - outCameraCenter - rayDir;
               mag = Mathf.Sqrt( rayDir.x * rayDir.x + rayDir.y * rayDir.y + rayDir.z * rayDir.z ); // Mathf.Sqrt OR rayDir.magnitude
          hit = Physics.Raycast(outCameraCenter, rayDir, mag, 1 << LayerMask.NameToLayer("CameraCollider") );
                     	return hit;
