@@ -238,31 +238,31 @@ public class CharStats
 			{
 				case ModifierType.ATTACK_POINTS_BASE:
 					
-					SetDamagesBase((float)points);
+					SetDamagesBase(points);
 					
 					break;
 					
 				case ModifierType.ATTACK_POINTS_FIRE:
 					
-					SetDamagesFire((float)points);
+					SetDamagesFire(points);
 					
 					break;
 					
 				case ModifierType.ATTACK_POINTS_ICE:
 					
-					SetDamagesIce((float)points);
+					SetDamagesIce(points);
 					
 					break;
 					
 				case ModifierType.ATTACK_POINTS_LIGHTING:
 					
-					SetDamagesLightning((float)points);
+					SetDamagesLightning(points);
 					
 					break;
 					
 				case ModifierType.ATTACK_POINTS_ACID:
 					
-					SetDamagesAcid((float)points);
+					SetDamagesAcid(points);
 					
 					break;
 					
