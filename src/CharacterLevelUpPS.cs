@@ -14,10 +14,10 @@ public class CharacterLevelUpPS
 	{	
 		GameObject aux = null;
 		
-		levelUpVisualPS = new Transform[(int)particleSystemPrefabs.Length];
+		levelUpVisualPS = new Transform[particleSystemPrefabs.Length];
 
-		levelUpVisualPSUsables = new bool[(int)particleSystemPrefabs.Length];
-		for(int i=0; i<(int)levelUpVisualPS.Length; i++)
+		levelUpVisualPSUsables = new bool[particleSystemPrefabs.Length];
+		for(int i=0; i<levelUpVisualPS.Length; i++)
 		{
 			aux = (GameObject)MonoBehaviour.Instantiate(particleSystemPrefabs[i],
 			                                      owner.transform.position, 
@@ -34,7 +34,7 @@ public class CharacterLevelUpPS
 	
 	public virtual void Reset()
 	{
-		for(int i=0; i<(int)levelUpVisualPS.Length; i++)
+		for(int i=0; i<levelUpVisualPS.Length; i++)
 		{		
 			((ParticleEmitter)(levelUpVisualPS[i].GetComponent(typeof(ParticleEmitter)))).emit = false;
 		}
@@ -60,7 +60,7 @@ public class CharacterLevelUpPS
 				break;
 		}
 		
-		for(int i=0; i<(int)levelUpVisualPS.Length; i++)
+		for(int i=0; i<levelUpVisualPS.Length; i++)
 		{
 			if(levelUpVisualPSUsables[i])
 			{
