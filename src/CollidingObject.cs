@@ -54,21 +54,21 @@ public class CollidingObject : MonoBehaviour
 	{
 		// Radius is half the largest world-space axis of the radial collision area, so a scale of
 		// (2, 4, 3) gives 2.
-		Transform transform = this.transform.Find("Areas/CollisionAreaRadial");
-		if ((transform.transform.lossyScale.x > transform.transform.lossyScale.y) && (transform.transform.lossyScale.x > transform.transform.lossyScale.z))
+		Transform collisionArea = this.transform.Find("Areas/CollisionAreaRadial");
+		if ((collisionArea.transform.lossyScale.x > collisionArea.transform.lossyScale.y) && (collisionArea.transform.lossyScale.x > collisionArea.transform.lossyScale.z))
 		{
-			radius = transform.transform.lossyScale.x;
+			radius = collisionArea.transform.lossyScale.x;
 		}
-		else if ((transform.transform.lossyScale.x <= transform.transform.lossyScale.y) && (transform.transform.lossyScale.y > transform.transform.lossyScale.z))
+		else if ((collisionArea.transform.lossyScale.x <= collisionArea.transform.lossyScale.y) && (collisionArea.transform.lossyScale.y > collisionArea.transform.lossyScale.z))
 		{
-			radius = transform.transform.lossyScale.y;
+			radius = collisionArea.transform.lossyScale.y;
 		}
 		else
 		{
-			radius = transform.transform.lossyScale.z;
+			radius = collisionArea.transform.lossyScale.z;
 		}
 		radius *= 0.500000f;
-		GameObject obj = null;
+		GameObject spawned = null;
 		int i;
 		// Requires a "Resources" child with "AliveParticleSystems", "AliveLight",
 		// "ExplodingParticleSystems" and "ExplodingLight" children; a missing one leaves spawned
@@ -80,8 +80,8 @@ public class CollidingObject : MonoBehaviour
 		}
 		else
 		{
-			obj = (GameObject)Instantiate(aliveAnimPrefab, this.transform.position, this.transform.rotation);
-			aliveAnimator = obj.transform;
+			spawned = (GameObject)Instantiate(aliveAnimPrefab, this.transform.position, this.transform.rotation);
+			aliveAnimator = spawned.transform;
 			aliveAnimator.localScale = aliveAnimPrefab.transform.localScale;
 			aliveAnimator.parent = resourcesLocation;
 			if (aliveAnim != string.Empty)
@@ -92,8 +92,8 @@ public class CollidingObject : MonoBehaviour
 		aliveParticleSystems = new Transform[aliveParticleSystemsPrefabs.Length];
 		for (i = 0; i < aliveParticleSystems.Length; i++)
 		{
-			obj = (GameObject)Instantiate(aliveParticleSystemsPrefabs[i], this.transform.position, this.transform.rotation);
-			aliveParticleSystems[i] = obj.transform;
+			spawned = (GameObject)Instantiate(aliveParticleSystemsPrefabs[i], this.transform.position, this.transform.rotation);
+			aliveParticleSystems[i] = spawned.transform;
 			aliveParticleSystems[i].parent = resourcesLocation.Find("AliveParticleSystems");
 		}
 		// Dead particle systems are spawned up front with emission off, so Explode only has to
@@ -101,8 +101,8 @@ public class CollidingObject : MonoBehaviour
 		deadParticleSystems = new Transform[deadParticleSystemsPrefabs.Length];
 		for (i = 0; i < deadParticleSystems.Length; i++)
 		{
-			obj = (GameObject)Instantiate(deadParticleSystemsPrefabs[i], this.transform.position, this.transform.rotation);
-			deadParticleSystems[i] = obj.transform;
+			spawned = (GameObject)Instantiate(deadParticleSystemsPrefabs[i], this.transform.position, this.transform.rotation);
+			deadParticleSystems[i] = spawned.transform;
 			deadParticleSystems[i].parent = resourcesLocation.Find("ExplodingParticleSystems");
 		}
 		if (aliveLightPrefab == null)
@@ -311,9 +311,9 @@ public class CollidingObject : MonoBehaviour
 		}
 		// The 0xFFFFFF mask keeps only layers 0 to 23, so colliders on layers 24 to 31 never
 		// trigger an explosion.
-		if (Physics.CheckSphere(this.transform.position, radius, (int)(0xFFFFFF & ~layerMask)))
+		if (Physics.CheckSphere(this.transform.position, radius, 0xFFFFFF & ~layerMask))
 		{
-			Explode((GameObject)null);
+			Explode(null);
 		}
 	}
 	
