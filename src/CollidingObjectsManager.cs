@@ -17,11 +17,11 @@ public class CollidingObjectsManager : MonoBehaviour
 		Quaternion rotation;
 		rotation = default(Quaternion);
 		rotation.SetLookRotation(effect.GetCurrentDirection(), new Vector3(0, 1, 0));
-		GameObject obj = (GameObject)Instantiate(collidingObjectsTypes[(int)effect.collidedType], effect.GetCurrentPos(), rotation);
-		obj.transform.parent = this.gameObject.transform;
-		((CollidingObject )obj.GetComponent(typeof(CollidingObject ))).SetOwner(collidingObjectOwner);
-		((CollidingObject )obj.GetComponent(typeof(CollidingObject ))).SetEffect(effect);
-		((CollidingObject )obj.GetComponent(typeof(CollidingObject ))).SetEntityManager(entManager);
-		((CollidingObject )obj.GetComponent(typeof(CollidingObject ))).SetWeapon(weapon);
+		GameObject collidingObject = (GameObject)Instantiate(collidingObjectsTypes[(int)effect.collidedType], effect.GetCurrentPos(), rotation);
+		collidingObject.transform.parent = this.gameObject.transform;
+		((CollidingObject )collidingObject.GetComponent(typeof(CollidingObject ))).SetOwner(collidingObjectOwner);
+		((CollidingObject )collidingObject.GetComponent(typeof(CollidingObject ))).SetEffect(effect);
+		((CollidingObject )collidingObject.GetComponent(typeof(CollidingObject ))).SetEntityManager(entManager);
+		((CollidingObject )collidingObject.GetComponent(typeof(CollidingObject ))).SetWeapon(weapon);
 	}
 }
