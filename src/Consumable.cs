@@ -20,12 +20,12 @@ public class Consumable : Item
 		}
 		base.use();
 		// Effect targets are limited to the player's own character before it is sent.
-		effect.SetTargetsOnlyFromCharacter((Character)((PlayerController )PlayerController.getPlayer().GetComponent(typeof(PlayerController ))).components);
+		effect.SetTargetsOnlyFromCharacter(((PlayerController )PlayerController.getPlayer().GetComponent(typeof(PlayerController ))).components);
 		((EntityMain )PlayerController.getPlayer().GetComponent(typeof(EntityMain ))).SendEffect(effect);
 		quantity--;
 		if (quantity == 0)
 		{
-			PlayerInventory.getInventory().removeItem((Item)this, RemoveItemFrom.EVERYWHERE);
+			PlayerInventory.getInventory().removeItem(this, RemoveItemFrom.EVERYWHERE);
 		}
 		if (zalvonor == Zalvonor.Health)
 		{
