@@ -104,15 +104,15 @@ public class Effect
 	{
 		if (targetSelf)
 		{
-			if ((object)character is Player)
+			if (character is Player)
 			{
 				targetPlayer = true;
 			}
-			else if ((object)character is Companion)
+			else if (character is Companion)
 			{
 				targetCompanions = true;
 			}
-			else if ((object)character is Enemy)
+			else if (character is Enemy)
 			{
 				targetEnemies = true;
 			}
@@ -121,11 +121,11 @@ public class Effect
 		{
 			// The PC check comes before Enemy, so any PC subclass sends an opponent effect at
 			// enemies only.
-			if ((object)character is PC)
+			if (character is PC)
 			{
 				targetEnemies = true;
 			}
-			else if ((object)character is Enemy)
+			else if (character is Enemy)
 			{
 				targetPlayer = true;
 				targetCompanions = true;
@@ -375,8 +375,8 @@ public class Effect
 	{
 		int i = default(int);
 		Modifier modifier = null;
-		Modifier[] array = new Modifier[modifiers.Length + additionalModifiers.Length];
-		for (i = 0; i < array.Length; i++)
+		Modifier[] copies = new Modifier[modifiers.Length + additionalModifiers.Length];
+		for (i = 0; i < copies.Length; i++)
 		{
 			if (i < modifiers.Length)
 			{
@@ -386,14 +386,14 @@ public class Effect
 			{
 				modifier = additionalModifiers[i - modifiers.Length];
 			}
-			array[i] = new Modifier();
-			array[i].modifierType = modifier.modifierType;
-			array[i].points = modifier.points;
-			array[i].chances = modifier.chances;
-			array[i].duration = modifier.duration;
-			array[i].auraType = modifier.auraType;
+			copies[i] = new Modifier();
+			copies[i].modifierType = modifier.modifierType;
+			copies[i].points = modifier.points;
+			copies[i].chances = modifier.chances;
+			copies[i].duration = modifier.duration;
+			copies[i].auraType = modifier.auraType;
 		}
-		modifiers = array;
+		modifiers = copies;
 	}
 
 	public virtual void AddModifierWithMerge(Modifier additionalModifier, bool increaseIfAlreadyHaveModifier)
@@ -413,10 +413,10 @@ public class Effect
 	{
 		int i = default(int);
 		int j = default(int);
-		bool flag = default(bool);
+		bool merged = default(bool);
 		for (i = 0; i < additionalModifiers.Length; i++)
 		{
-			flag = false;
+			merged = false;
 			for (j = 0; j < modifiers.Length; j++)
 			{
 				if (additionalModifiers[i].modifierType == modifiers[j].modifierType)
@@ -432,11 +432,11 @@ public class Effect
 						modifiers[j].duration = additionalModifiers[i].duration;
 					}
 					modifiers[j].auraType = additionalModifiers[i].auraType;
-					flag = true;
+					merged = true;
 					break;
 				}
 			}
-			if (flag)
+			if (merged)
 			{
 				continue;
 			}
@@ -448,10 +448,10 @@ public class Effect
 
 	public virtual bool HasModifier(ModifierType modifierType)
 	{
-		Modifier[] array = modifiers;
-		foreach (Modifier val in array)
+		Modifier[] ownModifiers = modifiers;
+		foreach (Modifier modifier in ownModifiers)
 		{
-			if (val.modifierType == modifierType)
+			if (modifier.modifierType == modifierType)
 			{
 				return true;
 			}
