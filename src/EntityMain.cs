@@ -1131,10 +1131,10 @@ using UnityEngine;
 		public virtual void AddExperience(int points)
 		{
 			//point Player (level up)
-			if(scriptPlayerController!=null) ((PC)scriptPlayerController.components).AddExperience(points);
+			if(scriptPlayerController!=null) scriptPlayerController.components.AddExperience(points);
 			
 			//point companions (level up)
-			if(scriptCompanionBehaviour!=null) ((PC)scriptCompanionBehaviour.components).AddExperience(points);
+			if(scriptCompanionBehaviour!=null) scriptCompanionBehaviour.components.AddExperience(points);
 			
 		}
 		
