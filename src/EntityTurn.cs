@@ -60,7 +60,7 @@ public class EntityTurn : MonoBehaviour
 
         Quaternion rot = character.transform.rotation;
         Vector3 euler = rot.eulerAngles;
-        euler.y = (float) RuntimeServices.UnboxSingle(angle);
+        euler.y = RuntimeServices.UnboxSingle(angle);
         rot.eulerAngles = euler;
         character.transform.rotation = rot;
     }
@@ -98,19 +98,19 @@ public class EntityTurn : MonoBehaviour
 
             // The target is moved by 360 so the turn goes the short way; for 350 to 10 the target
             // becomes 370, a turn of 20 degrees.
-            var each0 = nextAngle - prevAngle;
-            if (each0 > 180)
+            var delta = nextAngle - prevAngle;
+            if (delta > 180)
                 nextAngle -= 360;
-            else if (each0 < -180)
+            else if (delta < -180)
                 nextAngle += 360;
 
-            var each1 = nextAngle - prevAngle;
-            if (each1 < 0)
-                each1 = -each1;
+            var turnAngle = nextAngle - prevAngle;
+            if (turnAngle < 0)
+                turnAngle = -turnAngle;
 
             // The duration is in proportion to the turn angle, with fullTurnTime for 180 degrees.
             // A 90 degree turn at 0.5 seconds takes 0.25 seconds.
-            timeEnd = (fullTurnTime * each1) / 180;
+            timeEnd = (fullTurnTime * turnAngle) / 180;
             // If timeEnd is 0 the first LateUpdate goes to the else branch and snaps straight to
             // nextAngle, so there is no division by zero.
             timeCurrent = 0;
