@@ -15,15 +15,15 @@ public class EntityMouseCollisionAreaCheck : MonoBehaviour
         collisionArea = transform.Find("EntityCommonAtts/Areas/MouseCollisionArea").transform;
         Vector3 scale = collisionArea.lossyScale;
 
-        var each0 = scale;
+        var worldScale = scale;
         // The pick radius uses the largest world scale axis, so a sphere of that diameter covers
         // the whole area; for a scale of (2, 3, 1) radiusDouble is 3 and radius is 1.5.
-        if (each0.x >= each0.y && each0.x >= each0.z)
-            radiusDouble = each0.x;
-        else if (each0.y >= each0.z)
-            radiusDouble = each0.y;
+        if (worldScale.x >= worldScale.y && worldScale.x >= worldScale.z)
+            radiusDouble = worldScale.x;
+        else if (worldScale.y >= worldScale.z)
+            radiusDouble = worldScale.y;
         else
-            radiusDouble = each0.z;
+            radiusDouble = worldScale.z;
         radius = radiusDouble * 0.5f;
     }
 
