@@ -43,13 +43,13 @@ public class EntityTriggerAreaCheck : MonoBehaviour
 
         // The serialized radius is multiplied by the larger of the x and z world scales; y is
         // ignored. With radius 4 and a scale of (2, 1, 3) it becomes 12.
-        var each0 = scale;
+        var worldScale = scale;
         // Because Start multiplies radius in place, calling it again would scale the radius a
         // second time.
-        if (each0.x <= each0.z)
-            radius *= each0.z;
+        if (worldScale.x <= worldScale.z)
+            radius *= worldScale.z;
         else
-            radius *= each0.x;
+            radius *= worldScale.x;
 
         // radiusDouble is worked out once, after the scaling, and does not change when radius
         // changes later.
