@@ -208,7 +208,7 @@ public class Generator : MonoBehaviour
         
 		foreach (GameObject goTmp in objects)
 		{
-			Destroy(goTmp as GameObject);
+			Destroy(goTmp);
 		}
 		objects.Clear();
 	}
@@ -353,18 +353,18 @@ public class Generator : MonoBehaviour
         
         int generatorAngle = 45;
         var rotateX = this.gameObject.transform.rotation;
-        var eulerAngles2 = rotateX.eulerAngles;
-        eulerAngles2.y = generatorAngle;
-        rotateX.eulerAngles = eulerAngles2;
+        var generatorEuler = rotateX.eulerAngles;
+        generatorEuler.y = generatorAngle;
+        rotateX.eulerAngles = generatorEuler;
         this.gameObject.transform.rotation = rotateX;
         
 
 
         int managerAngle = 45;
         var rotatez = EntityManager.getManager().transform.rotation;
-        var eulerAngles3 = rotatez.eulerAngles;
-        eulerAngles3.y = managerAngle;
-        rotatez.eulerAngles = eulerAngles3;
+        var managerEuler = rotatez.eulerAngles;
+        managerEuler.y = managerAngle;
+        rotatez.eulerAngles = managerEuler;
         EntityManager.getManager().transform.rotation = rotatez;
         
         
@@ -474,7 +474,7 @@ public class Generator : MonoBehaviour
 		{
 			foreach (Room room in corridors)
 			{
-                (room as Room).setTilesetType(Utils.randomInt(0, mapSet.tileset.Length - 1), roomsIDMap, rotsIDMap, corridorsSidesMap, minX, minZ);
+                room.setTilesetType(Utils.randomInt(0, mapSet.tileset.Length - 1), roomsIDMap, rotsIDMap, corridorsSidesMap, minX, minZ);
 			}
 		}
 		
@@ -605,7 +605,7 @@ public class Generator : MonoBehaviour
 
 				if(state != 0) // el tiem no es vacio, dibujemoslo
 				{
-					var cLocalType = tileSetOrder[state - 1] as TileType;
+					var cLocalType = tileSetOrder[state - 1];
 					var cRot       = (int)((Array)typesIDMap[i])[j];
 					var cType      = cLocalType.id;
 					var cRotate    = cLocalType.rot;
@@ -678,7 +678,7 @@ public class Generator : MonoBehaviour
 									elevationChanged = true;
 									// 14 + cRot selects the ramp variants at indices 15 and 16 of
 									// tileSetOrder.
-									cType = (tileSetOrder[14 + cRot] as TileType).id;
+									cType = tileSetOrder[14 + cRot].id;
 									((Array)typesIDMap[i])[j] = cRot;
 									
 									RT.elevation = cRot;
@@ -703,7 +703,7 @@ public class Generator : MonoBehaviour
 									}
 									
 									elevationChanged = true;
-									cType = (tileSetOrder[14 + cRot] as TileType).id;
+									cType = tileSetOrder[14 + cRot].id;
 									((Array)typesIDMap[i])[j] = cRot;
 									
 									RT.elevation = cRot;
@@ -1159,7 +1159,7 @@ public class Generator : MonoBehaviour
 		Room r = null;
 		foreach (Room room in rooms)
 		{
-			r = room as Room;
+			r = room;
 			
 			// roomsSets++ != 0 skips the first room that qualifies, which keeps enemies out of it.
 			if(r.maxArea != 0 && (r.difficulty >= 0 && r.difficulty < setsProgress.length) && (roomsSets++) != 0)
@@ -1175,7 +1175,7 @@ public class Generator : MonoBehaviour
 		int id = 1;
         for(var x = 0; x < mapSet.difficultySets.Length; ++ x)
         {
-        	DifficultySet diffSet = (DifficultySet)mapSet.difficultySets[x];
+        	DifficultySet diffSet = mapSet.difficultySets[x];
 
 		    for(var y = 0; y < diffSet.enemiesCount && ((Array)setsProgress[x]).length != 0; ++ y)
 		    {
@@ -1205,7 +1205,7 @@ public class Generator : MonoBehaviour
 		
 		foreach (Room room in rooms)
 		{
-			r = room as Room;
+			r = room;
 			
 			r.spawnEnemies();
 			r.spawnContainers();
@@ -1242,7 +1242,7 @@ public class Generator : MonoBehaviour
 		    // difficulty, up to the highest set.
 		    if(room.isLeaf)
 		    {
-		        Room rom = room as Room;
+		        Room rom = room;
 		        
     		    if(rom.difficulty < mapSet.difficultySets.Length - 1)
     		        rom.setDifficulty(rom.difficulty+1);
@@ -2158,7 +2158,7 @@ public class Generator : MonoBehaviour
 		
 		foreach (Room room in rooms)
 		{
-			r = room as Room;
+			r = room;
 			if(r.difficulty == difficulty)
 			    ret.Push(r);
 		}
