@@ -12,7 +12,7 @@ public class ManagersCreator : MonoBehaviour {
 		// A prefab whose name already matches an object in the scene is skipped, so a manager
 		// reaching a later scene is never duplicated.
 		for(int it=0;prefabs != null && it<prefabs.Length;it++){
-			GameObject g = ((GameObject)prefabs[it]) as GameObject;
+			GameObject g = prefabs[it];
 			GameObject gexist = g ? GameObject.Find( g.name ) : null;
 			if( gexist == null){
 				if(g) {
