@@ -146,11 +146,11 @@ public class Player : PC
 		stats.resistances.acid = file.readInt();
 		stats.resistances.lightning = file.readInt();
 					
-		stats.SetDamagesBase((float)file.readInt());
-		stats.SetDamagesFire((float)file.readInt());
-		stats.SetDamagesIce((float)file.readInt());
-		stats.SetDamagesAcid((float)file.readInt());
-		stats.SetDamagesLightning((float)file.readInt());
+		stats.SetDamagesBase(file.readInt());
+		stats.SetDamagesFire(file.readInt());
+		stats.SetDamagesIce(file.readInt());
+		stats.SetDamagesAcid(file.readInt());
+		stats.SetDamagesLightning(file.readInt());
 		
 		stats.move.speed = file.readFloat();
 		
@@ -158,7 +158,7 @@ public class Player : PC
 	}
 
 	public virtual void saveMaps( IOSARLANGA file ){
-		file.writeInt( (int) mapsSeeds.Count );
+		file.writeInt( mapsSeeds.Count );
 		
 		foreach( DictionaryEntry entry in mapsSeeds ){
 			Hashtable dic = (entry.Value) as Hashtable;
@@ -167,9 +167,9 @@ public class Player : PC
 			
 			file.writeInt(dic.Count);
 			
-			foreach( DictionaryEntry entry2 in dic ){
-				file.writeInt( (int) entry2.Key );
-				file.writeInt( (int) entry2.Value );
+			foreach( DictionaryEntry pointEntry in dic ){
+				file.writeInt( (int) pointEntry.Key );
+				file.writeInt( (int) pointEntry.Value );
 			}
 			
 		}
