@@ -898,7 +898,7 @@ public class PlayerController : UnityEngine.MonoBehaviour
 	{
 		// Heading in degrees around Y from the +Z axis; for example, a target at +X from the
 		// player gives atan2(1, 0) = 90.
-		this.angleLooking = UnityEngine.Mathf.Atan2(targetPosX - this.transform.position.x, targetPosZ - this.transform.position.z) * 180f / (float)UnityEngine.Mathf.PI;
+		this.angleLooking = UnityEngine.Mathf.Atan2(targetPosX - this.transform.position.x, targetPosZ - this.transform.position.z) * 180f / UnityEngine.Mathf.PI;
 		this.entityMain.Turn(this.angleLooking, false);
 	}
 	public virtual void Goto(float posX, float posZ)
@@ -1769,8 +1769,8 @@ public class PlayerController : UnityEngine.MonoBehaviour
 		}
 		for (int i = 0; i < UnityScript.Lang.Extensions.get_length(renderers); i++)
 		{
-			UnityEngine.Component component = renderers[i];
-			((UnityEngine.Renderer)component).enabled = true;
+			UnityEngine.Component shieldRenderer = renderers[i];
+			((UnityEngine.Renderer)shieldRenderer).enabled = true;
 		}
 		foreach (UnityEngine.Component emitter in emitters)
 		{
@@ -1802,8 +1802,8 @@ public class PlayerController : UnityEngine.MonoBehaviour
 		}
 		for (int i = 0; i < UnityScript.Lang.Extensions.get_length(renderers); i++)
 		{
-			UnityEngine.Component component = renderers[i];
-			((UnityEngine.Renderer)component).enabled = false;
+			UnityEngine.Component shieldRenderer = renderers[i];
+			((UnityEngine.Renderer)shieldRenderer).enabled = false;
 		}
 		foreach (UnityEngine.Component emitter in emitters)
 		{
