@@ -86,7 +86,7 @@ public class QuestLoguer
 			portalZ=(player.transform.position.z+1);
 		}
 		QuestSystem.portalDataRef=new PortalData(9000,ql.inMapType,ql.inMapId,eRoomType.NONE_ROOM,portalX,portalZ,true);
-		((PortalData)QuestSystem.portalDataRef).setDest(ql.portal.world,ql.portal.level,((eRoomType)ql.portal.toRoomId),ql.portal.toX,ql.portal.toZ,9001);
+		QuestSystem.portalDataRef.setDest(ql.portal.world,ql.portal.level,((eRoomType)ql.portal.toRoomId),ql.portal.toX,ql.portal.toZ,9001);
 		// activePortals maps map type to a table of map id to a list of PortalData; missing levels
 		// are created before pushing.
 		if(QuestSystem.QS.activePortals.ContainsKey(ql.inMapType))
@@ -103,7 +103,7 @@ public class QuestLoguer
 		// The return portal points back at the first one, and the two tags 9000 and 9001 name each
 		// other.
 		QuestSystem.backToThePortalDataRef=new PortalData(9001,ql.portal.world,ql.portal.level,((eRoomType)ql.portal.toRoomId),ql.portal.toX,ql.portal.toZ,true);
-		((PortalData)QuestSystem.backToThePortalDataRef).setDest(ql.inMapType,ql.inMapId,eRoomType.NONE_ROOM,portalX,portalZ,9000);
+		QuestSystem.backToThePortalDataRef.setDest(ql.inMapType,ql.inMapId,eRoomType.NONE_ROOM,portalX,portalZ,9000);
 		if(QuestSystem.QS.activePortals.ContainsKey(ql.portal.world))
 		{
 			if(!RuntimeServices.ToBool(RuntimeServices.Invoke(QuestSystem.QS.activePortals[ql.portal.world],"ContainsKey",new object[]{ql.portal.level})))
@@ -133,7 +133,7 @@ public class QuestLoguer
 		removePortal();
 		// The outgoing portal always stands beside the player, with no fixed-position override.
 		QuestSystem.portalDataRef=new PortalData(9000,townPortalWorldId,townPortalLevelId,eRoomType.NONE_ROOM,player.transform.position.x-1,player.transform.position.z+1,true);
-		((PortalData)QuestSystem.portalDataRef).setDest(townPortalStarhavenWorld,townPortalStarhavenLevel,eRoomType.NONE_ROOM,townPortalStarhavenX,townPortalStarhavenZ,9001);
+		QuestSystem.portalDataRef.setDest(townPortalStarhavenWorld,townPortalStarhavenLevel,eRoomType.NONE_ROOM,townPortalStarhavenX,townPortalStarhavenZ,9001);
 		if(QuestSystem.QS.activePortals.ContainsKey(townPortalWorldId))
 		{
 			if(!RuntimeServices.ToBool(RuntimeServices.Invoke(QuestSystem.QS.activePortals[townPortalWorldId],"ContainsKey",new object[]{townPortalLevelId})))
@@ -146,7 +146,7 @@ public class QuestLoguer
 		}
 		(RuntimeServices.GetSlice(QuestSystem.QS.activePortals[townPortalWorldId],"",new object[]{townPortalLevelId}) as Array).Push(QuestSystem.portalDataRef);
 		QuestSystem.backToThePortalDataRef=new PortalData(9001,townPortalStarhavenWorld,townPortalStarhavenLevel,eRoomType.NONE_ROOM,townPortalStarhavenX,townPortalStarhavenZ,true);
-		((PortalData)QuestSystem.backToThePortalDataRef).setDest(townPortalWorldId,townPortalLevelId,eRoomType.NONE_ROOM,player.transform.position.x-1,player.transform.position.z+1,9000);
+		QuestSystem.backToThePortalDataRef.setDest(townPortalWorldId,townPortalLevelId,eRoomType.NONE_ROOM,player.transform.position.x-1,player.transform.position.z+1,9000);
 		if(QuestSystem.QS.activePortals.ContainsKey(townPortalStarhavenWorld))
 		{
 			if(!RuntimeServices.ToBool(RuntimeServices.Invoke(QuestSystem.QS.activePortals[townPortalStarhavenWorld],"ContainsKey",new object[]{townPortalStarhavenLevel})))
@@ -181,7 +181,7 @@ public class QuestLoguer
 			portalZ=(player.transform.position.z+1);
 		}
 		QuestSystem.portalDataRef=new PortalData(9000,QuestSystem.mapType,QuestSystem.mapID,eRoomType.NONE_ROOM,portalX,portalZ,true);
-		((PortalData)QuestSystem.portalDataRef).setDest(world,1,eRoomType.FIRST_ROOM,-1,-1,9001);
+		QuestSystem.portalDataRef.setDest(world,1,eRoomType.FIRST_ROOM,-1,-1,9001);
 		if(QuestSystem.QS.activePortals.ContainsKey(QuestSystem.mapType))
 		{
 			if(!RuntimeServices.ToBool(RuntimeServices.Invoke(QuestSystem.QS.activePortals[QuestSystem.mapType],"ContainsKey",new object[]{QuestSystem.mapID})))
@@ -194,7 +194,7 @@ public class QuestLoguer
 		}
 		(RuntimeServices.GetSlice(QuestSystem.QS.activePortals[QuestSystem.mapType],"",new object[]{QuestSystem.mapID}) as Array).Push(QuestSystem.portalDataRef);
 		QuestSystem.backToThePortalDataRef=new PortalData(9001,world,1,eRoomType.FIRST_ROOM,-1,-1,true);
-		((PortalData)QuestSystem.backToThePortalDataRef).setDest(QuestSystem.mapType,QuestSystem.mapID,eRoomType.NONE_ROOM,portalX,portalZ,9000);
+		QuestSystem.backToThePortalDataRef.setDest(QuestSystem.mapType,QuestSystem.mapID,eRoomType.NONE_ROOM,portalX,portalZ,9000);
 		if(QuestSystem.QS.activePortals.ContainsKey(world))
 		{
 			if(!RuntimeServices.ToBool(RuntimeServices.Invoke(QuestSystem.QS.activePortals[world],"ContainsKey",new object[]{1})))
@@ -215,7 +215,7 @@ public class QuestLoguer
 	{
 		removePortal();
 		QuestSystem.portalDataRef=new PortalData(9000,portal.at.world,portal.at.level,((eRoomType)portal.at.toRoomId),portal.at.toX,portal.at.toZ,true);
-		((PortalData)QuestSystem.portalDataRef).setDest(portal.to.world,portal.to.level,((eRoomType)portal.to.toRoomId),portal.to.toX,portal.to.toZ,9001);
+		QuestSystem.portalDataRef.setDest(portal.to.world,portal.to.level,((eRoomType)portal.to.toRoomId),portal.to.toX,portal.to.toZ,9001);
 		if(QuestSystem.QS.activePortals.ContainsKey(portal.at.world))
 		{
 			if(!RuntimeServices.ToBool(RuntimeServices.Invoke(QuestSystem.QS.activePortals[portal.at.world],"ContainsKey",new object[]{portal.at.level})))
@@ -228,7 +228,7 @@ public class QuestLoguer
 		}
 		(RuntimeServices.GetSlice(QuestSystem.QS.activePortals[portal.at.world],"",new object[]{portal.at.level}) as Array).Push(QuestSystem.portalDataRef);
 		QuestSystem.backToThePortalDataRef=new PortalData(9001,portal.to.world,portal.to.level,((eRoomType)portal.to.toRoomId),portal.to.toX,portal.to.toZ,true);
-		((PortalData)QuestSystem.backToThePortalDataRef).setDest(portal.at.world,portal.at.level,((eRoomType)portal.at.toRoomId),portal.at.toX,portal.at.toZ,9000);
+		QuestSystem.backToThePortalDataRef.setDest(portal.at.world,portal.at.level,((eRoomType)portal.at.toRoomId),portal.at.toX,portal.at.toZ,9000);
 		if(QuestSystem.QS.activePortals.ContainsKey(portal.to.world))
 		{
 			if(!RuntimeServices.ToBool(RuntimeServices.Invoke(QuestSystem.QS.activePortals[portal.to.world],"ContainsKey",new object[]{portal.to.level})))
@@ -251,31 +251,31 @@ public class QuestLoguer
 		if(!RuntimeServices.EqualityOperator(QuestSystem.portalDataRef,null))
 		{
 		    // This lookup expects the map and level entries made when the portal was opened.
-		    object value = RuntimeServices.GetSlice(QuestSystem.QS.activePortals[((PortalData)QuestSystem.portalDataRef).inMapType],"",new object[]{((PortalData)QuestSystem.portalDataRef).inMapId});
+		    object value = RuntimeServices.GetSlice(QuestSystem.QS.activePortals[QuestSystem.portalDataRef.inMapType],"",new object[]{QuestSystem.portalDataRef.inMapId});
 		    if (!(value is Array)) value = Boo.Lang.Runtime.RuntimeServices.Coerce(value, typeof(Array));
 			Array ar=(Array)value;
 			for(int i=0; i<ar.length; i++)
-				if(RuntimeServices.EqualityOperator(ar[i],QuestSystem.portalDataRef) || RuntimeServices.EqualityOperator(((UnityRuntimeServices.GetProperty(ar[i],"tag"))),((PortalData)QuestSystem.portalDataRef).tag))
+				if(RuntimeServices.EqualityOperator(ar[i],QuestSystem.portalDataRef) || RuntimeServices.EqualityOperator(((UnityRuntimeServices.GetProperty(ar[i],"tag"))),QuestSystem.portalDataRef.tag))
 				{
 					ar.RemoveAt(i);
 					// Setting i to the length ends the loop after the first match, so only one
 					// entry per side is removed.
 					i=ar.length;
-					EntityManager.getManager().destroyEntity(QuestSystem.QS.getEntityByTag(((PortalData)QuestSystem.portalDataRef).tag));
+					EntityManager.getManager().destroyEntity(QuestSystem.QS.getEntityByTag(QuestSystem.portalDataRef.tag));
 				}
 		}
 		// The refs themselves are not cleared here; the spawn methods replace them right after.
 		if(!RuntimeServices.EqualityOperator(QuestSystem.backToThePortalDataRef,null))
 		{
-		    object value = RuntimeServices.GetSlice(QuestSystem.QS.activePortals[((PortalData)QuestSystem.backToThePortalDataRef).inMapType],"",new object[]{((PortalData)QuestSystem.backToThePortalDataRef).inMapId});
+		    object value = RuntimeServices.GetSlice(QuestSystem.QS.activePortals[QuestSystem.backToThePortalDataRef.inMapType],"",new object[]{QuestSystem.backToThePortalDataRef.inMapId});
 		    if (!(value is Array)) value = Boo.Lang.Runtime.RuntimeServices.Coerce(value, typeof(Array));
 			Array ar=(Array)value;
 			for(int i=0; i<ar.length; i++)
-				if(RuntimeServices.EqualityOperator(ar[i],QuestSystem.backToThePortalDataRef) || RuntimeServices.EqualityOperator(((UnityRuntimeServices.GetProperty(ar[i],"tag"))),((PortalData)QuestSystem.backToThePortalDataRef).tag))
+				if(RuntimeServices.EqualityOperator(ar[i],QuestSystem.backToThePortalDataRef) || RuntimeServices.EqualityOperator(((UnityRuntimeServices.GetProperty(ar[i],"tag"))),QuestSystem.backToThePortalDataRef.tag))
 				{
 					ar.RemoveAt(i);
 					i=ar.length;
-					EntityManager.getManager().destroyEntity(QuestSystem.QS.getEntityByTag(((PortalData)QuestSystem.backToThePortalDataRef).tag));
+					EntityManager.getManager().destroyEntity(QuestSystem.QS.getEntityByTag(QuestSystem.backToThePortalDataRef.tag));
 				}
 		}
 	}
