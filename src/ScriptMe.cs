@@ -108,7 +108,7 @@ public class ScriptMe
 			}
 			if (VERBOSE)
 			{
-				Debug.Log((object)"ojo... socket debugging may crash the sarlangas");
+				Debug.Log("ojo... socket debugging may crash the sarlangas");
 			}
 			if (socket != null && !socket.isConnected())
 			{
@@ -190,11 +190,11 @@ public class ScriptMe
 		{
 			if (VERBOSE)
 			{
-				Debug.Log((object)"CONSOLE");
+				Debug.Log("CONSOLE");
 			}
 			if (VERBOSE)
 			{
-				Debug.Log((object)("Loading script: " + level));
+				Debug.Log("Loading script: " + level);
 			}
 			if (VERBOSE)
 			{
@@ -220,12 +220,12 @@ public class ScriptMe
 		script_level_count = stream.readUnsignedByte();
 		if (DEBUG && VERBOSE)
 		{
-			Debug.Log((object)("Scripts count " + script_level_count));
+			Debug.Log("Scripts count " + script_level_count);
 		}
 		global_trigger_count = stream.readUnsignedByte();
 		if (DEBUG && VERBOSE)
 		{
-			Debug.Log((object)("global_trigger_count " + global_trigger_count));
+			Debug.Log("global_trigger_count " + global_trigger_count);
 		}
 		// Header layout: level count, global trigger count, then one trigger-count byte per level,
 		// followed by data offsets.
@@ -234,7 +234,7 @@ public class ScriptMe
 		script_has_or = new bool[trigger_count];
 		if (DEBUG && VERBOSE)
 		{
-			Debug.Log((object)("level trigger count " + (trigger_count - global_trigger_count)));
+			Debug.Log("level trigger count " + (trigger_count - global_trigger_count));
 		}
 		// Moves past the remaining per-level count bytes, leaving the stream just before the two
 		// offset shorts.
@@ -384,7 +384,7 @@ public class ScriptMe
 	
 	public virtual void setVars(int[] what)
 	{
-		for (int i = 0; i < Extensions.get_length((int[])what); i++)
+		for (int i = 0; i < Extensions.get_length(what); i++)
 		{
 			script_var[i] = what[i];
 		}
@@ -554,7 +554,7 @@ public class ScriptMe
 					{
 						if (VERBOSE)
 						{
-							Debug.Log((object)(("Triggered: " + _h + " on ") + ((_h < 800000) ? ("Level " + script_current) : "Global")));
+							Debug.Log(("Triggered: " + _h + " on ") + ((_h < 800000) ? ("Level " + script_current) : "Global"));
 						}
 						debug("TRIGGER");
 						debugInt(j);
@@ -582,7 +582,7 @@ public class ScriptMe
 							script_var[tri[1]] = tri[2];
 							if (VERBOSE)
 							{
-								Debug.Log((object)((("SET_VAR[" + tri[1]) + "] = ") + tri[2]));
+								Debug.Log((("SET_VAR[" + tri[1]) + "] = ") + tri[2]);
 							}
 							if (DEBUG)
 							{
@@ -605,7 +605,7 @@ public class ScriptMe
 								debugSend();
 								if (VERBOSE)
 								{
-									Debug.Log((object)((((("######  SETTING TIMMER " + tri[1]) + " FOR ") + tri[2]) + " ms")));
+									Debug.Log((((("######  SETTING TIMMER " + tri[1]) + " FOR ") + tri[2]) + " ms"));
 								}
 							}
 						}
@@ -619,7 +619,7 @@ public class ScriptMe
 							{
 								if (VERBOSE)
 								{
-									Debug.Log((object)("SETTING QUEST TO: " + tri[1]));
+									Debug.Log("SETTING QUEST TO: " + tri[1]);
 								}
 							}
 							// Reloading in the middle of the loop replaces trigger_count and the
@@ -627,7 +627,7 @@ public class ScriptMe
 							load(tri[1]);
 							if (tri[1] > 1)
 							{
-								((PlayerController)(object)PlayerController.getPlayer().GetComponent(typeof(PlayerController))).gameReport.CompleteQuest();
+								((PlayerController)PlayerController.getPlayer().GetComponent(typeof(PlayerController))).gameReport.CompleteQuest();
 							}
 						}
 						else if (_tipo == IScriptEvent.INC_VAR)
