@@ -118,11 +118,11 @@ public partial class Scroll : Consumable
         string txt = null;
 
         txt = "<C=1.0,1.0,1.0 A=20>Scroll\n";
-        txt = System.String.Concat(txt, (string)System.String.Concat("<C=0.12,0.7,1.0 A=00>", (string)this.spellReference.title.ToUpper()));
+        txt = System.String.Concat(txt, System.String.Concat("<C=0.12,0.7,1.0 A=00>", this.spellReference.title.ToUpper()));
         txt = System.String.Concat(txt, "\n");
-        txt = System.String.Concat(txt, (string)this.spellReference.getToolTipDescription());
+        txt = System.String.Concat(txt, this.spellReference.getToolTipDescription());
         txt = System.String.Concat(txt, "\n");
-        txt = System.String.Concat(txt, (string)this.getToolTipPrice());
+        txt = System.String.Concat(txt, this.getToolTipPrice());
 
         return txt;
     }
