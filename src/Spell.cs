@@ -156,34 +156,34 @@ public partial class Spell : Ussable
     {
         string txt = null;
 
-        txt = System.String.Concat("<A=00>", (string)TextManager.Get().Text(this.description));
+        txt = System.String.Concat("<A=00>", TextManager.Get().Text(this.description));
 
         if (this.useCurrentWeaponModifiers)
-            txt = System.String.Concat(txt, (string)System.String.Concat("\n\n<A=00>", (string)TextManager.Get().Text("Uses Weapon Modifier")));
+            txt = System.String.Concat(txt, System.String.Concat("\n\n<A=00>", TextManager.Get().Text("Uses Weapon Modifier")));
         else
             txt = System.String.Concat(txt, "\n<A=00>");
 
         if (this.useCharacterAttributes)
-            txt = System.String.Concat(txt, (string)System.String.Concat("\n<A=00>", (string)TextManager.Get().Text("Uses Main Attribute Modifier")));
+            txt = System.String.Concat(txt, System.String.Concat("\n<A=00>", TextManager.Get().Text("Uses Main Attribute Modifier")));
 
         if (this.effect.targetSelf)
-            txt = System.String.Concat(txt, (string)System.String.Concat("\n<A=00>", (string)TextManager.Get().Text("Not stackable")));
+            txt = System.String.Concat(txt, System.String.Concat("\n<A=00>", TextManager.Get().Text("Not stackable")));
 
         if (this.effect.entsQuant == 1)
-            txt = System.String.Concat(txt, (string)System.String.Concat("\n<A=00>", (string)TextManager.Get().Text("Target: Single")));
+            txt = System.String.Concat(txt, System.String.Concat("\n<A=00>", TextManager.Get().Text("Target: Single")));
         else
-            txt = System.String.Concat(txt, (string)System.String.Concat("\n<A=00>", (string)TextManager.Get().Text("Target: Area")));
+            txt = System.String.Concat(txt, System.String.Concat("\n<A=00>", TextManager.Get().Text("Target: Area")));
 
         // The cost is rounded down for display, so 12.7 shows as 12; a free spell shows no cost
         // line.
         if (this.manaCost > 0)
-            txt = System.String.Concat(txt, (string)System.String.Concat((string)System.String.Concat("\n\n<A=00>", (string)TextManager.Get().Text("Mana cost: ")), (System.Int32)Mathf.FloorToInt(this.manaCost)));
+            txt = System.String.Concat(txt, System.String.Concat(System.String.Concat("\n\n<A=00>", TextManager.Get().Text("Mana cost: ")), Mathf.FloorToInt(this.manaCost)));
         else
             txt = System.String.Concat(txt, "\n");
 
         foreach (Modifier mod in this.effect.modifiers)
         {
-            txt = System.String.Concat(txt, (string)System.String.Concat("\n<A=00>", (string)mod.GetToolTipString()));
+            txt = System.String.Concat(txt, System.String.Concat("\n<A=00>", mod.GetToolTipString()));
         }
 
         return txt;
@@ -203,21 +203,21 @@ public partial class Spell : Ussable
 
         PlayerController player = ((PlayerController)pr.GetComponent(typeof(PlayerController)));
 
-        txt = System.String.Concat((string)System.String.Concat("<C=1.0,1.0,1.0 A=20>", (string)TextManager.Get().Text("Power")), "\n");
+        txt = System.String.Concat(System.String.Concat("<C=1.0,1.0,1.0 A=20>", TextManager.Get().Text("Power")), "\n");
 
         if (spell.HasBeenLearned())
         {
-            txt = System.String.Concat(txt, (string)System.String.Concat((string)System.String.Concat((string)System.String.Concat((string)System.String.Concat("<C=0.12,0.7,1.0 A=00>", (string)TextManager.Get().Text(spell.title.ToUpper())), "  "), (string)TextManager.Get().Text("Lvl. ")), spell.level));
+            txt = System.String.Concat(txt, System.String.Concat(System.String.Concat(System.String.Concat(System.String.Concat("<C=0.12,0.7,1.0 A=00>", TextManager.Get().Text(spell.title.ToUpper())), "  "), TextManager.Get().Text("Lvl. ")), spell.level));
         }
         else
         {
-            txt = System.String.Concat(txt, (string)System.String.Concat("<C=1.0,0.0,0.0 A=00>", (string)TextManager.Get().Text(spell.title.ToUpper())));
+            txt = System.String.Concat(txt, System.String.Concat("<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text(spell.title.ToUpper())));
 
             // The "(Not learned)" note appears only when the player meets the level restriction;
             // otherwise a restriction line is added further down.
             if (spell.IsAvailableToLearn(player.components.level))
             {
-                txt = System.String.Concat(txt, (string)System.String.Concat("\n<C=1.0,1.0,1.0 A=00>", (string)TextManager.Get().Text("(Not learned)")));
+                txt = System.String.Concat(txt, System.String.Concat("\n<C=1.0,1.0,1.0 A=00>", TextManager.Get().Text("(Not learned)")));
             }
         }
 
@@ -226,15 +226,15 @@ public partial class Spell : Ussable
 
         if (!spell.HasBeenLearned() && !spell.IsAvailableToLearn(player.components.level))
         {
-            txt = System.String.Concat(txt, (string)System.String.Concat((string)System.String.Concat("\n\n<C=1.0,0.0,0.0 A=00>", (string)TextManager.Get().Text("Restriction level ")), spell.ownerLevelRestriction));
+            txt = System.String.Concat(txt, System.String.Concat(System.String.Concat("\n\n<C=1.0,0.0,0.0 A=00>", TextManager.Get().Text("Restriction level ")), spell.ownerLevelRestriction));
         }
         // Next-level values are shown only for learned spells still under the level cap.
         if (spell.HasBeenLearned() && !Spell.SpellIsInLevelRange(spell.level))
         {
             txt = System.String.Concat(txt, "\n\n<A=00>-------------------------------------------------");
 
-            txt = System.String.Concat(txt, (string)System.String.Concat("\n<A=00>", (string)TextManager.Get().Text("Next Level:")));
-            txt = System.String.Concat(txt, (string)System.String.Concat((string)System.String.Concat("\n\n<A=00>", (string)TextManager.Get().Text("Mana cost: ")), (System.Int32)Mathf.FloorToInt(spell.manaCost + spell.manaCostAdditionalPerLevel)));
+            txt = System.String.Concat(txt, System.String.Concat("\n<A=00>", TextManager.Get().Text("Next Level:")));
+            txt = System.String.Concat(txt, System.String.Concat(System.String.Concat("\n\n<A=00>", TextManager.Get().Text("Mana cost: ")), Mathf.FloorToInt(spell.manaCost + spell.manaCostAdditionalPerLevel)));
 
             // Modifiers are matched to per-level increments by position, so
             // effectModifiersAdditionalPerLevel needs at least as many entries as the effect has
@@ -253,7 +253,7 @@ public partial class Spell : Ussable
                 result.duration += (mod.duration + spell.effectModifiersAdditionalPerLevel[modifierIndex].duration);
                 modifierIndex++;
 
-                txt = System.String.Concat(txt, (string)System.String.Concat("\n<A=00>", (string)result.GetToolTipString()));
+                txt = System.String.Concat(txt, System.String.Concat("\n<A=00>", result.GetToolTipString()));
             }
         }
 
