@@ -59,7 +59,7 @@ public class UArea : UGUIObject {
 		
 		// Presses are only claimed while both the anchor target and its parent are enabled, so
 		// hidden panels do not block the mouse.
-		if(!((Behaviour)anchor.anchoredTo).enabled || !((Behaviour)anchor.anchoredTo.parent).enabled) return;
+		if(!anchor.anchoredTo.enabled || !anchor.anchoredTo.parent.enabled) return;
 		if(processFlagLeft) EntityManager.mouseLButtonDenied = true;
 		if(processFlagRight) EntityManager.mouseRButtonDenied = true;
 	}
