@@ -84,19 +84,19 @@ public class UCharDesc : USprite {
 		
 		AchievementController controller = AchievementController.GetInstance();
 		
-		SetupAchievementButton((Achievement)controller.classAct);
-		SetupAchievementButton((Achievement)controller.genderNeutral);
-		SetupAchievementButton((Achievement)controller.goldMiner);
-		SetupAchievementButton((Achievement)controller.goblinVanquisher);
-		SetupAchievementButton((Achievement)controller.pWn3d);
-		SetupAchievementButton((Achievement)controller.couchPotatoe);
-		SetupAchievementButton((Achievement)controller.speedyMcSpeeder);
-		SetupAchievementButton((Achievement)controller.levelUp);
-		SetupAchievementButton((Achievement)controller.powerpuffGamer);
-		SetupAchievementButton((Achievement)controller.generous);
-		SetupAchievementButton((Achievement)controller.andThenThereWereNone);
-		SetupAchievementButton((Achievement)controller.bossman);
-		SetupAchievementButton((Achievement)controller.totallyWorthit);
+		SetupAchievementButton(controller.classAct);
+		SetupAchievementButton(controller.genderNeutral);
+		SetupAchievementButton(controller.goldMiner);
+		SetupAchievementButton(controller.goblinVanquisher);
+		SetupAchievementButton(controller.pWn3d);
+		SetupAchievementButton(controller.couchPotatoe);
+		SetupAchievementButton(controller.speedyMcSpeeder);
+		SetupAchievementButton(controller.levelUp);
+		SetupAchievementButton(controller.powerpuffGamer);
+		SetupAchievementButton(controller.generous);
+		SetupAchievementButton(controller.andThenThereWereNone);
+		SetupAchievementButton(controller.bossman);
+		SetupAchievementButton(controller.totallyWorthit);
 	}
 	
 	/// <summary>
