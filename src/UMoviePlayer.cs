@@ -52,9 +52,9 @@ public class UMoviePlayer : MonoBehaviour
 		inset.yMax = Screen.height / 2;
 		this.guiTexture.pixelInset = inset;
 		
-		((AudioSource)this.audio).clip = movie.audioClip;
+		this.audio.clip = movie.audioClip;
 		movie.Play();
-		((AudioSource)this.audio).Play();
+		this.audio.Play();
 		
 		isLaunched = true;
 	}
