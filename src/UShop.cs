@@ -185,7 +185,7 @@ public class UShop : USprite {
 					// rest.
 					if(uSrc.itemReference.quantity>quant) {
 						UUssable tUUssable = (UUssable)slotSrc.createObject(this.gameObject.name, typeof(UUssable));
-						tUUssable.setItemReference((Ussable)uSrc.itemReference.Clone());
+						tUUssable.setItemReference(uSrc.itemReference.Clone());
 						
 						tUUssable.itemReference.quantity = quant;
 						uSrc.itemReference.quantity -= quant;
@@ -216,7 +216,7 @@ public class UShop : USprite {
 					}
 				}
 				else { //If there is content on the destination:
-					UUssable uD = ((Ussable)slotDest.getContent()).getUI();
+					UUssable uD = slotDest.getContent().getUI();
 					uD.itemReference.quantity += quant;
 
 					/* DoWant Achievement */
@@ -279,14 +279,14 @@ public class UShop : USprite {
 	{
 		// Shop to player is a purchase, so the total is negated: value 50 with quant 3 costs 150
 		// gold.
-		int val = value*quant;
+		int goldChange = value*quant;
 		if(currentOwner==OwnerType.SHOP) {
 			((PlayerController)(PlayerController.getPlayer().GetComponent(typeof(PlayerController)))).gameReport.BuyItems(quant,value);
-			val=-val;
+			goldChange=-goldChange;
 		}else{
 			((PlayerController)(PlayerController.getPlayer().GetComponent(typeof(PlayerController)))).gameReport.SellItem(quant);
 		}
-		PlayerInventory.getInventory().giveGold(val);
+		PlayerInventory.getInventory().giveGold(goldChange);
 	}
 	
 	/// <summary>
