@@ -39,7 +39,7 @@ using UnityEngine;
 			// quantity, for example 3 + 5 = 8, and the old content is destroyed.
 			if (uContainerReference.stackable && content) { 
 			
-				Item anotherContainerReference = getContent() as Item;
+				Item anotherContainerReference = getContent();
 				
 				if ( anotherContainerReference != null  && anotherContainerReference.title.Length != 0 &&  anotherContainerReference.stackable) {
 						if (anotherContainerReference.getType() == uContainerReference.getType() && 
@@ -133,7 +133,7 @@ using UnityEngine;
 					Item iContainerReference;
 					if (uContainerReference.stackable && content) { 
 					
-						 iContainerReference = getContent() as Item; 
+						 iContainerReference = getContent(); 
 						if (iContainerReference.getType() == uContainerReference.getType() && iContainerReference.title == uContainerReference.title  && iContainerReference != uContainerReference) stackedItems = true; 
 					
 					}
@@ -182,7 +182,7 @@ using UnityEngine;
 	
 	public override void refreshToolTip() { 
 	
-			Item utem = getContent() as Item;
+			Item utem = getContent();
 			
 			if (utem == null) clearToolTip(); 
 			else {
