@@ -31,7 +31,7 @@ public class UUssableLink : UUssableContainer {
 	public virtual UAnimatedTexture getLinkImage() { return linkImage; } 
 	public override void refreshToolTip() {
 		if (ussableReference != null)  {
-			if  (ussableReference == QuickbarSelect.attackReference) toolTip =    (PlayerInventory.getInventory().GetCurrentWeapon() as Item).getToolTipText();
+			if  (ussableReference == QuickbarSelect.attackReference) toolTip =    PlayerInventory.getInventory().GetCurrentWeapon().getToolTipText();
 			else  toolTip = ussableReference.getToolTipText(); 
 		}
 		else toolTip = "Right click to place a Power or Potion for quick use";
