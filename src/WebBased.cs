@@ -55,7 +55,7 @@ public class WebBased
 				{
 					finished = true;
 					downloading = false;
-					Debug.LogError((object)("www.url: " + wwwStream.url + "\nstreamer.error:" + wwwStream.error + string.Empty));
+					Debug.LogError("www.url: " + wwwStream.url + "\nstreamer.error:" + wwwStream.error + string.Empty);
 					OnError(wwwStream.error);
 				}
 				else
