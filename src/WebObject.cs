@@ -27,10 +27,10 @@ public class WebObject : WebResource
 		{
 		if ( (bool)linkedObject )
 			{
-			GameObject ot = (GameObject)( (GameObject)GetResource().GetObject() );
+			GameObject ot = (GameObject)GetResource().GetObject();
 			// Pauses character updates while the copy is created and trimmed.
 			WebBasedCharacter.holdMeSucker = true;
-			GameObject newOt = (GameObject)( (GameObject)GameObject.Instantiate( ot, Vector3.zero, Quaternion.identity ) );
+			GameObject newOt = (GameObject)GameObject.Instantiate( ot, Vector3.zero, Quaternion.identity );
 			foreach ( Transform childTransform in newOt.gameObject.transform )
 				{
 				if ( childTransform.name != ObjectWanted )
