@@ -141,12 +141,12 @@ public	virtual void Start () {
 		animator.transform.eulerAngles = angles;
 		animator.localScale = prefab.transform.localScale;
 		animator.transform.rotation = prefab.transform.rotation; 
-		float newAngle2 = animator.parent.transform.eulerAngles.y;
-		Vector3 angles2;
-		angles2 = animator.transform.eulerAngles;
-		angles2.y = newAngle2;
+		float parentYaw = animator.parent.transform.eulerAngles.y;
+		Vector3 prefabAngles;
+		prefabAngles = animator.transform.eulerAngles;
+		prefabAngles.y = parentYaw;
 
-		animator.transform.eulerAngles = angles2;
+		animator.transform.eulerAngles = prefabAngles;
 
 		if(playerPreview){
 		previewGO =  (GameObject)Instantiate(playerPreview.gameObject);
@@ -159,20 +159,20 @@ public	virtual void Start () {
 		previewAnim.transform.localPosition = Vector3.zero;
 		previewAnim.transform.localScale = prefab.transform.localScale;
 		
-		Vector3 angles2_2;
-		angles2_2 = previewAnim.transform.eulerAngles;
+		Vector3 previewAngles;
+		previewAngles = previewAnim.transform.eulerAngles;
 		// Yaw 180 turns the preview model toward the preview camera.
-		angles2_2.y = 180;
-		previewAnim.transform.eulerAngles = angles2_2;
+		previewAngles.y = 180;
+		previewAnim.transform.eulerAngles = previewAngles;
 		
 		previewGO.transform.parent = transform;
 		if(catPrefab != null){
 			GameObject newCat = (GameObject)Instantiate(catPrefab);
 			newCat.transform.position = new Vector3(0, 999, 0);
-			Vector3 angles3;
-			angles3 = newCat.transform.eulerAngles;
-			angles3.y = 180;
-			newCat.transform.eulerAngles = angles3;
+			Vector3 catAngles;
+			catAngles = newCat.transform.eulerAngles;
+			catAngles.y = 180;
+			newCat.transform.eulerAngles = catAngles;
 			newCat.transform.parent = previewGO.transform;
 		}
 		previewSet=false;
