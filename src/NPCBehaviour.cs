@@ -218,8 +218,8 @@ public class NPCBehaviour : MonoBehaviour
         if (newState != NPC_STATE_WAITING_WANDERING)
         {
             int i = 0;
-            ParticleEmitter[] tempWandering = this.wanderingParticleSystems;
-            for (int tempWanderingCount = tempWandering.Length; i < tempWanderingCount; i++) tempWandering[i].emit = false;
+            ParticleEmitter[] wanderingEmitters = this.wanderingParticleSystems;
+            for (int emitterCount = wanderingEmitters.Length; i < emitterCount; i++) wanderingEmitters[i].emit = false;
         }
         if (newState == NPC_STATE_START)
         {
@@ -244,8 +244,8 @@ public class NPCBehaviour : MonoBehaviour
         else if (newState == NPC_STATE_WAITING_WANDERING)
         {
             int j = 0;
-            ParticleEmitter[] tempWandering2 = this.wanderingParticleSystems;
-            for (int tempWandering2Count = tempWandering2.Length; j < tempWandering2Count; j++) tempWandering2[j].emit = true;
+            ParticleEmitter[] wanderingEmitters = this.wanderingParticleSystems;
+            for (int emitterCount = wanderingEmitters.Length; j < emitterCount; j++) wanderingEmitters[j].emit = true;
             if (this.TryToWander())
             {
                 this.CheckAndPlayAnim("walk");
@@ -290,14 +290,14 @@ public class NPCBehaviour : MonoBehaviour
 
     public virtual bool IsANPCWithPlayerVisual()
     {
-        bool val = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_COMPANION_KNIGHT;
-        if (!(val))
-            val = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_COMPANION_ROGUE;
-        if (!(val))
-            val = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_COMPANION_MAGUE;
-        if (!(val))
-            val = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_FALSE_PLAYER;
-        return val;
+        bool hasPlayerVisual = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_COMPANION_KNIGHT;
+        if (!(hasPlayerVisual))
+            hasPlayerVisual = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_COMPANION_ROGUE;
+        if (!(hasPlayerVisual))
+            hasPlayerVisual = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_COMPANION_MAGUE;
+        if (!(hasPlayerVisual))
+            hasPlayerVisual = this.entityMain.entitySubSubType == EntityTypes.NEUTRAL_NPC_SUBSUBTYPE_FALSE_PLAYER;
+        return hasPlayerVisual;
     }
 
     /// <summary>
