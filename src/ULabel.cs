@@ -351,12 +351,12 @@ public class ULabel : UGUIObject {
 			{
 				
 				// Plain text stops one character short of the next tag.
-				int start2 =  s.IndexOf(('<'), previousEnd + 1);
+				int nextTag =  s.IndexOf(('<'), previousEnd + 1);
 				
-				if( start2 >= 0 )
+				if( nextTag >= 0 )
 				{
-					tText = s.Substring(previousEnd, (start2 - previousEnd) - 1);
-					previousEnd = start2;
+					tText = s.Substring(previousEnd, (nextTag - previousEnd) - 1);
+					previousEnd = nextTag;
 				}
 				else
 				{
@@ -387,10 +387,10 @@ public class ULabel : UGUIObject {
 		
 		// pass to vector? OPTIONAL
 		textLines = new RichTextLine[lines.length];
-		for (var i2 = 0; i2 < lines.length; ++i2)
+		for (var i = 0; i < lines.length; ++i)
 		{
-			RichTextLine line2 = (RichTextLine)lines[i2];
-			this.textLines[i2] = line2;
+			RichTextLine line = (RichTextLine)lines[i];
+			this.textLines[i] = line;
 		}
 		
 		// save tHight
