@@ -30,14 +30,14 @@
 	
 			UShop shop =  UShop.getInstance();
 			if (shop.isActive())  {
-			UUssableContainer toContainer2 = null;
+			UUssableContainer toContainer = null;
 		
 			// Shop items go to a player inventory slot and player items go to a shop slot;
-			// toContainer2 stays null for any other owner.
-			if (isOwnedByShop()) toContainer2 = PlayerInventory.getInventory().findSuitableSlotForItem(itemReference);
-			if (isOwnedByPlayer()) toContainer2 =shop.findSuitableSlotForItem(itemReference);
+			// toContainer stays null for any other owner.
+			if (isOwnedByShop()) toContainer = PlayerInventory.getInventory().findSuitableSlotForItem(itemReference);
+			if (isOwnedByPlayer()) toContainer =shop.findSuitableSlotForItem(itemReference);
 			
-			shop.tryToCommerce(this, (UUssableContainer)container, toContainer2, 1); 
+			shop.tryToCommerce(this, (UUssableContainer)container, toContainer, 1); 
 			
 			}
 			
