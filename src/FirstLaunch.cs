@@ -132,23 +132,23 @@ public class FirstLaunch : MonoBehaviour
         {
             // Lines without an '=' are skipped; the value is taken up to the next '=', and unknown keys
             // are skipped.
-            string[] array = line.Split("="[0]);
-            if (array.Length < 2)
+            string[] parts = line.Split("="[0]);
+            if (parts.Length < 2)
             {
                 return;
             }
-            string value = array[1];
-            if (array[0] == "PersistencePath")
+            string value = parts[1];
+            if (parts[0] == "PersistencePath")
             {
                 Persistenciator.baseURL = value;
                 Debug.Log(RuntimeServices.op_Addition("Set: Persistenciator.baseURL = ", value));
             }
-            else if (array[0] == "ItemsPath")
+            else if (parts[0] == "ItemsPath")
             {
                 DropSystemScript.databaseHost = value;
                 Debug.Log(RuntimeServices.op_Addition("Set: DropSystemScript.databaseHost = ", value));
             }
-            else if (array[0] == "AssetsPath")
+            else if (parts[0] == "AssetsPath")
             {
                 WebAssetsManager.Get().hostUrl = value;
                 Debug.Log(RuntimeServices.op_Addition("Set: WebAssetsManager.hostURL = ", value));
