@@ -60,15 +60,15 @@ public partial class SpellParticleSystem : SpellVisual
         this.systems = new Transform[this.systemsPrefabs.Length];
         this.systemsUsables = new bool[this.systemsPrefabs.Length];
 
-        GameObject obj = null;
+        GameObject systemObject = null;
 
         for (int i = 0; i < this.systems.Length; i++)
         {
-            obj = (GameObject)UnityEngine.Object.Instantiate(this.systemsPrefabs[i], entityOwner.transform.position, entityOwner.transform.rotation);
-            obj.transform.position = this.resourcesLocation.position;
-            obj.transform.parent = this.resourcesLocation;
+            systemObject = (GameObject)UnityEngine.Object.Instantiate(this.systemsPrefabs[i], entityOwner.transform.position, entityOwner.transform.rotation);
+            systemObject.transform.position = this.resourcesLocation.position;
+            systemObject.transform.parent = this.resourcesLocation;
 
-            this.systems[i] = obj.transform;
+            this.systems[i] = systemObject.transform;
             // The prefab's original emit flag decides whether this system is used at all; emission
             // is then switched off until the spell triggers it.
             this.systemsUsables[i] = ((ParticleEmitter)this.systems[i].GetComponent(typeof(ParticleEmitter))).emit;
