@@ -124,9 +124,9 @@ public class CompanionManager : MonoBehaviour
 	{
 		for(int i=0; i<list.length; i++)
 		{
-		    object gameObject = UnityRuntimeServices.GetProperty(list[i],"gameObject");
-		    if (!(gameObject is GameObject)) gameObject = Boo.Lang.Runtime.RuntimeServices.Coerce(gameObject, typeof(GameObject));
-			GameObject go=((GameObject)gameObject);
+		    object companionObject = UnityRuntimeServices.GetProperty(list[i],"gameObject");
+		    if (!(companionObject is GameObject)) companionObject = Boo.Lang.Runtime.RuntimeServices.Coerce(companionObject, typeof(GameObject));
+			GameObject go=((GameObject)companionObject);
 			// Only root objects are reparented, so companions already under another parent stay
 			// where they are.
 			if(go && go.transform.parent==null)
