@@ -34,7 +34,7 @@ public class SignPrefab : MonoBehaviour
 			// directly above the sign.
 			float th = Mathf.Acos(-toCam.x / Mathf.Sqrt(toCam.x * toCam.x + toCam.z * toCam.z));
 			// The +90 turns the sign perpendicular to the camera direction.
-			float perp = th * 180 / 3.1415927f + 90;
+			float perp = th * 180f / Mathf.PI + 90;
 			Vector3 who = transform.eulerAngles;
 			who.y = perp;
 			transform.eulerAngles = who;
