@@ -43,7 +43,7 @@ public class QuickbarSelect : U9Grid
         QuickbarSelect.self = this;
         // A single shared Ussable stands for the basic attack, so every slot given the attack
         // references this same instance.
-        QuickbarSelect.attackReference = (Ussable) new Ussable();
+        QuickbarSelect.attackReference = new Ussable();
         QuickbarSelect.attackReference.guiImage = (Texture2D) this.attackIcon;
         this.gameObject.active = false;
     }
@@ -85,10 +85,10 @@ public class QuickbarSelect : U9Grid
                     UUssableLink uussableLink = this.ussableLink;
                     // currentUssables is filled in step with currentOptions, so the same index
                     // gives the entry behind the clicked button.
-                    object obj = this.currentUssables[index];
-                    if (!(obj is Ussable))
-                        obj = RuntimeServices.Coerce(obj, typeof(Ussable));
-                    Ussable ussable = (Ussable) obj;
+                    object chosen = this.currentUssables[index];
+                    if (!(chosen is Ussable))
+                        chosen = RuntimeServices.Coerce(chosen, typeof(Ussable));
+                    Ussable ussable = (Ussable) chosen;
                     uussableLink.setReference(ussable);
                     break;
                 }
@@ -110,25 +110,25 @@ public class QuickbarSelect : U9Grid
         Item[] slots = PlayerInventory.getInventory().bagSlots;
         Spell[] spells = PlayerInventory.getInventory().spells;
         UButton component = null;
-        USprite component1 = null;
+        USprite background = null;
         // A slot that accepts the main action offers only the attack and the learned spells. Bag
         // items are listed only for other slots.
         if (ugui.acceptsMainAction)
         {
             component = (UButton) this.createObject("Attack", typeof (UButton));
             component.idle.texture = this.attackIcon;
-            ((UGUIObject) component).setEventHandler((MonoBehaviour) this);
+            component.setEventHandler(this);
             component.center.y = 1f;
             component.anchor.anchoredTo = ugui;
-            this.anchor.anchoredTo = (UGUIObject) component;
-            this.currentOptions.Push((object) component);
-            this.currentUssables.Push((object) QuickbarSelect.attackReference);
+            this.anchor.anchoredTo = component;
+            this.currentOptions.Push(component);
+            this.currentUssables.Push(QuickbarSelect.attackReference);
         }
         else
         {
-            for (int index1 = 0; index1 < slots.Length; ++index1)
+            for (int slotIndex = 0; slotIndex < slots.Length; ++slotIndex)
             {
-                Item item = slots[index1];
+                Item item = slots[slotIndex];
                 // Items without a title or an image are skipped, because the button is named by
                 // the title and drawn with the image.
                 if (item == null || item.title == null || item.title.Length == 0 || item.guiImage == null)
@@ -136,8 +136,8 @@ public class QuickbarSelect : U9Grid
                 if (item.allowInQuickbar)
                 {
                     component = (UButton) this.createObject(item.title, typeof (UButton));
-                    component.idle.texture = (Texture) item.guiImage;
-                    ((UGUIObject) component).setEventHandler((MonoBehaviour) this);
+                    component.idle.texture = item.guiImage;
+                    component.setEventHandler(this);
                     component.center.x = 0.5f;
                     component.center.y = 0.5f;
                     component.anchor.anchorX = 0.5f;
@@ -150,26 +150,26 @@ public class QuickbarSelect : U9Grid
                     if (this.currentOptions.length == 0)
                     {
                         component.anchor.anchoredTo = ugui;
-                        this.anchor.anchoredTo = (UGUIObject) component;
+                        this.anchor.anchoredTo = component;
                     }
                     else
                     {
                         Anchor anchor = component.anchor;
-                        object obj2 = this.currentOptions[this.currentOptions.length - 1];
-                        if (!(obj2 is UGUIObject))
-                            obj2 = RuntimeServices.Coerce(obj2, typeof (UGUIObject));
-                        UGUIObject uguiObject = (UGUIObject) obj2;
+                        object lastOption = this.currentOptions[this.currentOptions.length - 1];
+                        if (!(lastOption is UGUIObject))
+                            lastOption = RuntimeServices.Coerce(lastOption, typeof (UGUIObject));
+                        UGUIObject uguiObject = (UGUIObject) lastOption;
                         anchor.anchoredTo = uguiObject;
                     }
-                    this.backgrounds.Push((object) component1);
-                    this.currentOptions.Push((object) component);
-                    this.currentUssables.Push((object) item);
+                    this.backgrounds.Push(background);
+                    this.currentOptions.Push(component);
+                    this.currentUssables.Push(item);
                 }
             }
         }
-        for (int index2 = 0; index2 < spells.Length; ++index2)
+        for (int spellIndex = 0; spellIndex < spells.Length; ++spellIndex)
         {
-            Spell spell = spells[index2];
+            Spell spell = spells[spellIndex];
             if (spell.HasBeenLearned())
             {
                 component = (UButton) this.createObject(spell.title, typeof (UButton));
@@ -185,34 +185,34 @@ public class QuickbarSelect : U9Grid
                 if (this.currentOptions.length == 0)
                 {
                     component.anchor.anchoredTo = ugui;
-                    this.anchor.anchoredTo = (UGUIObject) component;
+                    this.anchor.anchoredTo = component;
                 }
                 else
                 {
                     Anchor anchor = component.anchor;
-                    object obj3 = this.currentOptions[this.currentOptions.length - 1];
-                    if (!(obj3 is UGUIObject))
-                        obj3 = RuntimeServices.Coerce(obj3, typeof (UGUIObject));
-                    UGUIObject uguiObject = (UGUIObject) obj3;
+                    object lastOption = this.currentOptions[this.currentOptions.length - 1];
+                    if (!(lastOption is UGUIObject))
+                        lastOption = RuntimeServices.Coerce(lastOption, typeof (UGUIObject));
+                    UGUIObject uguiObject = (UGUIObject) lastOption;
                     anchor.anchoredTo = uguiObject;
                 }
-                ((UGUIObject) component).setEventHandler((MonoBehaviour) this);
-                this.currentOptions.Push((object) component);
-                this.currentUssables.Push((object) spell);
+                component.setEventHandler(this);
+                this.currentOptions.Push(component);
+                this.currentUssables.Push(spell);
             }
         }
         // Each option that starts a new row is re-anchored to the option one row before it (index
         // minus numIconColumns), with no horizontal offset. This overrides the left-to-right
         // chaining set above, so rows stack by iconHeight.
-        for (int index3 = this.numIconColumns; index3 < this.currentOptions.length; index3 += this.numIconColumns)
+        for (int rowStart = this.numIconColumns; rowStart < this.currentOptions.length; rowStart += this.numIconColumns)
         {
-            object previous = this.currentOptions[index3 - this.numIconColumns];
+            object previous = this.currentOptions[rowStart - this.numIconColumns];
             if (!(previous is UGUIObject))
                 previous = RuntimeServices.Coerce(previous, typeof (UGUIObject));
-            object obj4 = this.currentOptions[index3];
-            if (!(obj4 is UButton))
-                obj4 = RuntimeServices.Coerce(obj4, typeof (UButton));
-            UButton option = (UButton) obj4;
+            object optionObject = this.currentOptions[rowStart];
+            if (!(optionObject is UButton))
+                optionObject = RuntimeServices.Coerce(optionObject, typeof (UButton));
+            UButton option = (UButton) optionObject;
             option.anchor.anchoredTo = (UGUIObject) previous;
             option.center.x = 0.5f;
             option.center.y = 0.5f;
@@ -237,9 +237,9 @@ public class QuickbarSelect : U9Grid
         {
             first.offset.x = -this.iconWidth * (float) (this.currentOptions.length <= this.numIconColumns ? this.currentOptions.length : this.numIconColumns);
         }
-        if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+        if (component == null)
             return;
-        ((UGUIObject) component).setEventHandler((MonoBehaviour) this);
+        component.setEventHandler(this);
     }
 
     public virtual void OnClick(UGUIObject uobj)
