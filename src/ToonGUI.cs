@@ -289,16 +289,16 @@ public class ToonGUI : UEventHandler
         nameLabel.setText(currentSelectedPC.characterName);
         string message = currentSelectedPC.titleName + " lvl." + currentSelectedPC.components.level;
         titleText.setText(message);
-        if (((Behaviour)toonCreationUGUI).enabled)
+        if (toonCreationUGUI.enabled)
         {
             classInfo.setText(currentSelectedPC.classDescription);
-            CharStats charStats = ((Character)currentSelectedPC.components).GetFinalStats();
-            hpTxt.setText(string.Empty + (object)charStats.main.health);
-            mpTxt.setText(string.Empty + (object)charStats.main.mana);
-            strTxt.setText(string.Empty + (object)charStats.attributes.strength);
-            ranTxt.setText(string.Empty + (object)charStats.attributes.ranged);
-            magTxt.setText(string.Empty + (object)charStats.attributes.magic);
-            defTxt.setText(string.Empty + (object)charStats.attributes.defense);
+            CharStats charStats = currentSelectedPC.components.GetFinalStats();
+            hpTxt.setText(string.Empty + charStats.main.health);
+            mpTxt.setText(string.Empty + charStats.main.mana);
+            strTxt.setText(string.Empty + charStats.attributes.strength);
+            ranTxt.setText(string.Empty + charStats.attributes.ranged);
+            magTxt.setText(string.Empty + charStats.attributes.magic);
+            defTxt.setText(string.Empty + charStats.attributes.defense);
         }
         // Play and Create stay disabled until the drop database is loaded and, unless
         // dontWaitForAssetManagerToFinish is set, until web asset download progress reaches 1.
@@ -375,28 +375,28 @@ public class ToonGUI : UEventHandler
 
     public virtual void createCharacter(PlayerClasses playerClass, int sex)
     {
-        GameObject original = null;
-        GameObject gameObject = null;
+        GameObject character = null;
+        GameObject prefab = null;
         if (playerClass == PlayerClasses.KNIGHT)
         {
-            gameObject = ((sex != 0) ? playerPrefabKnightFemale : playerPrefabKnightMale);
+            prefab = ((sex != 0) ? playerPrefabKnightFemale : playerPrefabKnightMale);
         }
         else if (playerClass == PlayerClasses.ROGUE)
         {
-            gameObject = ((sex != 0) ? playerPrefabRogueFemale : playerPrefabRogueMale);
+            prefab = ((sex != 0) ? playerPrefabRogueFemale : playerPrefabRogueMale);
         }
         else if (playerClass == PlayerClasses.MAGE)
         {
-            gameObject = ((sex != 0) ? playerPrefabMageFemale : playerPrefabMageMale);
+            prefab = ((sex != 0) ? playerPrefabMageFemale : playerPrefabMageMale);
         }
         else if (playerClass == PlayerClasses.BARBARIAN)
         {
-            gameObject = ((sex != 0) ? playerPrefabBarbarianFemale : playerPrefabBarbarianMale);
+            prefab = ((sex != 0) ? playerPrefabBarbarianFemale : playerPrefabBarbarianMale);
         }
-        original = (GameObject)UnityEngine.Object.Instantiate(gameObject, Vector3.zero, Quaternion.identity);
-        original.transform.parent = playerSpawnPosition;
-        original.transform.localPosition = Vector3.zero;
-        characters.Push(original);
+        character = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        character.transform.parent = playerSpawnPosition;
+        character.transform.localPosition = Vector3.zero;
+        characters.Push(character);
         // The newly created character is always the last entry, so it is selected by index length
         // - 1.
         selectCharacter(characters.length - 1);
@@ -449,7 +449,7 @@ public class ToonGUI : UEventHandler
         {
             // Class buttons are matched to the class by their object names, so renaming a button
             // breaks the highlight.
-            if (!(classOptions[i] == null) && (((UGUIObject)classOptions[i]).name == "btnKnight" && currentSelectedPC.classType == PlayerClasses.KNIGHT || (((UGUIObject)classOptions[i]).name == "btnRogue" && currentSelectedPC.classType == PlayerClasses.ROGUE || (((UGUIObject)classOptions[i]).name == "btnMage" && currentSelectedPC.classType == PlayerClasses.MAGE || (((UGUIObject)classOptions[i]).name == "btnBarbarian" && currentSelectedPC.classType == PlayerClasses.BARBARIAN)))))
+            if (!(classOptions[i] == null) && (classOptions[i].name == "btnKnight" && currentSelectedPC.classType == PlayerClasses.KNIGHT || (classOptions[i].name == "btnRogue" && currentSelectedPC.classType == PlayerClasses.ROGUE || (classOptions[i].name == "btnMage" && currentSelectedPC.classType == PlayerClasses.MAGE || (classOptions[i].name == "btnBarbarian" && currentSelectedPC.classType == PlayerClasses.BARBARIAN)))))
             {
                 classOptions[i].select();
             }
@@ -515,7 +515,7 @@ public class ToonGUI : UEventHandler
 
     public override void OnClick(UGUIObject obj)
     {
-        int num = default(int);
+        int classIndex = default(int);
         PlayerClasses playerClasses = default(PlayerClasses);
         if (obj.getName() == "btnOkTip")
         {
@@ -558,12 +558,12 @@ public class ToonGUI : UEventHandler
             // Packs the three slider steps into a single number (hair*100 + height*10 + skin) to
             // detect an unchanged result. For example, hair 2, height 3, skin 4 gives 234. The
             // packing only stays unique while each of height and skin stays below 10.
-            int num2 = hairSlidder.getStep() * 100 + heightSlidder.getStep() * 10 + skinSlidder.getStep();
+            int lookBefore = hairSlidder.getStep() * 100 + heightSlidder.getStep() * 10 + skinSlidder.getStep();
             hairSlidder.setStep((int)((float)hairSlidder.steps * UnityEngine.Random.value));
             skinSlidder.setStep((int)((float)skinSlidder.steps * UnityEngine.Random.value));
             heightSlidder.setStep((int)((float)heightSlidder.steps * UnityEngine.Random.value));
-            int num3 = hairSlidder.getStep() * 100 + heightSlidder.getStep() * 10 + skinSlidder.getStep();
-            if (num3 == num2)
+            int lookAfter = hairSlidder.getStep() * 100 + heightSlidder.getStep() * 10 + skinSlidder.getStep();
+            if (lookAfter == lookBefore)
             {
                 // When the random roll reproduces the same look, the handler re-rolls by calling
                 // itself recursively. Each level then also applies its own result to the player
@@ -610,25 +610,25 @@ public class ToonGUI : UEventHandler
         {
             // Arrow navigation through classes treats the enum values 0 to 3 as a ring and wraps
             // at both ends; this is independent of whether the barbarian button was removed.
-            num = (int)currentSelectedPC.classType;
-            num--;
-            if (num < 0)
+            classIndex = (int)currentSelectedPC.classType;
+            classIndex--;
+            if (classIndex < 0)
             {
-                num = 3;
+                classIndex = 3;
             }
-            playerClasses = (PlayerClasses)num;
+            playerClasses = (PlayerClasses)classIndex;
             destroyCharacter((GameObject)characters[currentSelected]);
             createCharacter(playerClasses, sex);
         }
         if (obj.getName() == "btnCreateRight")
         {
-            num = (int)currentSelectedPC.classType;
-            num++;
-            if (num >= 4)
+            classIndex = (int)currentSelectedPC.classType;
+            classIndex++;
+            if (classIndex >= 4)
             {
-                num = 0;
+                classIndex = 0;
             }
-            playerClasses = (PlayerClasses)num;
+            playerClasses = (PlayerClasses)classIndex;
             destroyCharacter((GameObject)characters[currentSelected]);
             createCharacter(playerClasses, sex);
         }
@@ -724,7 +724,7 @@ public class ToonGUI : UEventHandler
         {
             return;
         }
-        GameObject gameObject = (GameObject)characters[currentSelected];
+        GameObject character = (GameObject)characters[currentSelected];
         if (obj.getName() == "btnCreate")
         {
             // Creation is refused while the name is still the default text or shorter than two
@@ -736,8 +736,8 @@ public class ToonGUI : UEventHandler
             }
         }
         // Detached from the spawn parent before the scene changes.
-        gameObject.transform.parent = null;
-        PlayerController playerController = (PlayerController)gameObject.GetComponent(typeof(PlayerController));
+        character.transform.parent = null;
+        PlayerController playerController = (PlayerController)character.GetComponent(typeof(PlayerController));
         if (obj.getName() == "btnCreate")
         {
             playerController.characterName = newNameLabel.getText();
