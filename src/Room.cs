@@ -140,8 +140,8 @@ public class Room
         }
         // Picks a random multiple of 90 degrees between 0 and 270. With a result of 0, `rotate`
         // returns at once.
-        int value = Utils.randomInt(0, 3);
-        this.rotate(value * 90);
+        int quarterTurns = Utils.randomInt(0, 3);
+        this.rotate(quarterTurns * 90);
         this.areas = room.giveMeAreas();
         this.areasContainer = room.giveMeAreasContainer();
         this.areasTelep = new Array();
@@ -298,8 +298,8 @@ public class Room
     {
         try
         {
-            float x = 10;
-            float y = 10;
+            float cellWidth = 10;
+            float cellDepth = 10;
             int attempts = 0;
             Array array = new Array();
             System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.areas);
@@ -322,15 +322,15 @@ public class Room
             while (this.enemiesPrefabs.length != 0 && 0 != array.length)
             {
                 int index = Utils.randomInt(0, array.length - 1);
-                object obj = array[index];
-                PosibleAreaSpawn posibleAreaSpawn = (obj is PosibleAreaSpawn) ? ((PosibleAreaSpawn)obj)
-                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(obj,
+                object pickedEntry = array[index];
+                PosibleAreaSpawn posibleAreaSpawn = (pickedEntry is PosibleAreaSpawn) ? ((PosibleAreaSpawn)pickedEntry)
+                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(pickedEntry,
                                                         typeof(PosibleAreaSpawn));
                 // Shift consumes the prefab whether or not it has a CharacterController. A prefab
                 // without one is dropped and spawns nowhere.
-                object obj2 = this.enemiesPrefabs.Shift();
-                PrefabGO prefabGO = (obj2 is PrefabGO) ? ((PrefabGO)obj2)
-                                  : (PrefabGO)Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(PrefabGO));
+                object prefabEntry = this.enemiesPrefabs.Shift();
+                PrefabGO prefabGO = (prefabEntry is PrefabGO) ? ((PrefabGO)prefabEntry)
+                                  : (PrefabGO)Boo.Lang.Runtime.RuntimeServices.Coerce(prefabEntry, typeof(PrefabGO));
                 CharacterController prefabController = (CharacterController)prefabGO.go.GetComponent(typeof(CharacterController));
                 if (prefabController)
                 {
@@ -347,9 +347,9 @@ public class Room
                         {
                             // Spawn height is elevation * 5 plus the area's local y minus 10, plus
                             // half the controller height, so the capsule rests on the floor.
-                            posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * x,
+                            posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * cellWidth,
                                                         this.elevation * 5 + (posibleAreaSpawn.@ref.gameObject.transform.localPosition.y - 10) +
-                                                        characterController.height / 2, (this.z + this.height / 2f) * y, true,
+                                                        characterController.height / 2, (this.z + this.height / 2f) * cellDepth, true,
                                                         true);
                         }
                     }
@@ -358,19 +358,19 @@ public class Room
             }
             // Flushes the areas that never filled, so every prefab already assigned to an area
             // still gets spawned.
-            System.Collections.IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(array);
-            while (enumerator2.MoveNext())
+            System.Collections.IEnumerator unfilledEnumerator = UnityRuntimeServices.GetEnumerator(array);
+            while (unfilledEnumerator.MoveNext())
             {
-                object current2 = enumerator2.Current;
-                PosibleAreaSpawn posibleAreaSpawn = (current2 is PosibleAreaSpawn) ? ((PosibleAreaSpawn)current2)
-                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(current2, typeof(PosibleAreaSpawn));
+                object unfilledEntry = unfilledEnumerator.Current;
+                PosibleAreaSpawn posibleAreaSpawn = (unfilledEntry is PosibleAreaSpawn) ? ((PosibleAreaSpawn)unfilledEntry)
+                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(unfilledEntry, typeof(PosibleAreaSpawn));
                 if (posibleAreaSpawn.array.length != 0)
                 {
-                    posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * x,
+                    posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * cellWidth,
                                                 this.elevation * 5 + (posibleAreaSpawn.@ref.gameObject.transform.localPosition.y - 10) +
-                                                characterController.height / 2, (this.z + this.height / 2f) * y, true,
+                                                characterController.height / 2, (this.z + this.height / 2f) * cellDepth, true,
                                                 true);
-                    UnityRuntimeServices.Update(enumerator2, posibleAreaSpawn);
+                    UnityRuntimeServices.Update(unfilledEnumerator, posibleAreaSpawn);
                 }
             }
         }
@@ -388,8 +388,8 @@ public class Room
     {
         try
         {
-            float x = 10;
-            float y = 10;
+            float cellWidth = 10;
+            float cellDepth = 10;
             Array array = new Array();
             System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.areasContainer);
             while (enumerator.MoveNext())
@@ -410,13 +410,13 @@ public class Room
             while (this.containersPrefabs.length != 0 && 0 != array.length)
             {
                 int index = Utils.randomInt(0, array.length - 1);
-                object obj = array[index];
-                PosibleAreaSpawn posibleAreaSpawn = (obj is PosibleAreaSpawn) ? ((PosibleAreaSpawn)obj)
-                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(obj,
+                object pickedEntry = array[index];
+                PosibleAreaSpawn posibleAreaSpawn = (pickedEntry is PosibleAreaSpawn) ? ((PosibleAreaSpawn)pickedEntry)
+                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(pickedEntry,
                                                         typeof(PosibleAreaSpawn));
-                object obj2 = this.containersPrefabs.Shift();
-                PrefabGO prefabGO = (obj2 is PrefabGO) ? ((PrefabGO)obj2)
-                                  : (PrefabGO)Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(PrefabGO));
+                object prefabEntry = this.containersPrefabs.Shift();
+                PrefabGO prefabGO = (prefabEntry is PrefabGO) ? ((PrefabGO)prefabEntry)
+                                  : (PrefabGO)Boo.Lang.Runtime.RuntimeServices.Coerce(prefabEntry, typeof(PrefabGO));
                 CharacterController characterController = (CharacterController)prefabGO.go.GetComponent(typeof(CharacterController));
                 if (characterController)
                 {
@@ -428,26 +428,26 @@ public class Room
                         array.RemoveAt(index);
                         if (posibleAreaSpawn.array.length != 0)
                         {
-                            posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * x,
+                            posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * cellWidth,
                                                         this.elevation * 5 + (posibleAreaSpawn.@ref.gameObject.transform.localPosition.y - 10),
-                                                        (this.z + this.height / 2f) * y, false, false);
+                                                        (this.z + this.height / 2f) * cellDepth, false, false);
                         }
                     }
                 }
                 attempts++;
             }
-            System.Collections.IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(array);
-            while (enumerator2.MoveNext())
+            System.Collections.IEnumerator unfilledEnumerator = UnityRuntimeServices.GetEnumerator(array);
+            while (unfilledEnumerator.MoveNext())
             {
-                object current2 = enumerator2.Current;
-                PosibleAreaSpawn posibleAreaSpawn = (current2 is PosibleAreaSpawn) ? ((PosibleAreaSpawn)current2)
-                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(current2, typeof(PosibleAreaSpawn));
+                object unfilledEntry = unfilledEnumerator.Current;
+                PosibleAreaSpawn posibleAreaSpawn = (unfilledEntry is PosibleAreaSpawn) ? ((PosibleAreaSpawn)unfilledEntry)
+                                                  : (PosibleAreaSpawn)Boo.Lang.Runtime.RuntimeServices.Coerce(unfilledEntry, typeof(PosibleAreaSpawn));
                 if (posibleAreaSpawn.array.length != 0)
                 {
-                    posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * x,
+                    posibleAreaSpawn.@ref.spawn(posibleAreaSpawn.array, this.rot, (this.x + this.width / 2f) * cellWidth,
                                                 this.elevation * 5 + (posibleAreaSpawn.@ref.gameObject.transform.localPosition.y - 10),
-                                                (this.z + this.height / 2f) * y, false, false);
-                    UnityRuntimeServices.Update(enumerator2, posibleAreaSpawn);
+                                                (this.z + this.height / 2f) * cellDepth, false, false);
+                    UnityRuntimeServices.Update(unfilledEnumerator, posibleAreaSpawn);
                 }
             }
         }
@@ -674,18 +674,18 @@ public class Room
         // neighbouring corridor cell.
         int corridorMask = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(
             Boo.Lang.Runtime.RuntimeServices.GetSlice(corridorsMap[this.x - left], string.Empty, new object[] { this.z - bottom }));
-        bool flag = false;
+        bool claimed = false;
         if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(
                 Boo.Lang.Runtime.RuntimeServices.GetSlice(tilesetTypeMap[this.x - left], string.Empty, new object[] { this.z - bottom }), -1))
         {
             Boo.Lang.Runtime.RuntimeServices.SetSlice(tilesetTypeMap[this.x - left], string.Empty, new object[] { this.z - bottom, tilesetType });
             this.tilesetType = tilesetType;
-            flag = true;
+            claimed = true;
             // Every room sharing this grid cell gets the same tileset type.
-            object obj = Boo.Lang.Runtime.RuntimeServices.GetSlice(corridorsRefMap[this.x - left], string.Empty, new object[] { this.z - bottom });
-            Array array = (obj is Array) ? ((Array)obj)
-                          : (Array)Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Array));
-            System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(array);
+            object cellEntry = Boo.Lang.Runtime.RuntimeServices.GetSlice(corridorsRefMap[this.x - left], string.Empty, new object[] { this.z - bottom });
+            Array cellRooms = (cellEntry is Array) ? ((Array)cellEntry)
+                          : (Array)Boo.Lang.Runtime.RuntimeServices.Coerce(cellEntry, typeof(Array));
+            System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(cellRooms);
             while (enumerator.MoveNext())
             {
                 object current = enumerator.Current;
@@ -699,7 +699,7 @@ public class Room
             UnityEngine.Debug.Log("something in setTilesetType went wrong........ [" + (this.x - left) + "][" + (this.z - bottom) + "] " +
                                   Boo.Lang.Runtime.RuntimeServices.GetSlice(tilesetTypeMap[this.x - left], string.Empty, new object[] { this.z - bottom }) +
                                   " != " + this.tilesetType + " != " + tilesetType);
-        if (flag)
+        if (claimed)
         {
             for (int i = 0; i < 4; i++)
             {
@@ -723,17 +723,17 @@ public class Room
                 else if (sideBit == Door.SIDE_TOP) neighbourZ++;
                 if (neighbourX != this.x || neighbourZ != this.z)
                 {
-                    object obj2 = Boo.Lang.Runtime.RuntimeServices.GetSlice(corridorsRefMap[neighbourX - left], string.Empty, new object[] { neighbourZ - bottom });
-                    Array array2 = (obj2 is Array) ? ((Array)obj2)
-                                   : (Array)Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(Array));
-                    System.Collections.IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(array2);
-                    while (enumerator2.MoveNext())
+                    object neighbourEntry = Boo.Lang.Runtime.RuntimeServices.GetSlice(corridorsRefMap[neighbourX - left], string.Empty, new object[] { neighbourZ - bottom });
+                    Array neighbourRooms = (neighbourEntry is Array) ? ((Array)neighbourEntry)
+                                   : (Array)Boo.Lang.Runtime.RuntimeServices.Coerce(neighbourEntry, typeof(Array));
+                    System.Collections.IEnumerator neighbourEnumerator = UnityRuntimeServices.GetEnumerator(neighbourRooms);
+                    while (neighbourEnumerator.MoveNext())
                     {
-                        object current2 = enumerator2.Current;
-                        Room room = (current2 is Room) ? ((Room)current2)
-                                    : (Room)Boo.Lang.Runtime.RuntimeServices.Coerce(current2, typeof(Room));
+                        object neighbourCurrent = neighbourEnumerator.Current;
+                        Room room = (neighbourCurrent is Room) ? ((Room)neighbourCurrent)
+                                    : (Room)Boo.Lang.Runtime.RuntimeServices.Coerce(neighbourCurrent, typeof(Room));
                         room.setTilesetType(tilesetType, corridorsMap, tilesetTypeMap, corridorsRefMap, left, bottom);
-                        UnityRuntimeServices.Update(enumerator2, room);
+                        UnityRuntimeServices.Update(neighbourEnumerator, room);
                     }
                 }
             }
@@ -764,7 +764,7 @@ public class Room
             float cos = Mathf.Cos(this.rot * Mathf.PI / 180f);
             float sin = Mathf.Sin(this.rot * Mathf.PI / 180f);
             Pos center = areaScript.getCenter(this.elevation * 5 + (areaScript.gameObject.transform.localPosition.y - 10));
-            bool flag = false;
+            bool placed = false;
             EntityMain entityMain = (EntityMain)entity.GetComponent(typeof(EntityMain));
             if (entityMain)
             {
@@ -794,10 +794,10 @@ public class Room
                     // The 0.1 lift keeps the entity just above the floor surface.
                     worldPosition.y = position.y + 0.1f;
                     entity.transform.position = worldPosition;
-                    flag = true;
+                    placed = true;
                 }
             }
-            if (!flag)
+            if (!placed)
             {
                 Vector3 localPosition = entity.transform.localPosition;
                 localPosition.x = cos * center.x + sin * center.z + (this.x + this.width / 2f) * cellWidth;
@@ -874,16 +874,16 @@ public class Room
             }
             if (array.length == 0) array.Push(this.areasTelep[0]);
             int index = Utils.randomInt(0, array.length - 1);
-            object obj = UnityRuntimeServices.GetProperty(array[index], "scriptRef");
-            TelepAreaScript telepAreaScript = (obj is TelepAreaScript) ? ((TelepAreaScript)obj)
-                                              : (TelepAreaScript)Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(TelepAreaScript));
+            object scriptEntry = UnityRuntimeServices.GetProperty(array[index], "scriptRef");
+            TelepAreaScript telepAreaScript = (scriptEntry is TelepAreaScript) ? ((TelepAreaScript)scriptEntry)
+                                              : (TelepAreaScript)Boo.Lang.Runtime.RuntimeServices.Coerce(scriptEntry, typeof(TelepAreaScript));
             // The area is marked used before placement, so later calls prefer the other areas.
             Boo.Lang.Runtime.RuntimeServices.SetProperty(array[index], "used", true);
             NeutralPortalBehaviour neutralPortalBehaviour =
                 entity.GetComponent(typeof(NeutralPortalBehaviour)) as NeutralPortalBehaviour;
-            object obj2 = array[index];
-            neutralPortalBehaviour.aparitionAreaRef = (obj2 is TelepAreaScriptData) ? ((TelepAreaScriptData)obj2)
-                                                      : (TelepAreaScriptData)Boo.Lang.Runtime.RuntimeServices.Coerce(obj2,
+            object chosenData = array[index];
+            neutralPortalBehaviour.aparitionAreaRef = (chosenData is TelepAreaScriptData) ? ((TelepAreaScriptData)chosenData)
+                                                      : (TelepAreaScriptData)Boo.Lang.Runtime.RuntimeServices.Coerce(chosenData,
                                                               typeof(TelepAreaScriptData));
             Pos center = telepAreaScript.getCenter(this.elevation * 5 + (telepAreaScript.gameObject.transform.localPosition.y - 10));
             float cellWidth = 10;
