@@ -177,8 +177,8 @@ public class EnemyBehaviour : MonoBehaviour
 	public new virtual void Start()
 	{
 		entityMain = (EntityMain)gameObject.GetComponent(typeof(EntityMain));
-		UnityEngine.Transform transform = this.transform.Find("EntityCommonAtts");
-		character = transform.transform.Find("Character");
+		UnityEngine.Transform commonAtts = this.transform.Find("EntityCommonAtts");
+		character = commonAtts.transform.Find("Character");
 		particlesMove = (ParticleEmitter)character.Find("MoveParticles").GetComponent(typeof(ParticleEmitter));
 		SetState(ENEMY_STATE_START);
 		ResetCurrentOponent();
@@ -198,9 +198,8 @@ public class EnemyBehaviour : MonoBehaviour
 
 	public virtual void StartInUpdate()
 	{
-		EnemyBehaviour enemyBehaviour = this;
 		components.Initialize(components.inventory.weapon);
-		enemyBehaviour.CreateAurasTypes();
+		CreateAurasTypes();
 		AddToManager();
 		SetAngleLookingWT(character.transform.rotation.eulerAngles.y);
 		SetState(ENEMY_STATE_WAITING);
@@ -210,7 +209,7 @@ public class EnemyBehaviour : MonoBehaviour
 	{
 		// The boss presentation is shown once, on the first move out of WAITING, and the texture
 		// is then cleared so it cannot repeat.
-		if ((UnityEngine.Object)bossPresentation != (UnityEngine.Object)null && state == ENEMY_STATE_WAITING && newState != ENEMY_STATE_WAITING)
+		if (bossPresentation != null && state == ENEMY_STATE_WAITING && newState != ENEMY_STATE_WAITING)
 		{
 			BossPresentation.showit(bossPresentation);
 			bossPresentation = null;
@@ -340,7 +339,7 @@ public class EnemyBehaviour : MonoBehaviour
 	public virtual void UpdateCurrentOponent()
 	{
 		UnityEngine.GameObject closestGoodGuy = entityMain.GetClosestGoodGuy();
-		if ((UnityEngine.Object)closestGoodGuy != (UnityEngine.Object)currentOponent)
+		if (closestGoodGuy != currentOponent)
 		{
 			SetCurrentOponent(closestGoodGuy);
 		}
@@ -363,23 +362,23 @@ public class EnemyBehaviour : MonoBehaviour
 			StartInUpdate();
 			return;
 		}
-		// flag holds last frame's isMoving, used to detect the moment movement stops.
-		bool flag = isMoving;
+		// wasMoving holds last frame's isMoving, used to detect the moment movement stops.
+		bool wasMoving = isMoving;
 		isMoving = entityMain.IsMoving();
-		bool flag2 = false;
+		bool dead = false;
 		if (state == ENEMY_STATE_DIE)
 		{
 			if (!entityMain.CurrentAnimIsPlaying())
 			{
 				SetState(ENEMY_STATE_DEATH);
 			}
-			flag2 = true;
+			dead = true;
 		}
 		else if (state == ENEMY_STATE_DEATH)
 		{
-			flag2 = true;
+			dead = true;
 		}
-		if (flag2)
+		if (dead)
 		{
 			return;
 		}
@@ -458,7 +457,7 @@ public class EnemyBehaviour : MonoBehaviour
 				{
 					CalculateNextActionFromDistance();
 				}
-				else if (flag && !isMoving)
+				else if (wasMoving && !isMoving)
 				{
 					SetState(ENEMY_STATE_FAR_WANDER_BACK);
 				}
@@ -480,7 +479,7 @@ public class EnemyBehaviour : MonoBehaviour
 				{
 					CalculateNextActionFromDistance();
 				}
-				else if (flag && !isMoving)
+				else if (wasMoving && !isMoving)
 				{
 					SetState(ENEMY_STATE_FAR_WANDER_BACK);
 				}
@@ -576,13 +575,13 @@ public class EnemyBehaviour : MonoBehaviour
 		angleLooking = angle;
 		// angleLooking is in radians and angleLookingWT is in degrees; the two setters keep them
 		// in step.
-		angleLookingWT = angleLooking * 180f / 3.1415927f;
+		angleLookingWT = angleLooking * 180f / Mathf.PI;
 	}
 
 	public virtual void SetAngleLookingWT(float angleWT)
 	{
 		angleLookingWT = angleWT;
-		angleLooking = angleLookingWT * 3.1415927f / 180f;
+		angleLooking = angleLookingWT * Mathf.PI / 180f;
 	}
 
 	public virtual float GetAngleFromTarget(float targetPosX, float targetPosZ)
@@ -599,24 +598,24 @@ public class EnemyBehaviour : MonoBehaviour
 
 	public virtual float GetAngleWTFromCurrentOponent()
 	{
-		return GetAngleFromCurrentOponent() * 180f / 3.1415927f;
+		return GetAngleFromCurrentOponent() * 180f / Mathf.PI;
 	}
 
 	public virtual float GetWanderAngle()
 	{
 		// A random heading within an arc centred on the opponent. For example, with opponent at 30
 		// and arc 180, the result is in [-60, 120] degrees.
-		float num = GetAngleWTFromCurrentOponent() - wanderArcSizeTarget * 0.5f + UnityEngine.Random.Range(0f, wanderArcSizeTarget);
-		num = GetAngleInRanges(num);
-		return num * 3.1415927f / 180f;
+		float angleWT = GetAngleWTFromCurrentOponent() - wanderArcSizeTarget * 0.5f + UnityEngine.Random.Range(0f, wanderArcSizeTarget);
+		angleWT = GetAngleInRanges(angleWT);
+		return angleWT * Mathf.PI / 180f;
 	}
 
 	public virtual float GetWanderAngleBack()
 	{
-		float num = GetAngleWTFromCurrentOponent() - wanderArcSizeTarget * 0.5f + UnityEngine.Random.Range(0f, wanderArcSizeTarget);
-		num = GetAngleInRanges(num);
-		num = GetAngleInRanges(num + 180f);
-		return num * 3.1415927f / 180f;
+		float angleWT = GetAngleWTFromCurrentOponent() - wanderArcSizeTarget * 0.5f + UnityEngine.Random.Range(0f, wanderArcSizeTarget);
+		angleWT = GetAngleInRanges(angleWT);
+		angleWT = GetAngleInRanges(angleWT + 180f);
+		return angleWT * Mathf.PI / 180f;
 	}
 
 	/// <summary>
@@ -698,7 +697,7 @@ public class EnemyBehaviour : MonoBehaviour
 
 	private void CreateAurasTypes()
 	{
-		if (!((UnityEngine.Object)entityMain == (UnityEngine.Object)null))
+		if (!(entityMain == null))
 		{
 			if (!RuntimeServices.op_Equality(entityMain.GetAurasTypes(), (System.Array)null))
 			{
@@ -716,43 +715,39 @@ public class EnemyBehaviour : MonoBehaviour
 
 	private void CheckAndCreateAuraStates()
 	{
-		EnemyBehaviour enemyBehaviour = this;
 		if (RuntimeServices.EqualityOperator(aurasStates, null) || aurasStates.length <= 0)
 		{
-			enemyBehaviour.CreateAurasTypes();
+			CreateAurasTypes();
 		}
 	}
 
 	public virtual void AddAuraState(AuraType auraType)
 	{
-		EnemyBehaviour enemyBehaviour = this;
-		enemyBehaviour.CheckAndCreateAuraStates();
+		CheckAndCreateAuraStates();
 		((AuraState)aurasStates[(int)auraType]).timesOn = ((AuraState)aurasStates[(int)auraType]).timesOn + 1;
 		RecalculateAuraState(auraType);
 	}
 
 	public virtual void DecreaseAuraState(AuraType auraType)
 	{
-		EnemyBehaviour enemyBehaviour = this;
-		enemyBehaviour.CheckAndCreateAuraStates();
+		CheckAndCreateAuraStates();
 		((AuraState)aurasStates[(int)auraType]).timesOn = ((AuraState)aurasStates[(int)auraType]).timesOn - 1;
 		RecalculateAuraState(auraType);
 	}
 
 	public virtual void RecalculateAuraState(AuraType auraType)
 	{
-		EnemyBehaviour enemyBehaviour = this;
-		enemyBehaviour.CheckAndCreateAuraStates();
+		CheckAndCreateAuraStates();
 		// Creates the aura when the count rises above zero and destroys it when the count falls to
 		// zero or below.
 		if (((AuraState)aurasStates[(int)auraType]).timesOn > 0)
 		{
-			if ((UnityEngine.Object)((AuraState)aurasStates[(int)auraType]).aura == (UnityEngine.Object)null)
+			if (((AuraState)aurasStates[(int)auraType]).aura == null)
 			{
 				((AuraState)aurasStates[(int)auraType]).aura = entityMain.CreateAura(auraType);
 			}
 		}
-		else if ((UnityEngine.Object)((AuraState)aurasStates[(int)auraType]).aura != (UnityEngine.Object)null)
+		else if (((AuraState)aurasStates[(int)auraType]).aura != null)
 		{
 			entityMain.DestroyAura(((AuraState)aurasStates[(int)auraType]).aura);
 			((AuraState)aurasStates[(int)auraType]).aura = null;
@@ -763,13 +758,12 @@ public class EnemyBehaviour : MonoBehaviour
 	{
 		// The opponent must still exist and report itself checkable; a destroyed object compares
 		// equal to null in Unity.
-		return !((UnityEngine.Object)currentOponent == (UnityEngine.Object)null) && ((EntityMain)currentOponent.GetComponent(typeof(EntityMain))).IsAGoodGuyCheckable();
+		return !(currentOponent == null) && ((EntityMain)currentOponent.GetComponent(typeof(EntityMain))).IsAGoodGuyCheckable();
 	}
 
 	public new virtual void PlayAnim(string anim)
 	{
-		bool flag = false;
-		entityMain.PlayAnim(anim, flag);
+		entityMain.PlayAnim(anim, false);
 	}
 
 	public virtual void Main()
