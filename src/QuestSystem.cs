@@ -505,8 +505,8 @@ public class QuestSystem : IScriptable
 
 				break;
 			case QConditions.PLAYER_HAS_HERO:
-				var player2 = (PlayerController.getPlayer().GetComponent(typeof(EntityMain)) as EntityMain);
-				ret = player2.entitySubSubType == @params[1];
+				var playerMain = (PlayerController.getPlayer().GetComponent(typeof(EntityMain)) as EntityMain);
+				ret = playerMain.entitySubSubType == @params[1];
 
 				break;
 			case QConditions.TUTORIAL_TODO:
@@ -632,9 +632,9 @@ public class QuestSystem : IScriptable
 				if ((mapType == 6 || t == 79) && position != Vector3.zero)
 					position.y = -1;
 				
-				var fix1 = e.GetComponent(typeof(EntityPositionFix)) as EntityPositionFix;
-				if (fix1)
-					fix1.needFix = true;
+				var positionFix = e.GetComponent(typeof(EntityPositionFix)) as EntityPositionFix;
+				if (positionFix)
+					positionFix.needFix = true;
 				
 				if (position != Vector3.zero) {
 					if (t == 255) {
@@ -1550,7 +1550,7 @@ public class QuestSystem : IScriptable
 				// Puts the player one unit from the target entity, at its yaw minus 30 degrees
 				// (0.5236 rad), on the far side of the cos/sin offset.
 				if (tagEntity){
-					var angle = tagEntity.transform.eulerAngles.y * 3.1415927f / 180f - 0.5235988f;
+					var angle = tagEntity.transform.eulerAngles.y * Mathf.PI / 180f - Mathf.PI / 6;
 					var pos = tagEntity.transform.position;
 					pos.x -= Mathf.Cos(angle);
 					pos.z -= Mathf.Sin(angle);
@@ -1569,12 +1569,12 @@ public class QuestSystem : IScriptable
 			if (playerToRoomId != eRoomType.NONE_ROOM)
 				spawnEntityOnRoom(null , PlayerController.getPlayer() , playerToRoomId);
 			else {
-				var player1 = PlayerController.getPlayer().gameObject;
-				var playerMain1 = player1.GetComponent(typeof(EntityMain)) as EntityMain;
-				var vector1 = AreaScript.getLocation(new Vector3(playerToX, 0, playerToZ), playerMain1.GetCollisionAreaRadius(), playerMain1.GetCollisionAreaHeight(), playerMain1.GetCollisionAreaStepOffset(), playerMain1.GetCollisionAreaCenter());
-				if (vector1 != Vector3.zero)
+				var player = PlayerController.getPlayer().gameObject;
+				var playerMain = player.GetComponent(typeof(EntityMain)) as EntityMain;
+				var vector = AreaScript.getLocation(new Vector3(playerToX, 0, playerToZ), playerMain.GetCollisionAreaRadius(), playerMain.GetCollisionAreaHeight(), playerMain.GetCollisionAreaStepOffset(), playerMain.GetCollisionAreaCenter());
+				if (vector != Vector3.zero)
 				{
-					player1.transform.localPosition = new Vector3(vector1.x, vector1.y + EntityManager.posYHardcodedOffWhenAppear, vector1.z);
+					player.transform.localPosition = new Vector3(vector.x, vector.y + EntityManager.posYHardcodedOffWhenAppear, vector.z);
 					CompanionManager.respawnCompanions();
 				}
 			}
