@@ -205,40 +205,40 @@ public class CompanionMain : MonoBehaviour {
 	{
 		entityMain = (EntityMain)GetComponent(typeof(EntityMain));
 		gotoPlaces = new UnityScript.Lang.Array(maxGotoPlacesQuantity);
-		Transform transform = this.transform.Find("EntityCommonAtts");
-		character = transform.transform.Find("Character");
+		Transform commonAtts = this.transform.Find("EntityCommonAtts");
+		character = commonAtts.transform.Find("Character");
 		particlesMove = (ParticleEmitter)character.Find("MoveParticles").GetComponent(typeof(ParticleEmitter));
-		Transform transform2 = this.transform.Find("SpecificParticleSystems");
+		Transform particleSystems = this.transform.Find("SpecificParticleSystems");
 		teleportDesapparitionPS = new Transform[teleportDesapparitionPSPrefabs.Length];
 		int i = 0;
-		GameObject gameObject;
+		GameObject particles;
 		for (; i < teleportDesapparitionPS.Length; i++)
 		{
-			gameObject = (GameObject)Instantiate(teleportDesapparitionPSPrefabs[i], this.transform.position, this.transform.rotation);
-			teleportDesapparitionPS[i] = gameObject.transform;
-			teleportDesapparitionPS[i].parent = transform2.Find("TeleportDesapparition");
-			teleportDesapparitionPS[i].position = transform2.Find("TeleportDesapparition").position;
-			((ParticleEmitter)((Component)teleportDesapparitionPS[i]).GetComponent(typeof(ParticleEmitter))).emit = false;
+			particles = (GameObject)Instantiate(teleportDesapparitionPSPrefabs[i], this.transform.position, this.transform.rotation);
+			teleportDesapparitionPS[i] = particles.transform;
+			teleportDesapparitionPS[i].parent = particleSystems.Find("TeleportDesapparition");
+			teleportDesapparitionPS[i].position = particleSystems.Find("TeleportDesapparition").position;
+			((ParticleEmitter)teleportDesapparitionPS[i].GetComponent(typeof(ParticleEmitter))).emit = false;
 		}
 		teleportApparitionPS = new Transform[teleportApparitionPSPrefabs.Length];
 		i = 0;
 		for (; i < teleportApparitionPS.Length; i++)
 		{
-			gameObject = (GameObject)Instantiate(teleportApparitionPSPrefabs[i], this.transform.position, this.transform.rotation);
-			teleportApparitionPS[i] = gameObject.transform;
-			teleportApparitionPS[i].parent = transform2.Find("TeleportApparition");
-			teleportApparitionPS[i].position = transform2.Find("TeleportApparition").position;
-			((ParticleEmitter)((Component)teleportApparitionPS[i]).GetComponent(typeof(ParticleEmitter))).emit = false;
+			particles = (GameObject)Instantiate(teleportApparitionPSPrefabs[i], this.transform.position, this.transform.rotation);
+			teleportApparitionPS[i] = particles.transform;
+			teleportApparitionPS[i].parent = particleSystems.Find("TeleportApparition");
+			teleportApparitionPS[i].position = particleSystems.Find("TeleportApparition").position;
+			((ParticleEmitter)teleportApparitionPS[i].GetComponent(typeof(ParticleEmitter))).emit = false;
 		}
 		deadDisapparationPS = new Transform[deadDisapparationPSPrefabs.Length];
 		i = 0;
 		for (; i < deadDisapparationPS.Length; i++)
 		{
-			gameObject = (GameObject)Instantiate(deadDisapparationPSPrefabs[i], this.transform.position, this.transform.rotation);
-			deadDisapparationPS[i] = gameObject.transform;
-			deadDisapparationPS[i].parent = transform2.Find("DeadDisapparation");
-			deadDisapparationPS[i].position = transform2.Find("DeadDisapparation").position;
-			((ParticleEmitter)((Component)deadDisapparationPS[i]).GetComponent(typeof(ParticleEmitter))).emit = false;
+			particles = (GameObject)Instantiate(deadDisapparationPSPrefabs[i], this.transform.position, this.transform.rotation);
+			deadDisapparationPS[i] = particles.transform;
+			deadDisapparationPS[i].parent = particleSystems.Find("DeadDisapparation");
+			deadDisapparationPS[i].position = particleSystems.Find("DeadDisapparation").position;
+			((ParticleEmitter)deadDisapparationPS[i].GetComponent(typeof(ParticleEmitter))).emit = false;
 		}
 		if (needSetIdle)
 		{
@@ -256,10 +256,10 @@ public class CompanionMain : MonoBehaviour {
 		prevShock = ShockOn.NONE;
 		UpdateAnimatorMeshes();
 		components.Initialize(components.inventory.weapon);
-		GameObject gameObject2 = PlayerController.getPlayer();
-		if (gameObject2 != null)
+		GameObject playerObject = PlayerController.getPlayer();
+		if (playerObject != null)
 		{
-			PlayerController playerController = (PlayerController)gameObject2.GetComponent(typeof(PlayerController));
+			PlayerController playerController = (PlayerController)playerObject.GetComponent(typeof(PlayerController));
 			if (playerController != null)
 			{
 				int level = playerController.components.level;
@@ -299,8 +299,8 @@ public class CompanionMain : MonoBehaviour {
 	
 	public virtual void StartInUpdate()
 	{
-		originalSpeed = ((Character)components).GetOriginStats().move.speed;
-		prevHealth = (int)((Character)components).GetFinalLife();
+		originalSpeed = components.GetOriginStats().move.speed;
+		prevHealth = (int)components.GetFinalLife();
 		AddToManager();
 		Teleport(false);
 		if (workingWithPlayer)
@@ -346,7 +346,7 @@ public class CompanionMain : MonoBehaviour {
 			}
 			if (state == CompanionState.CLOSE_TO_PLAYER_WANDERING_ON)
 			{
-				((Character)components).SetOriginMoveSpeed(originalSpeed);
+				components.SetOriginMoveSpeed(originalSpeed);
 			}
 			CompanionState companionState = newState;
 			if (companionState == CompanionState.WAIT)
@@ -386,7 +386,7 @@ public class CompanionMain : MonoBehaviour {
 			{
 				Wander();
 				PlayAnim(moveAnim);
-				((Character)components).SetOriginMoveSpeed(wanderSpeed);
+				components.SetOriginMoveSpeed(wanderSpeed);
 				particlesMove.emit = true;
 			}
 			else if (companionState == CompanionState.FOLLOW_PLAYER)
@@ -613,11 +613,11 @@ public class CompanionMain : MonoBehaviour {
 	
 	public virtual bool GotoToEnemyIfThereIsOne()
 	{
-		GameObject gameObject = GetClosestEnemy();
+		GameObject closestEnemy = GetClosestEnemy();
 		int result;
-		if (gameObject != null)
+		if (closestEnemy != null)
 		{
-			SetStateFromCloseEnemies(gameObject);
+			SetStateFromCloseEnemies(closestEnemy);
 			result = 1;
 		}
 		else
@@ -678,8 +678,8 @@ public class CompanionMain : MonoBehaviour {
 						Vector3 position = entityMain.GetCharacterReference(CharacterRefference.DEAD_CORPSE_DISSAPARITION).position;
 						for (int i = 0; i < deadDisapparationPS.Length; i++)
 						{
-							((Component)deadDisapparationPS[i]).transform.position = position;
-							((ParticleEmitter)((Component)deadDisapparationPS[i]).GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)((Component)deadDisapparationPS[i]).GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)((Component)deadDisapparationPS[i]).GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
+							deadDisapparationPS[i].transform.position = position;
+							((ParticleEmitter)deadDisapparationPS[i].GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)deadDisapparationPS[i].GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)deadDisapparationPS[i].GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
 						}
 						SetState(CompanionState.DISSAPEAR_WAITING_TO_RESPAWN);
 					}
@@ -702,11 +702,11 @@ public class CompanionMain : MonoBehaviour {
 				}
 				// A companion never outlives its player. If the player is dead, the companion is
 				// killed and enters DYING on this same frame.
-				if (((Character)components).IsAlive() && ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).IsDead())
+				if (components.IsAlive() && ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).IsDead())
 				{
-					((Character)components).Kill();
+					components.Kill();
 				}
-				if (((Character)components).IsDead())
+				if (components.IsDead())
 				{
 					SetState(CompanionState.DYING);
 					return;
@@ -729,13 +729,13 @@ public class CompanionMain : MonoBehaviour {
 				}
 				// Any drop in final life since the last frame counts as being hurt. prevHealth is
 				// truncated to int, so fractional losses below one point may go unnoticed.
-				if (prevHealth > ((Character)components).GetFinalLife())
+				if (prevHealth > components.GetFinalLife())
 				{
 					talkWhenBeingHurt.CheckAndTalk(gameObject);
 				}
-				prevHealth = (int)((Character)components).GetFinalLife();
-				((Character)components).Update();
-				ShockOn currentShock = ((Character)components).GetCurrentShock();
+				prevHealth = (int)components.GetFinalLife();
+				components.Update();
+				ShockOn currentShock = components.GetCurrentShock();
 				// A shock ending puts the companion back into its mode's state. A shock starting
 				// only stops the move particles.
 				if (prevShock != currentShock)
@@ -792,8 +792,8 @@ public class CompanionMain : MonoBehaviour {
 						restingTimeToTalkEnd = timeToTalkWhenResting.GetRandomVal();
 					}
 					flag = false;
-					CompanionState companionState2 = state;
-					if (companionState2 == CompanionState.CLOSE_TO_PLAYER_GROUP_WAIT)
+					CompanionState currentState = state;
+					if (currentState == CompanionState.CLOSE_TO_PLAYER_GROUP_WAIT)
 					{
 						if (UpdateStateTime())
 						{
@@ -802,7 +802,7 @@ public class CompanionMain : MonoBehaviour {
 							SetStateFromCloseEntityDistance(3);
 						}
 					}
-					else if (companionState2 == CompanionState.CLOSE_TO_PLAYER_GROUP)
+					else if (currentState == CompanionState.CLOSE_TO_PLAYER_GROUP)
 					{
 						if (!entityMain.IsInCloseEntityArea(playerReference))
 						{
@@ -856,15 +856,15 @@ public class CompanionMain : MonoBehaviour {
 				}
 				else
 				{
-					CompanionState companionState2 = state;
-					if (companionState2 == CompanionState.WAIT)
+					CompanionState currentState = state;
+					if (currentState == CompanionState.WAIT)
 					{
 						if (UpdateStateTime())
 						{
 							SetStateFromCurrentMode();
 						}
 					}
-					else if (companionState2 == CompanionState.FOLLOW_PLAYER)
+					else if (currentState == CompanionState.FOLLOW_PLAYER)
 					{
 						if (entityMain.IsInCloseEntityArea(playerReference))
 						{
@@ -926,7 +926,7 @@ public class CompanionMain : MonoBehaviour {
 							GotoPlace();
 						}
 					}
-					else if (companionState2 == CompanionState.GO_TO_ENEMY_TARGET)
+					else if (currentState == CompanionState.GO_TO_ENEMY_TARGET)
 					{
 						if (!entityMain.IsInCompanionsAttackArea(playerReference))
 						{
@@ -946,7 +946,7 @@ public class CompanionMain : MonoBehaviour {
 							entityMain.GotoPlace(enemyTarget.transform.position.x, enemyTarget.transform.position.z);
 						}
 					}
-					else if (companionState2 == CompanionState.ATTACK_ENEMY_TARGET)
+					else if (currentState == CompanionState.ATTACK_ENEMY_TARGET)
 					{
 						// Damage is applied once per swing, the first frame the clip passes
 						// hitAnimationsTimeToDamage (0.55 by default). tempHitImpacts blocks
@@ -968,7 +968,7 @@ public class CompanionMain : MonoBehaviour {
 							}
 						}
 					}
-					else if (companionState2 == CompanionState.ATTACK_FRUSTRATION)
+					else if (currentState == CompanionState.ATTACK_FRUSTRATION)
 					{
 						if (entityMain.IsInCompanionsAttackArea(playerReference))
 						{
@@ -1081,7 +1081,7 @@ public class CompanionMain : MonoBehaviour {
 	
 	public virtual void CalculateNewMoveSpeed()
 	{
-		((Character)components).SetOriginMoveSpeed(originalSpeed + (maxSpeedToGetBackClose - originalSpeed) * (gotoPlaceIndexCurrentNew - gotoPlaceIndexCurrent) / (gotoPlaces.length - 1));
+		components.SetOriginMoveSpeed(originalSpeed + (maxSpeedToGetBackClose - originalSpeed) * (gotoPlaceIndexCurrentNew - gotoPlaceIndexCurrent) / (gotoPlaces.length - 1));
 	}
 	
 	public virtual bool GotoPlaceDirectly()
@@ -1161,7 +1161,7 @@ public class CompanionMain : MonoBehaviour {
 	{
 		// Atan2 takes x first and z second, so 0 degrees points along +z. This matches the Sin/Cos
 		// use in GetGroupPos.
-		Turn(Mathf.Atan2(posX - transform.position.x, posZ - transform.position.z) * 180 / 3.1415927f);
+		Turn(Mathf.Atan2(posX - transform.position.x, posZ - transform.position.z) * 180f / Mathf.PI);
 	}
 	
 	public virtual void Turn(float angle)
@@ -1184,51 +1184,51 @@ public class CompanionMain : MonoBehaviour {
 	
 	public virtual Vector3 GetGroupPos()
 	{
-		float num = ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetAngleLooking();
+		float angle = ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetAngleLooking();
 		CompanionSide companionSide = side;
 		if (companionSide == CompanionSide.RightFront)
 		{
-			num += 45;
+			angle += 45;
 		}
 		else if (companionSide == CompanionSide.Right)
 		{
-			num += 90;
+			angle += 90;
 		}
 		else if (companionSide == CompanionSide.RightBack)
 		{
-			num += 135;
+			angle += 135;
 		}
 		else if (companionSide == CompanionSide.Back)
 		{
-			num += 180;
+			angle += 180;
 		}
 		else if (companionSide == CompanionSide.LeftBack)
 		{
-			num += 225;
+			angle += 225;
 		}
 		else if (companionSide == CompanionSide.Left)
 		{
-			num += 270;
+			angle += 270;
 		}
 		else if (companionSide == CompanionSide.LeftFront)
 		{
-			num += 315;
+			angle += 315;
 		}
 		// The slot angle gets a random spread of ±45 degrees. The distance falls between 25% and
 		// 87.5% of the player's close area radius. For example, with radius 4 the companion lands
 		// 1 to 3.5 units from the player.
-		num += UnityEngine.Random.Range(-45f, 45f);
+		angle += UnityEngine.Random.Range(-45f, 45f);
 		// This keeps the angle at or below 180. Both the base angle and the offset up to 315 plus
 		// 45 are positive, so no lower wrap is applied here.
-		while (num > 180)
+		while (angle > 180)
 		{
-			num -= 360;
+			angle -= 360;
 		}
-		num = num * 3.1415927f / 180;
+		angle = angle * Mathf.PI / 180f;
 		float d = UnityEngine.Random.Range(((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetCloseEntityAreaRadius() * 0.25f, ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetCloseEntityAreaRadius() * 0.875f);
 		Vector3 position = playerReference.transform.position;
-		position.x += Mathf.Sin(num) * d;
-		position.z += Mathf.Cos(num) * d;
+		position.x += Mathf.Sin(angle) * d;
+		position.z += Mathf.Cos(angle) * d;
 		return position;
 	}
 	
@@ -1254,21 +1254,21 @@ public class CompanionMain : MonoBehaviour {
 		// The arc is centred behind the player. With the player facing 0 and an arc of 180, the
 		// angle starts at -270, wraps to 90, and adds 0..180 to land between 90 and 270, which is
 		// then wrapped into -180..180.
-		float num = ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetAngleLooking() - wanderingRandomArcSizeFromPlayer * 0.5f - 180;
-		while (num < -180)
+		float angle = ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetAngleLooking() - wanderingRandomArcSizeFromPlayer * 0.5f - 180;
+		while (angle < -180)
 		{
-			num += 360;
+			angle += 360;
 		}
-		num += UnityEngine.Random.Range(0, wanderingRandomArcSizeFromPlayer);
-		while (num > 180)
+		angle += UnityEngine.Random.Range(0, wanderingRandomArcSizeFromPlayer);
+		while (angle > 180)
 		{
-			num -= 360;
+			angle -= 360;
 		}
-		num = num * 3.1415927f / 180;
+		angle = angle * Mathf.PI / 180f;
 		float d = UnityEngine.Random.Range(((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetCloseEntityAreaRadius() * 0.25f, ((EntityMain)playerReference.GetComponent(typeof(EntityMain))).GetCloseEntityAreaRadius() * 0.875f);
 		Vector3 position = playerReference.transform.position;
-		position.x += Mathf.Sin(num) * d;
-		position.z += Mathf.Cos(num) * d;
+		position.x += Mathf.Sin(angle) * d;
+		position.z += Mathf.Cos(angle) * d;
 		return position;
 	}
 	
@@ -1296,14 +1296,14 @@ public class CompanionMain : MonoBehaviour {
 				i = 0;
 				for (; i < teleportDesapparitionPS.Length; i++)
 				{
-					((ParticleEmitter)((Component)teleportDesapparitionPS[i]).GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)((Component)teleportDesapparitionPS[i]).GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)((Component)teleportDesapparitionPS[i]).GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
+					((ParticleEmitter)teleportDesapparitionPS[i].GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)teleportDesapparitionPS[i].GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)teleportDesapparitionPS[i].GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
 				}
 			}
 			SetPosFromGroup();
 			i = 0;
 			for (; i < teleportApparitionPS.Length; i++)
 			{
-				((ParticleEmitter)((Component)teleportApparitionPS[i]).GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)((Component)teleportApparitionPS[i]).GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)((Component)teleportApparitionPS[i]).GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
+				((ParticleEmitter)teleportApparitionPS[i].GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)teleportApparitionPS[i].GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)teleportApparitionPS[i].GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
 			}
 			SetRandomWanderState();
 		}
@@ -1315,7 +1315,7 @@ public class CompanionMain : MonoBehaviour {
 	
 	public virtual void Respawn()
 	{
-		((Character)components).ReplenishLife();
+		components.ReplenishLife();
 		entityMain.ActivateAnimator();
 		entityMain.TurnOnCollisionCheck();
 		entityMain.SetDefaultAnimator();
@@ -1339,7 +1339,7 @@ public class CompanionMain : MonoBehaviour {
 		effect.SetCurrentAngle(angleLooking);
 		effect.SetTargetsOnlyFromCharacter(components);
 		effect.SetCurrentDirection(entityMain.GetCharacterReference(effect.collidedStartLocation).position, ((EntityMain)enemyTarget.GetComponent(typeof(EntityMain))).GetCharacterReference(CharacterRefference.STATIC_CENTER).position);
-		effect.SetAdditionalBaseDamage((int)((Character)components).GetMainAttributeDamageFromWeapon(components.inventory.weapon));
+		effect.SetAdditionalBaseDamage((int)components.GetMainAttributeDamageFromWeapon(components.inventory.weapon));
 		effect.SetOwner(gameObject);
 		effect.SetCriticalChances(chancesToDoCriticalDamage);
 		entityMain.SendEffect(effect);
@@ -1368,35 +1368,35 @@ public class CompanionMain : MonoBehaviour {
 			}
 		}
 		eStats eStats = components.mainAttributesType;
-		int num = 0;
-		int num2 = 0;
+		int lifeGain = 0;
+		int attributeGain = 0;
 		if (eStats == eStats.STRENGTH)
 		{
-			num = 150;
-			num2 = 5;
+			lifeGain = 150;
+			attributeGain = 5;
 		}
 		else if (eStats == eStats.RANGED)
 		{
-			num = 130;
-			num2 = 4;
+			lifeGain = 130;
+			attributeGain = 4;
 		}
 		else if (eStats == eStats.MAGIC)
 		{
-			num = 125;
-			num2 = 4;
+			lifeGain = 125;
+			attributeGain = 4;
 		}
 		// Life and attribute gains are per level, multiplied by the number of levels gained. For
 		// example, STRENGTH over 3 levels gives +450 max life and +15 main attribute. Any other
 		// attribute type gains nothing here.
-		num *= levelInc;
-		num2 *= levelInc;
-		((Character)components).AddOriginMainAttribute(num2);
-		((Character)components).IncreaseLifeMax(num);
+		lifeGain *= levelInc;
+		attributeGain *= levelInc;
+		components.AddOriginMainAttribute(attributeGain);
+		components.IncreaseLifeMax(lifeGain);
 		// Leveling up refills life, but only for a living companion, so it does not revive a dead
 		// one.
-		if (((Character)components).IsAlive())
+		if (components.IsAlive())
 		{
-			((Character)components).ReplenishLife();
+			components.ReplenishLife();
 		}
 		if (dropFeedback)
 		{
@@ -1472,32 +1472,32 @@ public class CompanionMain : MonoBehaviour {
 			int i = 0;
 			for (; i < teleportDesapparitionPS.Length; i++)
 			{
-				((ParticleEmitter)((Component)teleportDesapparitionPS[i]).GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)((Component)teleportDesapparitionPS[i]).GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)((Component)teleportDesapparitionPS[i]).GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
+				((ParticleEmitter)teleportDesapparitionPS[i].GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)teleportDesapparitionPS[i].GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)teleportDesapparitionPS[i].GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
 			}
-			int num;
-			Vector3 position;
-			int num2;
-			Vector3 position2;
+			int rightX;
+			Vector3 rightPosition;
+			int leftX;
+			Vector3 leftPosition;
 			if (debugGotoRight)
 			{
-				num = 119;
-				position = transform.position;
-				position.x = num;
-				transform.position = position;
+				rightX = 119;
+				rightPosition = transform.position;
+				rightPosition.x = rightX;
+				transform.position = rightPosition;
 				debugGotoRight = false;
 			}
 			else
 			{
-				num2 = 112;
-				position2 = transform.position;
-				position2.x = num2;
-				transform.position = position2;
+				leftX = 112;
+				leftPosition = transform.position;
+				leftPosition.x = leftX;
+				transform.position = leftPosition;
 				debugGotoRight = true;
 			}
 			i = 0;
 			for (; i < teleportApparitionPS.Length; i++)
 			{
-				((ParticleEmitter)((Component)teleportApparitionPS[i]).GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)((Component)teleportApparitionPS[i]).GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)((Component)teleportApparitionPS[i]).GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
+				((ParticleEmitter)teleportApparitionPS[i].GetComponent(typeof(ParticleEmitter))).Emit((int)UnityEngine.Random.Range(((ParticleEmitter)teleportApparitionPS[i].GetComponent(typeof(ParticleEmitter))).minEmission, ((ParticleEmitter)teleportApparitionPS[i].GetComponent(typeof(ParticleEmitter))).maxEmission + 1));
 			}
 			debugTime = 0;
 		}
