@@ -746,30 +746,30 @@ public class EntityManager : MonoBehaviour
         if (effect.TargetCompanions() && !RuntimeServices.EqualityOperator(companions, null))
         {
             object companion;
-            IEnumerator iterator = UnityRuntimeServices.GetEnumerator(companions);
-            while (iterator.MoveNext())
+            IEnumerator companionIterator = UnityRuntimeServices.GetEnumerator(companions);
+            while (companionIterator.MoveNext())
             {
-                companion = iterator.Current;
+                companion = companionIterator.Current;
                 positiveEntitiesAffected = AddAndGetEntitiesToAffect(maxAffectedEntitiesAccepted, positiveEntitiesAffected, CheckAndGetEffectOnEntity(effect, (GameObject)RuntimeServices.Coerce(companion, typeof(GameObject)), EntityToApplyEffectType.Companion));
-                UnityRuntimeServices.Update(iterator, companion);
+                UnityRuntimeServices.Update(companionIterator, companion);
             }
         }
         object enemy;
-        IEnumerator iterator2;
+        IEnumerator enemyIterator;
         if (effect.TargetEnemies() && !RuntimeServices.EqualityOperator(enemies, null))
         {
             // The loop body is empty because the update clause both advances the enumerator and
             // appends the candidate.
-            for (iterator2 = UnityRuntimeServices.GetEnumerator(enemies); iterator2.MoveNext(); enemy = iterator2.Current, positiveEntitiesAffected = AddAndGetEntitiesToAffect(maxAffectedEntitiesAccepted, positiveEntitiesAffected, CheckAndGetEffectOnEntity(effect, (GameObject)RuntimeServices.Coerce(enemy, typeof(GameObject)), EntityToApplyEffectType.Enemy)), UnityRuntimeServices.Update(iterator2, enemy))
+            for (enemyIterator = UnityRuntimeServices.GetEnumerator(enemies); enemyIterator.MoveNext(); enemy = enemyIterator.Current, positiveEntitiesAffected = AddAndGetEntitiesToAffect(maxAffectedEntitiesAccepted, positiveEntitiesAffected, CheckAndGetEffectOnEntity(effect, (GameObject)RuntimeServices.Coerce(enemy, typeof(GameObject)), EntityToApplyEffectType.Enemy)), UnityRuntimeServices.Update(enemyIterator, enemy))
             {
 
             }
         }
         object container;
-        IEnumerator iterator3;
+        IEnumerator containerIterator;
         if (!RuntimeServices.EqualityOperator(containers, null))
         {
-            for (iterator3 = UnityRuntimeServices.GetEnumerator(containers); iterator3.MoveNext(); container = iterator3.Current, positiveEntitiesAffected = AddAndGetEntitiesToAffect(maxAffectedEntitiesAccepted, positiveEntitiesAffected, CheckAndGetEffectOnEntity(effect, (GameObject)RuntimeServices.Coerce(container, typeof(GameObject)), EntityToApplyEffectType.Container)), UnityRuntimeServices.Update(iterator3, container))
+            for (containerIterator = UnityRuntimeServices.GetEnumerator(containers); containerIterator.MoveNext(); container = containerIterator.Current, positiveEntitiesAffected = AddAndGetEntitiesToAffect(maxAffectedEntitiesAccepted, positiveEntitiesAffected, CheckAndGetEffectOnEntity(effect, (GameObject)RuntimeServices.Coerce(container, typeof(GameObject)), EntityToApplyEffectType.Container)), UnityRuntimeServices.Update(containerIterator, container))
             {
 
             }
@@ -783,10 +783,10 @@ public class EntityManager : MonoBehaviour
         // total of kills from a single effect.
         int numOfPositivelyAffectedEnemies = 0;
         EntityToApplyEffect[] array = positiveEntitiesAffected;
-        int num = 0;
-        for (int num2 = array.Length; num < num2; num++)
+        int index = 0;
+        for (int count = array.Length; index < count; index++)
         {
-            EntityToApplyEffect entityAffected = array[num];
+            EntityToApplyEffect entityAffected = array[index];
             // Unfilled capped slots are null and are skipped.
             if (RuntimeServices.EqualityOperator(entityAffected, null))
             {
@@ -899,10 +899,10 @@ public class EntityManager : MonoBehaviour
         }
         Modifier currentModifier;
         Modifier[] modifiers = effect.modifiers;
-        int num = 0;
-        for (int num2 = modifiers.Length; num < num2; num++)
+        int index = 0;
+        for (int count = modifiers.Length; index < count; index++)
         {
-            currentModifier = modifiers[num];
+            currentModifier = modifiers[index];
             if (!SymeriaUtils.PercentChancesAcert(currentModifier.chances))
             {
                 continue;
@@ -941,11 +941,11 @@ public class EntityManager : MonoBehaviour
         Modifier[] shockList = null;
         CharStats statsAux = null;
         Modifier currentModifier;
-        int num = 0;
+        int index = 0;
         Modifier[] array = modifiers;
-        for (int num2 = array.Length; num < num2; num++)
+        for (int count = array.Length; index < count; index++)
         {
-            currentModifier = array[num];
+            currentModifier = array[index];
             if (!SymeriaUtils.PercentChancesAcert(currentModifier.chances))
             {
                 continue;
@@ -1016,17 +1016,17 @@ public class EntityManager : MonoBehaviour
                     {
                         // The shock list grows by copying into a new array one element longer.
                         Modifier[] auxModifierList = new Modifier[shockList.Length];
-                        int i3 = 0;
-                        for (; i3 < auxModifierList.Length; i3++)
+                        int copyIndex = 0;
+                        for (; copyIndex < auxModifierList.Length; copyIndex++)
                         {
-                            auxModifierList[i3] = shockList[i3];
+                            auxModifierList[copyIndex] = shockList[copyIndex];
                         }
                         shockList = new Modifier[(auxModifierList.Length + 1)];
-                        i3 = 0;
-                        while (i3 < (shockList.Length - 1))
+                        copyIndex = 0;
+                        while (copyIndex < (shockList.Length - 1))
                         {
-                            shockList[i3] = auxModifierList[i3];
-                            i3++;
+                            shockList[copyIndex] = auxModifierList[copyIndex];
+                            copyIndex++;
                         }
                     }
                     shockList[(shockList.Length - 1)] = currentModifier;
@@ -1190,7 +1190,7 @@ public class EntityManager : MonoBehaviour
                         // entity turns to face the source and moves along that angle, with the
                         // direction of the knockback set by GotoAngle.
                         float currentAngle = Mathf.Atan2(effect.GetCurrentPos().x - entity.transform.position.x, effect.GetCurrentPos().z - entity.transform.position.z);
-                        entityMain.Turn(currentAngle * 180f / 3.1415927f, true);
+                        entityMain.Turn(currentAngle * 180f / Mathf.PI, true);
                         entityMain.GotoAngle(currentAngle);
                     }
                 }
@@ -1784,7 +1784,7 @@ public class EntityManager : MonoBehaviour
                 foundEnemyToAvoid = false;
                 int i = 0;
                 EntityTriggerSubType [] tier = enemiesToAvoid;
-                for (int num2 = tier.Length; i < num2; i++)
+                for (int count = tier.Length; i < count; i++)
                 {
                     if (!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(RuntimeServices.Invoke(enemy, "GetComponent", new object[]
                     {
@@ -2114,7 +2114,7 @@ public class EntityManager : MonoBehaviour
     {
         // posZ arrives as object and is subtracted through the runtime operator, so it has to box
         // a number.
-        float angAux = Mathf.Atan2(gameObj.transform.position.x - posX, RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", gameObj.transform.position.z, posZ))) * 180f / 3.1415927f;
+        float angAux = Mathf.Atan2(gameObj.transform.position.x - posX, RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", gameObj.transform.position.z, posZ))) * 180f / Mathf.PI;
         if (angAux <= -180)
         {
             angAux += 360;
@@ -2213,10 +2213,10 @@ public class EntityManager : MonoBehaviour
         if (!RuntimeServices.EqualityOperator(enemies, null))
         {
             object enemy;
-            IEnumerator iterator = UnityRuntimeServices.GetEnumerator(enemies);
-            while (iterator.MoveNext())
+            IEnumerator enemyIterator = UnityRuntimeServices.GetEnumerator(enemies);
+            while (enemyIterator.MoveNext())
             {
-                enemy = iterator.Current;
+                enemy = enemyIterator.Current;
                 if (RuntimeServices.EqualityOperator(enemy, null))
                 {
                     continue;
@@ -2236,7 +2236,7 @@ public class EntityManager : MonoBehaviour
                 if (!RuntimeServices.EqualityOperator(selectedEntity, enemy))
                 {
                     selectedEntity = (GameObject)RuntimeServices.Coerce(enemy, typeof(GameObject));
-                    UnityRuntimeServices.Update(iterator, enemy);
+                    UnityRuntimeServices.Update(enemyIterator, enemy);
                 }
                 ((EntityMain)selectedEntity.GetComponent(typeof(EntityMain))).TurnOnSelection();
                 return this.selectedEntity;
@@ -2245,10 +2245,10 @@ public class EntityManager : MonoBehaviour
         if (!RuntimeServices.EqualityOperator(neutrals, null))
         {
             object neutral;
-            IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(neutrals);
-            while (iterator2.MoveNext())
+            IEnumerator neutralIterator = UnityRuntimeServices.GetEnumerator(neutrals);
+            while (neutralIterator.MoveNext())
             {
-                neutral = iterator2.Current;
+                neutral = neutralIterator.Current;
                 if (RuntimeServices.EqualityOperator(neutral, null))
                 {
                     continue;
@@ -2268,7 +2268,7 @@ public class EntityManager : MonoBehaviour
                 if (!RuntimeServices.EqualityOperator(selectedEntity, neutral))
                 {
                     selectedEntity = (GameObject)RuntimeServices.Coerce(neutral, typeof(GameObject));
-                    UnityRuntimeServices.Update(iterator2, neutral);
+                    UnityRuntimeServices.Update(neutralIterator, neutral);
                 }
                 ((EntityMain)selectedEntity.GetComponent(typeof(EntityMain))).TurnOnSelection();
                 return this.selectedEntity;
@@ -2277,10 +2277,10 @@ public class EntityManager : MonoBehaviour
         if (!RuntimeServices.EqualityOperator(companions, null))
         {
             object companion;
-            IEnumerator iterator3 = UnityRuntimeServices.GetEnumerator(companions);
-            while (iterator3.MoveNext())
+            IEnumerator companionIterator = UnityRuntimeServices.GetEnumerator(companions);
+            while (companionIterator.MoveNext())
             {
-                companion = iterator3.Current;
+                companion = companionIterator.Current;
                 if (RuntimeServices.EqualityOperator(companion, null))
                 {
                     continue;
@@ -2300,7 +2300,7 @@ public class EntityManager : MonoBehaviour
                 if (!RuntimeServices.EqualityOperator(selectedEntity, companion))
                 {
                     selectedEntity = (GameObject)RuntimeServices.Coerce(companion, typeof(GameObject));
-                    UnityRuntimeServices.Update(iterator3, companion);
+                    UnityRuntimeServices.Update(companionIterator, companion);
                 }
                 ((EntityMain)selectedEntity.GetComponent(typeof(EntityMain))).TurnOnSelection();
                 return selectedEntity;
@@ -2309,10 +2309,10 @@ public class EntityManager : MonoBehaviour
         if (!RuntimeServices.EqualityOperator(items, null))
         {
             object item;
-            IEnumerator iterator4 = UnityRuntimeServices.GetEnumerator(items);
-            while (iterator4.MoveNext())
+            IEnumerator itemIterator = UnityRuntimeServices.GetEnumerator(items);
+            while (itemIterator.MoveNext())
             {
-                item = iterator4.Current;
+                item = itemIterator.Current;
                 if (RuntimeServices.EqualityOperator(item, null))
                 {
                     continue;
@@ -2332,7 +2332,7 @@ public class EntityManager : MonoBehaviour
                 if (!RuntimeServices.EqualityOperator(selectedEntity, item))
                 {
                     selectedEntity = (GameObject)RuntimeServices.Coerce(item, typeof(GameObject));
-                    UnityRuntimeServices.Update(iterator4, item);
+                    UnityRuntimeServices.Update(itemIterator, item);
                 }
                 ((EntityMain)selectedEntity.GetComponent(typeof(EntityMain))).TurnOnSelection();
                 return selectedEntity;
@@ -2341,10 +2341,10 @@ public class EntityManager : MonoBehaviour
         if (!RuntimeServices.EqualityOperator(containers, null))
         {
             object container;
-            IEnumerator iterator5 = UnityRuntimeServices.GetEnumerator(containers);
-            while (iterator5.MoveNext())
+            IEnumerator containerIterator = UnityRuntimeServices.GetEnumerator(containers);
+            while (containerIterator.MoveNext())
             {
-                container = iterator5.Current;
+                container = containerIterator.Current;
                 if (RuntimeServices.EqualityOperator(container, null))
                 {
                     continue;
@@ -2364,7 +2364,7 @@ public class EntityManager : MonoBehaviour
                 if (!RuntimeServices.EqualityOperator(selectedEntity, container))
                 {
                     selectedEntity = (GameObject)RuntimeServices.Coerce(container, typeof(GameObject));
-                    UnityRuntimeServices.Update(iterator5, container);
+                    UnityRuntimeServices.Update(containerIterator, container);
                 }
                 ((EntityMain)selectedEntity.GetComponent(typeof(EntityMain))).TurnOnSelection();
                 return selectedEntity;
@@ -2646,10 +2646,10 @@ public class EntityManager : MonoBehaviour
         if (checkCompanions)
         {
             object companion;
-            IEnumerator iterator = UnityRuntimeServices.GetEnumerator(companions);
-            while (iterator.MoveNext())
+            IEnumerator companionIterator = UnityRuntimeServices.GetEnumerator(companions);
+            while (companionIterator.MoveNext())
             {
-                companion = iterator.Current;
+                companion = companionIterator.Current;
                 if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(RuntimeServices.Invoke(companion, "GetComponent", new object[]
                 {
                     typeof(EntityMain)
@@ -2663,10 +2663,10 @@ public class EntityManager : MonoBehaviour
         {
             object enemy;
 
-            IEnumerator iterator2 = UnityRuntimeServices.GetEnumerator(enemies);
-            while (iterator2.MoveNext())
+            IEnumerator enemyIterator = UnityRuntimeServices.GetEnumerator(enemies);
+            while (enemyIterator.MoveNext())
             {
-                enemy = iterator2.Current;
+                enemy = enemyIterator.Current;
                 if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(RuntimeServices.Invoke(enemy, "GetComponent", new object[]
                 {
                     typeof(EntityMain)
@@ -2679,10 +2679,10 @@ public class EntityManager : MonoBehaviour
         if (checkNeutrals)
         {
             object neutral;
-            IEnumerator iterator3 = UnityRuntimeServices.GetEnumerator(neutrals);
-            while (iterator3.MoveNext())
+            IEnumerator neutralIterator = UnityRuntimeServices.GetEnumerator(neutrals);
+            while (neutralIterator.MoveNext())
             {
-                neutral = iterator3.Current;
+                neutral = neutralIterator.Current;
                 if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(RuntimeServices.Invoke(neutral, "GetComponent", new object[]
                 {
                     typeof(EntityMain)
@@ -2695,10 +2695,10 @@ public class EntityManager : MonoBehaviour
         if (checkItems)
         {
             object item;
-            IEnumerator iterator4 = UnityRuntimeServices.GetEnumerator(items);
-            while (iterator4.MoveNext())
+            IEnumerator itemIterator = UnityRuntimeServices.GetEnumerator(items);
+            while (itemIterator.MoveNext())
             {
-                item = iterator4.Current;
+                item = itemIterator.Current;
                 if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(RuntimeServices.Invoke(item, "GetComponent", new object[]
                 {
                     typeof(EntityMain)
@@ -2711,10 +2711,10 @@ public class EntityManager : MonoBehaviour
         if (checkContainers)
         {
             object container;
-            IEnumerator iterator5 = UnityRuntimeServices.GetEnumerator(containers);
-            while (iterator5.MoveNext())
+            IEnumerator containerIterator = UnityRuntimeServices.GetEnumerator(containers);
+            while (containerIterator.MoveNext())
             {
-                container = iterator5.Current;
+                container = containerIterator.Current;
                 if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(RuntimeServices.Invoke(container, "GetComponent", new object[]
                 {
                     typeof(EntityMain)
