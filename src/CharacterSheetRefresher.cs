@@ -83,6 +83,7 @@ public class CharacterSheetRefresher : MonoBehaviour {
 						baseD += m.points;
 					}
 				}
+				}
 				
 				switch( w.weaponType ) 
 				{
@@ -96,7 +97,6 @@ public class CharacterSheetRefresher : MonoBehaviour {
 						magicD = baseD;
 						break;
 						
-				}
 				}
 		
 		}
