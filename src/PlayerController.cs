@@ -1274,11 +1274,11 @@ public class PlayerController : UnityEngine.MonoBehaviour
 				{
 					if (this.WeaponIsAShotgun(this.components.inventory.GetCurrentWeapon()))
 					{
-						this.entityMain.PlaySoundAtObject(base.gameObject, this.attackRangedSounds.SetAndGetNewSound());
+						this.entityMain.PlaySoundAtObject(base.gameObject, this.attackRangedShotgunSounds.SetAndGetNewSound());
 					}
 					else
 					{
-						this.entityMain.PlaySoundAtObject(base.gameObject, this.attackRangedShotgunSounds.SetAndGetNewSound());
+						this.entityMain.PlaySoundAtObject(base.gameObject, this.attackRangedSounds.SetAndGetNewSound());
 					}
 				}
 				else if (WeaponType.STAVE == weaponType)
