@@ -161,16 +161,16 @@ public class EntityGoto : MonoBehaviour
 
 		// A step below stuckedRangeMax (0.025 by default) adds frame time. Once stuckedTimeMax
 		// (0.25 s) is reached, the target is reset to the current position, which also ends the
-		// move.
+		// move, and stuckedTime stays at the maximum until the next SetGotoPos.
 		if ( !(disMoved >= stuckedRangeMax))
 		{
 			stuckedTime += Time.deltaTime;
 			if( !(stuckedTime < stuckedTimeMax) ) 
 			{
 				// The clamp keeps stuckedTime exactly equal to stuckedTimeMax, which IsStucked
-				// compares with ==.
-				stuckedTime = stuckedTimeMax; //stuckedTimeを一定以上にはさせない。
+				// compares with ==; it comes after ResetGotoPos, which clears stuckedTime.
 				ResetGotoPos();
+				stuckedTime = stuckedTimeMax; //stuckedTimeを一定以上にはさせない。
 			}
 		}
 		else
@@ -237,7 +237,8 @@ public class EntityGoto : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Exact float equality; only holds after the clamp in Update sets stuckedTime to the maximum.
+	/// Exact float equality; only holds after the clamp in Update sets stuckedTime to the maximum,
+	/// until the next SetGotoPos.
 	/// </summary>
 	public virtual bool IsStucked()
 	{
@@ -284,8 +285,8 @@ public class EntityGotoAngle : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unlike EntityGoto, moving fast again does not clear stuckedTime here; only SetIsMoving(true)
-	/// does.
+	/// As in EntityGoto, a step of stuckedRangeMax or more clears stuckedTime; so does
+	/// SetIsMoving(true).
 	/// </summary>
 	public virtual void Update()
 	{
@@ -380,8 +381,7 @@ public class EntityGotoAngle : MonoBehaviour
 
 		if ( !(disMoved >= stuckedRangeMax) )
 		{
-			// Stuck time stops growing at the maximum and is not reset by later movement in this
-			// method.
+			// Stuck time stops growing at the maximum.
 			if( !(stuckedTime >= stuckedTimeMax) )
 			{
 				stuckedTime += Time.deltaTime;
@@ -389,6 +389,7 @@ public class EntityGotoAngle : MonoBehaviour
 				if( !(stuckedTime <= stuckedTimeMax) ) stuckedTime = stuckedTimeMax; 
 			}
 		}
+		else stuckedTime = 0;
 	}
 
 
