@@ -410,8 +410,8 @@ public class ScriptMe
 		int[] tri = null;
 		int _h = -99;
 		int _tipo = -99;
-		// condition_true is always true here, so the idle counter grows every frame and never
-		// resets.
+		// condition_true is always true here, so the idle counter grows every frame; a trigger
+		// that fires below sets it back to 0.
 		condition_true = true;
 		playing_time += dt;
 		if (DEBUG)
@@ -562,6 +562,7 @@ public class ScriptMe
 					}
 					// Triggers are one-shot unless a PRESERVE_TRIGGER event re-arms them.
 					script_activated[j] = false;
+					script_frames_idle = 0;
 					Array events = (Array)script_data[SCRIPT_EVENT];
 					allTriggers = (Array)events[j];
 					for (int k = 0; k < allTriggers.length; k++)
